@@ -1,0 +1,106 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Chases the target and either attacks in place or leaps at it when within jumpDistation.
+/// </summary>
+public class JumperMutant : Enemy
+{
+
+    public float jumpDistation = 4;
+    public enum TypeAttack { none, defolt, jump }
+    Vector3 lastPointTarget;
+    bool moveJump;
+    public int typeAttack
+    {
+        get { return _typeAttack; }
+        set
+        {
+            // Setting the value starts that attack's animation; the values match TypeAttack: 0
+            // none, 1 defolt, 2 jump.
+            switch (((TypeAttack)value))
+            {
+                case TypeAttack.none:
+                    {
+                        AnimSetBool("Walk",true);
+                        FolowingTarget(true);
+
+                    }
+                    break;
+                case TypeAttack.defolt:
+                    {
+                        AnimSetBool("Walk", false);
+                        FolowingTarget(false);
+                        defoltWeapon.StartAnimation();
+
+                    }
+                    break;
+                case TypeAttack.jump:
+                    {
+                        AnimSetBool("Walk", false);
+                        FolowingTarget(false);
+                        AnimSetTrigget("JumpAttack");
+                    }
+                    break;
+                default:
+                    {
+                        break;
+                    }
+            }
+            _typeAttack = value;
+        }
+    }
+
+
+    public override void Think()
+    {
+        if (moveJump) {
+            // During a leap the body is pulled toward the point saved when the leap began, not
+            // toward where the target is now.
+            transform.position = Vector3.Lerp(transform.position, lastPointTarget, speedMove * Time.deltaTime);
+        }
+        // Any attack in progress blocks new decisions until StartFollow sets the value back to 0.
+        if (typeAttack != 0) return;
+        typeAttack = 0;
+        agent.SetDestination(target.position);
+        float magnitude = (transform.position - target.position).magnitude;
+        
+        if (SphereForward(20))
+        if (defoltWeapon.MayAttack(magnitude))
+        {
+                typeAttack = 1;
+        }
+        else if(magnitude <= jumpDistation)
+        {
+                typeAttack = 2;
+                // The leap aims at where the target stood at this moment.
+                lastPointTarget = target.position;
+        }
+    }
+    public void SetMoveJump(int value) {
+        // A value of 0 turns the leap movement on; any other value turns it off.
+        moveJump = value == 0 ? true : false;
+    }
+    public override void StartAnimationAttack()
+    {
+        defoltWeapon.StartAnimationAttack();
+    }
+    public override void EndAnimationAttack()
+    {
+        defoltWeapon.EndAnimationAttack();
+        NextMove();
+    }
+    public void NextMove()
+    {
+        StopAllCoroutines();
+        StartCoroutine(StartFollow());
+    }
+    IEnumerator StartFollow()
+    {
+        yield return new WaitForSeconds(1);
+        typeAttack = 0;
+        AnimSetBool("Walk", true);
+        FolowingTarget(true);
+    }
+}
