@@ -29,6 +29,9 @@ public class InventoryNetwork : Photon.MonoBehaviour {
 
     //network
     public void SetBusy(bool value) {
+        if (NetworkObject && PhotonNetwork.inRoom)
+            photonView.RPC("_SetBusy", PhotonTargets.All, value);
+        else _SetBusy(value);
     }
 
     [PunRPC]
@@ -41,6 +44,9 @@ public class InventoryNetwork : Photon.MonoBehaviour {
     }
 
     public void AddItem(FastItem item, bool combine = true) {
+        if (NetworkObject && PhotonNetwork.inRoom)
+            photonView.RPC("_AddItem", PhotonTargets.All, Core.ToByteArray(item), combine);
+        else _AddItem(Core.ToByteArray(item), combine);
     }
 
     [PunRPC]
@@ -50,6 +56,9 @@ public class InventoryNetwork : Photon.MonoBehaviour {
     }
 
     public void RemoveItem(FastItem item) {
+        if (NetworkObject && PhotonNetwork.inRoom)
+            photonView.RPC("_RemoveItem", PhotonTargets.All, Core.ToByteArray(item));
+        else _RemoveItem(Core.ToByteArray(item));
     }
 
     [PunRPC]

@@ -143,6 +143,7 @@ public class MenuGame : MonoBehaviour
 
     public void SetDialogeMessage(bool value, string message = "")
     {
+        dialogeMessage.SetMessage(value, message);
     }
 
     public void DisactiveDialogeMessage()

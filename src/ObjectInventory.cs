@@ -113,7 +113,7 @@ public class ObjectInventory : BaseInventory, IUsable
 
     public void Use()
     {
-        if (Core.player.PlayerStates != Player.States.Normal)
+        if (Core.player.PlayerStates != Player.States.Defolt)
             return;
 
         // Marks the container busy on the network before it is opened.

@@ -123,7 +123,7 @@ public class OtherCombineInventory : IUsable
 
     public void Use()
     {
-        if (Core.player.PlayerStates != Player.States.Normal)
+        if (Core.player.PlayerStates != Player.States.Defolt)
             return;
 
         // Generation counts as done only if every container has been generated.

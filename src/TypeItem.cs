@@ -1,0 +1,1 @@
+public enum TypeItem { none, weapon, food, health, clothes, coin, defibrillator }

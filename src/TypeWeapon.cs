@@ -1,0 +1,1 @@
+public enum TypeWeapon { melee, ranged }
