@@ -158,11 +158,11 @@ public static class Build
         return b;
     }
 
-    // A toggle (tab) with an image; its first child "Mark" is the selection mark the menus switch.
+    // A toggle (tab) with an image; its first child "Mark" ("*") is the selection mark the menus switch.
     public static Toggle Tab(Transform parent, string name, UnityAction<bool> changed = null)
     {
         var go = Img(parent, name).gameObject;
-        Ui("Mark", go.transform, false);
+        Label(go.transform, "Mark", "*").gameObject.SetActive(false);
         var t = go.AddComponent<Toggle>();
         if (changed != null)
             t.onValueChanged.AddListener(changed);

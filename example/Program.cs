@@ -188,6 +188,8 @@ public static class Program
         var img = t.GetComponent<Image>();
         if (img != null && img.type == Image.Type.Filled)
             s += " fill " + img.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
+        if (img != null && img.color != Color.white && img.color.a > 0)
+            s += string.Format(CultureInfo.InvariantCulture, " color ({0:0.#}, {1:0.#}, {2:0.#})", img.color.r, img.color.g, img.color.b);
         var toggle = t.GetComponent<Toggle>();
         if (toggle != null)
             s += toggle.isOn ? " [on]" : " [off]";

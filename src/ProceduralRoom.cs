@@ -90,7 +90,7 @@ public class ProceduralRoom : MonoBehaviour
         player.curentRoom = this;
         Open();
         if (player != Core.player) return;
-        MapMenu map = FindObjectOfType<MapMenu>();
+        MapMenu map = Core.hud != null ? Core.hud.GetComponentInChildren<MapMenu>(true) : null;
         if (map != null) map.AddRoom(this);
         Core.proceduralGenerate.ActiveNearRoom(this);
     }

@@ -2,33 +2,27 @@
 using System;
 using System.IO;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public static class Application
 {
-    public static class Application
-    {
-        internal static string path;
+    internal static string path;
 
-        // The folder named by the environment variable GAME_DATA, else save/ in the working folder.
-        public static string persistentDataPath
+    // The folder named by the environment variable GAME_DATA, else save/ in the working folder.
+    public static string persistentDataPath
+    {
+        get
         {
-            get
-            {
-                var p = Environment.GetEnvironmentVariable("GAME_DATA");
-                return path ??= Path.GetFullPath(string.IsNullOrEmpty(p) ? "save" : p);
-            }
+            var p = Environment.GetEnvironmentVariable("GAME_DATA");
+            return path ??= Path.GetFullPath(string.IsNullOrEmpty(p) ? "save" : p);
         }
-        public static void OpenURL(string url) => Console.WriteLine("Open URL: " + url);
-        public static void Quit() => Console.WriteLine("Application.Quit");
-        public static bool isMobilePlatform => false;
-        public static bool isEditor => false;
-        public static int targetFrameRate { get; set; } = -1;
     }
+    public static void OpenURL(string url) => Console.WriteLine("Open URL: " + url);
+}
 
-    public static class Screen
-    {
-        public static int width => 1280;
-        public static int height => 720;
-        public static float dpi => 160f;
-        public static int sleepTimeout { get; set; }
-    }
+public static class Screen
+{
+    public static int width => 1280;
+    public static int height => 720;
+    public static float dpi => 160f;
 }

@@ -2,80 +2,70 @@
 using System;
 using System.Collections;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Component : Object
 {
-    public class Component : Object
+    public GameObject gameObject { get; internal set; }
+    internal bool awoken, onEnabled, started;
+
+    public Transform transform => gameObject.transform;
+    public override string name { get => gameObject.name; set => gameObject.name = value; }
+    public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+
+    public T GetComponent<T>() => gameObject.GetComponent<T>();
+    public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+    public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
+    public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+    public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
+    public void BroadcastMessage(string methodName, object value = null) => gameObject.BroadcastMessage(methodName, value);
+
+    internal virtual bool Enabled => true;
+
+    // Engine hooks for the stand-in's own components, called each frame while active and enabled.
+    internal virtual void EngineFixedUpdate() { }
+    internal virtual void EngineUpdate() { }
+
+    // Brings Awake/OnEnable/OnDisable up to date with the object's state (deferred inside Engine.Build).
+    internal void Sync()
     {
-        public GameObject gameObject { get; internal set; }
-        internal bool awoken, onEnabled, started;
-
-        public Transform transform => gameObject.transform;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public bool CompareTag(string tag) => gameObject.tag == tag;
-
-        public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObject.GetComponentInChildren(type, includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>();
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
-        public void BroadcastMessage(string methodName, object value = null) => gameObject.BroadcastMessage(methodName, value);
-
-        internal virtual bool Enabled => true;
-
-        // Engine hooks for the stand-in's own components, called each frame while active and enabled.
-        internal virtual void EngineFixedUpdate() { }
-        internal virtual void EngineUpdate() { }
-
-        // Brings Awake/OnEnable/OnDisable up to date with the object's state (deferred inside Engine.Build).
-        internal void Sync()
+        if (destroyed || Engine.building > 0 && !onEnabled) return;
+        bool live = gameObject.live;
+        if (live && !awoken)
         {
-            if (destroyed || Engine.building > 0 && !onEnabled) return;
-            bool live = gameObject.live;
-            if (live && !awoken)
-            {
-                awoken = true;
-                Engine.Send(this, "Awake");
-                live = gameObject.live && !destroyed;
-            }
-            bool want = live && Enabled;
-            if (want == onEnabled) return;
-            onEnabled = want;
-            Engine.Send(this, want ? "OnEnable" : "OnDisable");
-            if (!want && !gameObject.activeH && this is MonoBehaviour m) m.StopAllCoroutines();
+            awoken = true;
+            Engine.Send(this, "Awake");
+            live = gameObject.live && !destroyed;
         }
+        bool want = live && Enabled;
+        if (want == onEnabled) return;
+        onEnabled = want;
+        Engine.Send(this, want ? "OnEnable" : "OnDisable");
+        if (!want && !gameObject.activeH && this is MonoBehaviour m) m.StopAllCoroutines();
     }
+}
 
-    public class Behaviour : Component
-    {
-        internal bool _enabled = true;
-        public bool enabled { get => _enabled; set { if (_enabled == value) return; _enabled = value; Sync(); } }
-        public bool isActiveAndEnabled => _enabled && gameObject.activeH;
-        internal override bool Enabled => _enabled;
-    }
+public class Behaviour : Component
+{
+    internal bool _enabled = true;
+    public bool enabled { get => _enabled; set { if (_enabled == value) return; _enabled = value; Sync(); } }
+    public bool isActiveAndEnabled => _enabled && gameObject.activeH;
+    internal override bool Enabled => _enabled;
+}
 
-    public class MonoBehaviour : Behaviour
-    {
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null) =>
-            Engine.StartRoutine(this, Engine.Send(this, methodName, value) as IEnumerator, methodName);
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.routines) if (c.owner == this && c.first == routine) c.done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(string methodName) { foreach (var c in Engine.routines) if (c.owner == this && c.name == methodName) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Engine.routines) if (c.owner == this) c.done = true; }
+public class MonoBehaviour : Behaviour
+{
+    public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
+    public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.routines) if (c.owner == this && c.first == routine) c.done = true; }
+    public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+    public void StopAllCoroutines() { foreach (var c in Engine.routines) if (c.owner == this) c.done = true; }
 
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            Engine.invokes.Add(new Engine.Later { owner = this, name = methodName, at = Time.now + time, rate = repeatRate });
-        public void CancelInvoke() { foreach (var i in Engine.invokes) if (i.owner == this) i.done = true; }
-        public void CancelInvoke(string methodName) { foreach (var i in Engine.invokes) if (i.owner == this && i.name == methodName) i.done = true; }
-        public bool IsInvoking() => Engine.invokes.Exists(i => i.owner == this && !i.done);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == this && !i.done && i.name == methodName);
+    public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
+    public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+        Engine.invokes.Add(new Engine.Later { owner = this, name = methodName, at = Time.now + time, rate = repeatRate });
+    public void CancelInvoke() { foreach (var i in Engine.invokes) if (i.owner == this) i.done = true; }
+    public void CancelInvoke(string methodName) { foreach (var i in Engine.invokes) if (i.owner == this && i.name == methodName) i.done = true; }
 
-        public static void print(object message) => Debug.Log(message);
-    }
+    public static void print(object message) => Debug.Log(message);
 }

@@ -1,20 +1,17 @@
 // Stand-in for the Unity engine: Debug, writing the log to stdout.
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public static class Debug
 {
-    public static class Debug
-    {
-        public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Log("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogError(object message) => Log("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception exception) => LogError(exception);
-        public static void LogException(Exception exception, Object context) => LogError(exception);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
-    }
+    public static void Log(object message) => Console.WriteLine(message);
+    public static void Log(object message, Object context) => Log(message);
+    public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+    public static void LogWarning(object message) => Log("Warning: " + message);
+    public static void LogWarning(object message, Object context) => LogWarning(message);
+    public static void LogError(object message) => Log("Error: " + message);
+    public static void LogError(object message, Object context) => LogError(message);
+    public static void LogException(Exception exception) => LogError(exception);
+    public static void LogException(Exception exception, Object context) => LogError(exception);
 }

@@ -3,138 +3,122 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public sealed class GameObject : Object
 {
-    public sealed class GameObject : Object
+    internal readonly List<Component> components = new();
+    internal bool asset, kept, activeH = true, _active = true;
+    public Transform transform { get; private set; }
+    public string tag = "Untagged";
+    public int layer;
+    public bool isStatic;
+
+    public GameObject() : this("New Game Object") { }
+    public GameObject(string name, params Type[] components)
     {
-        internal readonly List<Component> components = new List<Component>();
-        internal bool asset, kept, activeH = true, _active = true;
-        public Transform transform { get; private set; }
-        public string tag = "Untagged";
-        public int layer;
-        public bool isStatic;
+        this.name = name;
+        transform = new Transform();
+        Attach(transform);
+        Engine.all.Add(this);
+        foreach (var t in components) AddComponent(t);
+    }
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+    public GameObject gameObject => this;
+    public bool activeSelf => _active;
+    public bool activeInHierarchy => activeH;
+    internal bool live => activeH && !asset && !destroyed;
+
+    public void SetActive(bool value)
+    {
+        if (_active == value) return;
+        _active = value;
+        Refresh();
+    }
+
+    // Recomputes activeInHierarchy below this object and sends OnEnable/OnDisable where it changed.
+    internal void Refresh()
+    {
+        var p = transform.parent;
+        activeH = _active && (p == null || p.gameObject.activeH);
+        foreach (var c in components.ToArray()) c.Sync();
+        foreach (var ch in transform.children.ToArray()) ch.gameObject.Refresh();
+    }
+
+    internal void MakeAsset()
+    {
+        asset = true;
+        foreach (var ch in transform.children) ch.gameObject.MakeAsset();
+    }
+
+    internal void Attach(Component c)
+    {
+        c.gameObject = this;
+        components.Add(c);
+    }
+
+    public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+    public Component AddComponent(Type type)
+    {
+        foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+            foreach (var q in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                if (q != null && !q.IsAbstract && GetComponent(q) == null) AddComponent(q);
+        if (typeof(Transform).IsAssignableFrom(type))
         {
-            this.name = name;
-            transform = new Transform();
-            Attach(transform);
-            Engine.all.Add(this);
-            foreach (var t in components) AddComponent(t);
+            if (type.IsInstanceOfType(transform)) return transform;
+            var t = (Transform)Activator.CreateInstance(type);
+            t.gameObject = this;
+            t.Take(transform);
+            components[0] = transform = t;
+            return t;
         }
+        var c = (Component)Activator.CreateInstance(type, true);
+        Attach(c);
+        c.Sync();
+        return c;
+    }
 
-        public GameObject gameObject => this;
-        public bool activeSelf => _active;
-        public bool activeInHierarchy => activeH;
-        internal bool live => activeH && !asset && !destroyed;
+    public T GetComponent<T>()
+    {
+        foreach (var c in components) if (c is T t) return t;
+        return default;
+    }
+    public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+    public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public void SetActive(bool value)
+    internal IEnumerable<Component> Down(bool all)
+    {
+        if (!all && !activeH) yield break;
+        foreach (var c in components.ToArray()) yield return c;
+        foreach (var ch in transform.children.ToArray())
+            foreach (var c in ch.gameObject.Down(all)) yield return c;
+    }
+    public T GetComponentInChildren<T>(bool includeInactive = false) => Down(includeInactive).OfType<T>().FirstOrDefault();
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Down(includeInactive).OfType<T>().ToArray();
+    public T GetComponentInParent<T>() => GetComponent<T>() is T c ? c : transform.parent == null ? default : transform.parent.gameObject.GetComponentInParent<T>();
+
+    static IEnumerable<GameObject> Active() => Engine.all.Where(g => g.live).ToList();
+
+    // A name, or a path of names ("Canvas/HUD/Bar"; a leading '/' starts at a root).
+    public static GameObject Find(string name)
+    {
+        var parts = name.Trim('/').Split('/');
+        foreach (var g in Active())
         {
-            if (_active == value) return;
-            _active = value;
-            Refresh();
+            var t = g.transform;
+            int i = parts.Length - 1;
+            while (i >= 0 && t != null && t.name == parts[i]) { t = t.parent; i--; }
+            if (i < 0 && (t == null || !name.StartsWith("/"))) return g;
         }
+        return null;
+    }
 
-        // Recomputes activeInHierarchy below this object and sends OnEnable/OnDisable where it changed.
-        internal void Refresh()
-        {
-            var p = transform.parent;
-            activeH = _active && (p == null || p.gameObject.activeH);
-            foreach (var c in components.ToArray()) c.Sync();
-            foreach (var ch in transform.children.ToArray()) ch.gameObject.Refresh();
-        }
-
-        internal void MakeAsset()
-        {
-            asset = true;
-            foreach (var ch in transform.children) ch.gameObject.MakeAsset();
-        }
-
-        internal void Attach(Component c)
-        {
-            c.gameObject = this;
-            components.Add(c);
-        }
-
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type)
-        {
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var q in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (q != null && !q.IsAbstract && GetComponent(q) == null) AddComponent(q);
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                if (type.IsInstanceOfType(transform)) return transform;
-                var t = (Transform)Activator.CreateInstance(type);
-                t.gameObject = this;
-                t.Take(transform);
-                components[0] = transform = t;
-                return t;
-            }
-            var c = (Component)Activator.CreateInstance(type, true);
-            Attach(c);
-            c.Sync();
-            return c;
-        }
-
-        public T GetComponent<T>()
-        {
-            foreach (var c in components) if (c is T t) return t;
-            return default;
-        }
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
-
-        internal IEnumerable<Component> Down(bool all)
-        {
-            if (!all && !activeH) yield break;
-            foreach (var c in components.ToArray()) yield return c;
-            foreach (var ch in transform.children.ToArray())
-                foreach (var c in ch.gameObject.Down(all)) yield return c;
-        }
-        internal IEnumerable<Component> Up()
-        {
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var c in t.gameObject.components.ToArray()) yield return c;
-        }
-        public T GetComponentInChildren<T>(bool includeInactive = false) => Down(includeInactive).OfType<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Down(includeInactive).OfType<T>().ToArray();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => Down(includeInactive).FirstOrDefault(type.IsInstanceOfType);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Down(includeInactive).Where(type.IsInstanceOfType).ToArray();
-        public T GetComponentInParent<T>() => Up().OfType<T>().FirstOrDefault();
-        public T[] GetComponentsInParent<T>() => Up().OfType<T>().ToArray();
-        public Component GetComponentInParent(Type type) => Up().FirstOrDefault(type.IsInstanceOfType);
-
-        public bool CompareTag(string tag) => this.tag == tag;
-
-        static IEnumerable<GameObject> Active() => Engine.all.Where(g => g.live).ToList();
-
-        // A name, or a path of names ("Canvas/HUD/Bar"; a leading '/' starts at a root).
-        public static GameObject Find(string name)
-        {
-            var parts = name.Trim('/').Split('/');
-            foreach (var g in Active())
-            {
-                var t = g.transform;
-                int i = parts.Length - 1;
-                while (i >= 0 && t != null && t.name == parts[i]) { t = t.parent; i--; }
-                if (i < 0 && (t == null || !name.StartsWith("/"))) return g;
-            }
-            return null;
-        }
-        public static GameObject FindWithTag(string tag) => Active().FirstOrDefault(g => g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Active().Where(g => g.tag == tag).ToArray();
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var c in components.ToArray()) Engine.Send(c, methodName, value);
-        }
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            foreach (var c in Down(false)) Engine.Send(c, methodName, value);
-        }
+    public void SendMessage(string methodName, object value = null)
+    {
+        foreach (var c in components.ToArray()) Engine.Send(c, methodName, value);
+    }
+    public void BroadcastMessage(string methodName, object value = null)
+    {
+        foreach (var c in Down(false)) Engine.Send(c, methodName, value);
     }
 }

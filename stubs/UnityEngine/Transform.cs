@@ -2,119 +2,104 @@
 using System.Collections;
 using System.Collections.Generic;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public enum Space { World, Self }
+
+public class Transform : Component, IEnumerable
 {
-    public enum Space { World, Self }
+    internal Vector3 lp, ls = Vector3.one;
+    internal Quaternion lr = Quaternion.identity;
+    Transform p;
+    internal readonly List<Transform> children = new();
 
-    public class Transform : Component, IEnumerable
+    public Vector3 localPosition { get => lp; set => lp = value; }
+    public Quaternion localRotation { get => lr; set => lr = value; }
+    public Vector3 localScale { get => ls; set => ls = value; }
+    public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+    public Vector3 position { get => p == null ? lp : p.TransformPoint(lp); set => lp = p == null ? value : p.InverseTransformPoint(value); }
+    public Quaternion rotation { get => p == null ? lr : p.rotation * lr; set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value; }
+    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+    public Vector3 lossyScale => p == null ? ls : Vector3.Scale(p.lossyScale, ls);
+    public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+    public Vector3 right => rotation * Vector3.right;
+    public Vector3 up => rotation * Vector3.up;
+
+    public Transform parent { get => p; set => SetParent(value); }
+    public Transform root => p == null ? this : p.root;
+    public int childCount => children.Count;
+    public Transform GetChild(int index) => children[index];
+    public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+
+    public void SetParent(Transform parent) => SetParent(parent, true);
+    public void SetParent(Transform parent, bool worldPositionStays)
     {
-        internal Vector3 lp, ls = Vector3.one;
-        internal Quaternion lr = Quaternion.identity;
-        Transform p;
-        internal readonly List<Transform> children = new List<Transform>();
-
-        public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
-        public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
-        public Vector3 position { get => p == null ? lp : p.TransformPoint(lp); set => lp = p == null ? value : p.InverseTransformPoint(value); }
-        public Quaternion rotation { get => p == null ? lr : p.rotation * lr; set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value; }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => p == null ? ls : Vector3.Scale(p.lossyScale, ls);
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-
-        public Transform parent { get => p; set => SetParent(value); }
-        public Transform root => p == null ? this : p.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
-        public void SetParent(Transform parent, bool worldPositionStays)
+        Vector3 wp = position, ws = lossyScale;
+        Quaternion wr = rotation;
+        p?.children.Remove(this);
+        p = parent;
+        parent?.children.Add(this);
+        if (worldPositionStays)
         {
-            Vector3 wp = position, ws = lossyScale;
-            Quaternion wr = rotation;
-            p?.children.Remove(this);
-            p = parent;
-            parent?.children.Add(this);
-            if (worldPositionStays)
-            {
-                position = wp;
-                rotation = wr;
-                ls = parent == null ? ws : Div(ws, parent.lossyScale);
-            }
-            if (parent != null && parent.gameObject.asset) gameObject.MakeAsset();
-            gameObject.Refresh();
+            position = wp;
+            rotation = wr;
+            ls = parent == null ? ws : Div(ws, parent.lossyScale);
         }
-
-        internal void Unlink() { p?.children.Remove(this); p = null; }
-        internal void Link(Transform parent) { p = parent; parent.children.Add(this); }
-
-        // Stands in for the old transform when a RectTransform replaces it.
-        internal void Take(Transform old)
-        {
-            lp = old.lp; lr = old.lr; ls = old.ls; p = old.p;
-            if (p != null) p.children[p.children.IndexOf(old)] = this;
-            foreach (var c in old.children) { c.p = this; children.Add(c); }
-        }
-
-        public int GetSiblingIndex() => p == null ? 0 : p.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (p == null) return;
-            p.children.Remove(this);
-            p.children.Insert(Mathf.Clamp(index, 0, p.children.Count), this);
-        }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
-
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (var s in n.Split('/'))
-            {
-                t = t.children.Find(c => c.name == s);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
-        public Vector3 TransformPoint(Vector3 v)
-        {
-            var l = lp + lr * Vector3.Scale(ls, v);
-            return p == null ? l : p.TransformPoint(l);
-        }
-        public Vector3 InverseTransformPoint(Vector3 v)
-        {
-            var l = p == null ? v : p.InverseTransformPoint(v);
-            return Div(Quaternion.Inverse(lr) * (l - lp), ls);
-        }
-        public Vector3 TransformDirection(Vector3 v) => rotation * v;
-        public Vector3 InverseTransformDirection(Vector3 v) => Quaternion.Inverse(rotation) * v;
-
-        static Vector3 Div(Vector3 a, Vector3 b) =>
-            new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulers), relativeTo);
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
-        void Turn(Quaternion q, Space s)
-        {
-            if (s == Space.Self) lr = lr * q;
-            else rotation = q * rotation;
-        }
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
+        if (parent != null && parent.gameObject.asset) gameObject.MakeAsset();
+        gameObject.Refresh();
     }
 
-    public class RectTransform : Transform
+    internal void Unlink() { p?.children.Remove(this); p = null; }
+    internal void Link(Transform parent) { p = parent; parent.children.Add(this); }
+
+    // Stands in for the old transform when a RectTransform replaces it.
+    internal void Take(Transform old)
     {
-        public Vector2 sizeDelta = new Vector2(100, 100), anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+        lp = old.lp; lr = old.lr; ls = old.ls; p = old.p;
+        if (p != null) p.children[p.children.IndexOf(old)] = this;
+        foreach (var c in old.children) { c.p = this; children.Add(c); }
     }
+
+    public Transform Find(string n)
+    {
+        Transform t = this;
+        foreach (var s in n.Split('/'))
+        {
+            t = t.children.Find(c => c.name == s);
+            if (t == null) return null;
+        }
+        return t;
+    }
+
+    public Vector3 TransformPoint(Vector3 v)
+    {
+        var l = lp + lr * Vector3.Scale(ls, v);
+        return p == null ? l : p.TransformPoint(l);
+    }
+    public Vector3 InverseTransformPoint(Vector3 v)
+    {
+        var l = p == null ? v : p.InverseTransformPoint(v);
+        return Div(Quaternion.Inverse(lr) * (l - lp), ls);
+    }
+    public Vector3 TransformDirection(Vector3 v) => rotation * v;
+    public Vector3 InverseTransformDirection(Vector3 v) => Quaternion.Inverse(rotation) * v;
+
+    static Vector3 Div(Vector3 a, Vector3 b) =>
+        new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
+
+    public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulers), relativeTo);
+    public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(x, y, z), relativeTo);
+    public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
+    void Turn(Quaternion q, Space s)
+    {
+        if (s == Space.Self) lr = lr * q;
+        else rotation = q * rotation;
+    }
+}
+
+public class RectTransform : Transform
+{
+    public Vector2 sizeDelta = new Vector2(100, 100), anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
+    public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
+    public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
 }
