@@ -19,6 +19,7 @@ public static class Hud
         Capsule(p);
         p.Add<AudioSource>();
         p.Add<PhotonView>();
+        p.Add<Outline>().enabled = false;
         Anim(p, Clip("Roll", 0.45f, "StopRolling@0.4"), Clip("Grab", 0.5f, "StopGrab@0.4"), Clip("WakeUp", 1f, "AnimWakeUp@0.9"),
             Clip("Dead", 1f), Clip("Shoot", 0.6f, "StartAnimationAttack@0.15 Shoot@0.2 EndAnimationAttack@0.45"));
         var wm = p.Add<WeaponManager>();
@@ -135,6 +136,7 @@ public static class Hud
         ui.HUD = hud.gameObject;
         Stick(hud, "Joystick", "Move", 200);
         ui.attackJoystick = Stick(hud, "AttackJoystick", "Attack", 1080).gameObject;
+        ui.attackJoystick.SetActive(false);
         ui.attackButton = Pad<Image>(hud, "Attack", "Attack", ButtonArea.TypeButton.press).gameObject;
         ui.statusRolling = Img(Pad<Image>(hud, "Roll", "Rolling", ButtonArea.TypeButton.pressDown).transform, "Status", true);
         ui.take = Pad<Image>(hud, "Use", "Use", ButtonArea.TypeButton.onClick);

@@ -71,6 +71,7 @@ public static class Program
                     trigger.OnDrag(data);
                 else
                 {
+                    // A release over the pressed object is also a click, as in Unity.
                     trigger.OnPointerUp(data);
                     trigger.OnPointerClick(data);
                 }
@@ -151,7 +152,7 @@ public static class Program
         Console.WriteLine("[screen]");
         foreach (var root in Engine.Live.Where(g => g.transform.parent == null && g.activeSelf && g.GetComponent<RectTransform>() != null))
             ShowUi(root.transform, root.name);
-        Console.WriteLine("[world] scene " + SceneManager.GetActiveScene().name);
+        Console.WriteLine("[world] scene " + SceneManager.GetActiveScene().name + (Camera.main != null ? " camera " + P(Camera.main.transform.position) : ""));
         var p = Core.player;
         if (p != null)
         {
@@ -172,6 +173,9 @@ public static class Program
             var i = go.GetComponent<ContainerItem>();
             if (i != null && i.dropped)
                 Console.WriteLine("item " + i.item.GetItem().name + " " + P(go.transform.position));
+            var te = go.GetComponent<TutorialEnemy>();
+            if (te != null)
+                Console.WriteLine("target " + P(go.transform.position) + " health " + N(te.health) + (te.die ? " dead" : ""));
             var m = go.GetComponent<ShelterMap>();
             if (m != null)
                 Console.WriteLine("shelter " + m.scene + (m.scene == Core.gameManager.LastScene ? " current" : m.onActive ? " open" : " locked"));

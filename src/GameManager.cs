@@ -61,13 +61,13 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A new run from the first scene, with no scene behind it.
+    /// A new run from the first scene, with no scene behind it and the player's state reset (saved).
     /// </summary>
     public void GoStart()
     {
         Scene = Scenes[0];
         LastScene = string.Empty;
-        PlayerInformationStatic.SaveLocal();
+        Core.pis.Reset();
         SceneManager.LoadScene(Scene);
     }
 

@@ -1,10 +1,11 @@
 // Stand-in for the Unity engine: Animator parameters and clips whose events call methods on the object.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HumanBodyBones { Hips, LeftUpperLeg, RightUpperLeg, LeftLowerLeg, RightLowerLeg, LeftFoot, RightFoot, Spine, Chest, Neck, Head, LeftShoulder, RightShoulder, LeftUpperArm, RightUpperArm, LeftLowerArm, RightLowerArm, LeftHand, RightHand }
+    public enum HumanBodyBones { Hips, Spine, Chest, Neck, Head, LeftHand, RightHand }
 
     [Serializable]
     public class AnimationEvent
@@ -18,55 +19,38 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length;
-        public bool loop;
         public AnimationEvent[] events = new AnimationEvent[0];
         public void AddEvent(AnimationEvent evt) { Array.Resize(ref events, events.Length + 1); events[^1] = evt; }
     }
 
-    public class RuntimeAnimatorController : Object { }
-
+    // A clip named after a trigger plays once when it is set; one named after a bool loops while the bool is true.
     public class Animator : Behaviour
     {
-        // Host: the clips of this object, found by name (a trigger's, a bool's, or Play's).
+        // Host: the clips of this object.
         public List<AnimationClip> clips = new List<AnimationClip>();
-        public float speed = 1f;
         public int layerCount = 2;
-        public RuntimeAnimatorController runtimeAnimatorController;
 
         [Serializable]
-        class Playing { public AnimationClip clip; public float time; public string whileBool; public bool loop; }
+        class Playing { public AnimationClip clip; public float time; public string whileBool; }
 
         Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, int> ints = new Dictionary<string, int>();
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        List<string> triggers = new List<string>();
-        Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+        Dictionary<int, float> weights = new Dictionary<int, float>();
         List<Playing> playing = new List<Playing>();
 
-        public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public int GetInteger(string name) { return ints.TryGetValue(name, out var v) ? v : 0; }
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out var v) ? v : layerIndex == 0 ? 1f : 0f; }
-        public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
+        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
+        public void SetInteger(string name, int value) => ints[name] = value;
+        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
+        public void SetBool(string name, bool value) => bools[name] = value;
+        public float GetLayerWeight(int layerIndex) => weights.TryGetValue(layerIndex, out var v) ? v : layerIndex == 0 ? 1f : 0f;
+        public void SetLayerWeight(int layerIndex, float weight) => weights[layerIndex] = weight;
+        public void SetTrigger(string name) { var c = Clip(name); if (c != null) Begin(c, null); }
 
-        public void SetTrigger(string name)
-        {
-            var c = Clip(name);
-            if (c == null) { if (!triggers.Contains(name)) triggers.Add(name); }
-            else Begin(c, null, false);
-        }
-
-        public void Play(string stateName) { var c = Clip(stateName); if (c != null) Begin(c, null, c.loop); }
-        public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
-
-        public Transform GetBoneTransform(HumanBodyBones humanBoneId)
-        {
-            return Find(transform, humanBoneId.ToString()) ?? transform;
-        }
+        // A child named after the bone (e.g. "RightHand"), else this object.
+        public Transform GetBoneTransform(HumanBodyBones humanBoneId) => Find(transform, humanBoneId.ToString()) ?? transform;
 
         static Transform Find(Transform t, string name)
         {
@@ -74,41 +58,61 @@ namespace UnityEngine
             {
                 var c = t.GetChild(i);
                 if (c.name == name) return c;
-                var f = Find(c, name);
-                if (f != null) return f;
+                if (Find(c, name) is Transform f) return f;
             }
             return null;
         }
 
-        AnimationClip Clip(string name) { return clips.Find(c => c != null && c.name == name); }
+        AnimationClip Clip(string name) => clips.Find(c => c != null && c.name == name);
 
-        void Begin(AnimationClip c, string whileBool, bool loop)
+        void Begin(AnimationClip c, string whileBool)
         {
             playing.RemoveAll(p => p.clip == c);
-            playing.Add(new Playing { clip = c, whileBool = whileBool, loop = loop });
+            playing.Add(new Playing { clip = c, whileBool = whileBool });
         }
 
         internal override void EngineUpdate()
         {
             foreach (var kv in bools)
-            {
-                var c = Clip(kv.Key);
-                if (c == null) continue;
-                bool on = playing.Exists(p => p.clip == c);
-                if (kv.Value && !on) Begin(c, kv.Key, true);
-            }
-            float dt = Time.deltaTime * speed;
+                if (kv.Value && Clip(kv.Key) is AnimationClip c && !playing.Exists(p => p.clip == c)) Begin(c, kv.Key);
+            float dt = Time.deltaTime;
             foreach (var p in playing.ToArray())
             {
                 if (p.whileBool != null && !GetBool(p.whileBool)) { playing.Remove(p); continue; }
-                float t0 = p.time, t1 = t0 + dt, len = Mathf.Max(p.clip.length, 0.0001f);
-                bool end = t1 >= len;
-                foreach (var e in p.clip.events)
-                    if (e.time >= t0 && (e.time < t1 || end) && this != null && gameObject.activeInHierarchy)
-                        MessageCall.Send(gameObject, e.functionName, e);
-                if (!end) p.time = t1;
-                else if (p.loop) p.time = 0f;
-                else playing.Remove(p);
+                float t0 = p.time, t1 = t0 + dt, len = Mathf.Max(p.clip.length, 0.001f);
+                bool end = t1 >= len - 1e-4f;
+                Events(p.clip, t0, end ? float.MaxValue : t1);
+                p.time = t1;
+                if (!end) continue;
+                if (p.whileBool == null) { playing.Remove(p); continue; }
+                p.time = Mathf.Max(t1 - len, 0f);
+                Events(p.clip, 0f, p.time);
+            }
+        }
+
+        void Events(AnimationClip c, float from, float to)
+        {
+            foreach (var e in c.events)
+                if (e.time >= from && e.time < to && this != null && gameObject.activeInHierarchy) Fire(e);
+        }
+
+        // The method of that name on every behaviour of the object, given the event's parameter of the type it takes.
+        void Fire(AnimationEvent e)
+        {
+            foreach (var mb in GetComponents<MonoBehaviour>())
+            {
+                if (mb == null) continue;
+                MethodInfo m = null;
+                for (var k = mb.GetType(); m == null && k != typeof(MonoBehaviour); k = k.BaseType)
+                    m = Array.Find(k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                        x => x.Name == e.functionName && x.GetParameters().Length <= 1);
+                if (m == null) continue;
+                var ps = m.GetParameters();
+                var t = ps.Length == 0 ? null : ps[0].ParameterType;
+                object a = t == typeof(string) ? e.stringParameter : t == typeof(int) ? e.intParameter : t == typeof(float) ? e.floatParameter
+                    : t == typeof(AnimationEvent) ? e : e.objectReferenceParameter;
+                try { m.Invoke(mb, t == null ? null : new[] { a }); }
+                catch (TargetInvocationException x) { Debug.LogException(x.InnerException); }
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: silent audio (sources keep time, clips have a length, mixers hold values).
+// Stand-in for the Unity engine: silent audio (a source keeps time while its clip plays; clips have a length).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,52 +17,34 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, time;
-        public bool loop, mute, playOnAwake = true;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
+        public float volume = 1f;
+        public bool loop, playOnAwake = true;
         public bool isPlaying { get; private set; }
-        bool paused;
-
         // Host: the clip last given to PlayOneShot.
         public AudioClip lastOneShot;
+        float time;
+        bool started;
 
-        void OnEnable() { if (playOnAwake && clip != null) Play(); }
-
-        public void Play() { time = 0f; paused = false; isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; paused = false; time = 0f; }
-        public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
-        public void UnPause() { if (paused) { paused = false; isPlaying = true; } }
+        public void Play() { time = 0f; isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; }
 
         internal override void EngineUpdate()
         {
-            if (!isPlaying) return;
-            time += Engine.Step * pitch;
-            if (clip == null || time < clip.length) return;
+            if (!started) { started = true; if (playOnAwake) Play(); }
+            if (!isPlaying || (time += Engine.Step) < clip.length) return;
             if (loop) time = 0f;
-            else Stop();
+            else isPlaying = false;
         }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
     }
 }
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer;
-    }
-
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
-        public AudioMixerGroup outputAudioMixerGroup;
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
+        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
     }
 }

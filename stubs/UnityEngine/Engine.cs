@@ -255,7 +255,7 @@ public static partial class Engine
         var l = new List<FieldInfo>();
         for (var x = t; x != null && !bases.Contains(x); x = x.BaseType)
             l.InsertRange(0, x.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(f => all || !f.IsNotSerialized && Ser(f.FieldType)
+                .Where(f => all || !f.IsDefined(typeof(NonSerializedAttribute), false) && Ser(f.FieldType)
                     && (x.Assembly == stubs || !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))));
         return fieldCache[(t, all)] = l.ToArray();
     }

@@ -8,40 +8,15 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    // A listener whose target is an engine object keeps that target in a field, so Instantiate
-    // points a cloned event at the cloned target (as Unity does for listeners set in a scene).
-    [Serializable]
-    public class ListenerCall
-    {
-        public Object target;
-        public Delegate fn;
-
-        internal Delegate Get()
-        {
-            if (!ReferenceEquals(target, null) && !ReferenceEquals(fn.Target, target))
-                fn = Delegate.CreateDelegate(fn.GetType(), target, fn.Method);
-            return fn;
-        }
-    }
-
+    // Instantiate copies the listeners; one whose target is inside the cloned hierarchy then calls the clone.
     [Serializable]
     public abstract class UnityEventBase
     {
-        public List<ListenerCall> calls = new List<ListenerCall>();
-
-        protected void Add(Delegate d)
-        {
-            if (d != null) calls.Add(new ListenerCall { target = d.Target as Object, fn = d });
-        }
-
-        protected void Remove(Delegate d) { calls.RemoveAll(c => Equals(c.Get(), d)); }
-
+        List<Delegate> calls = new List<Delegate>();
+        protected void Add(Delegate d) { if (d != null) calls.Add(d); }
+        protected void Remove(Delegate d) { calls.Remove(d); }
+        protected Delegate[] Listeners() { return calls.ToArray(); }
         public void RemoveAllListeners() { calls.Clear(); }
-
-        protected IEnumerable<Delegate> Listeners()
-        {
-            foreach (var c in calls.ToArray()) yield return c.Get();
-        }
     }
 
     [Serializable]

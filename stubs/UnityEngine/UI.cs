@@ -20,25 +20,10 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
-        }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder;
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
-    }
+    public class Canvas : Behaviour { }
 }
 
 namespace UnityEngine.UI
@@ -46,7 +31,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class Text : Graphic
@@ -58,11 +42,8 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite;
         public Type type;
-        public FillMethod fillMethod = FillMethod.Radial360;
-        public bool preserveAspect;
         float fill = 1f;
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
@@ -88,9 +69,9 @@ namespace UnityEngine.UI
     {
         public bool allowSwitchOff;
         internal List<Toggle> toggles = new List<Toggle>();
-        public bool AnyTogglesOn() { return toggles.Exists(t => t != null && t.isOn); }
     }
 
+    // Turning a toggle on turns the others of its group off; the group's last one on stays on unless allowSwitchOff.
     public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
@@ -102,10 +83,9 @@ namespace UnityEngine.UI
         public ToggleGroup group
         {
             get => m_Group;
-            set { m_Group?.toggles.Remove(this); m_Group = value; if (value != null && !value.toggles.Contains(this)) value.toggles.Add(this); }
+            set { m_Group?.toggles.Remove(this); m_Group = value; value?.toggles.Add(this); }
         }
 
-        // As Unity: turning one on turns the others of its group off; the last one on stays on unless allowSwitchOff.
         public bool isOn
         {
             get => m_IsOn;
@@ -136,7 +116,7 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit = new SubmitEvent();
         public bool readOnly;
         public int characterLimit;
-        string m_Text = "";
+        [SerializeField] string m_Text = "";
 
         public string text
         {

@@ -1,0 +1,145 @@
+// Test helper: a fresh game through the start's own builders and input lines, one test at a time.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection { }
+
+public static class G
+{
+    public static string Data;
+    public static StringWriter Out;
+
+    public static string Scene => SceneManager.GetActiveScene().name;
+
+    // Static game state cleared, a save folder of its own (or the last one kept), "Start" loaded and run until the first
+    // game scene holds the player.
+    public static void Fresh(bool keepSave = false, string until = "Store")
+    {
+        Reset(keepSave);
+        Engine.Build(() =>
+        {
+            Hud.RegisterPlayer();
+            Prefabs.Register();
+        });
+        Scenes.Register();
+        Bunker.Register();
+        SceneManager.LoadScene("Start");
+        Until(() => Scene == until && (until == "Map" || Core.player != null && Core.hud != null));
+    }
+
+    // No scene at all: the engine and the game's static state cleared, a save folder of its own.
+    public static void Reset(bool keepSave = false)
+    {
+        if (!keepSave)
+            Directory.CreateDirectory(Data = Path.Combine(Path.GetTempPath(), "h10-" + Guid.NewGuid().ToString("N")));
+        Environment.SetEnvironmentVariable("GAME_DATA", Data);
+        Console.SetOut(Out = new StringWriter());
+        foreach (var f in typeof(Core).GetFields())
+            f.SetValue(null, null);
+        GameUI.acriveInventory = GameUI.acriveSetting = GameUI.pause = GameUI.isWrong = GameUI.endTutorial = false;
+        GameUI.messageBox = null;
+        GameManager.sceneObject = ADSManager.isInitialized = false;
+        ADSManager.instance = null;
+        PurchaseManager.instance = null;
+        MapUI.instance = null;
+        GridSlotsSystem.curentItem = null;
+        PlayerInformationStatic.gameState = null;
+        typeof(DefibrillatorMenu).GetField("showAds", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        JoystickManager.ResetAxis();
+        Advertisement.NextResult = ShowResult.Finished;
+        PhotonNetwork.LeaveRoom();
+        PhotonNetwork.Disconnect();
+        PhotonNetwork.offlineMode = false;
+        Engine.Reset();
+        NetworkTime.Start();
+    }
+
+    // Runs frames until the condition holds (at most the given seconds of game time).
+    public static void Until(Func<bool> done, float seconds = 10)
+    {
+        for (float t = 0; !done(); t += Engine.Step)
+        {
+            if (t > seconds)
+                Assert.Fail("timed out; log:\n" + Tail());
+            Engine.Frame();
+        }
+    }
+
+    static readonly MethodInfo command = typeof(Program).GetMethod("Command", BindingFlags.NonPublic | BindingFlags.Static);
+
+    // Input lines as the start reads them: each runs its command, then one frame.
+    public static void Do(params string[] lines)
+    {
+        foreach (var line in lines)
+        {
+            try
+            {
+                command.Invoke(null, new object[] { line.Split(' ', StringSplitOptions.RemoveEmptyEntries) });
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+            Engine.Frame();
+        }
+    }
+
+    public static GameObject Find(string path) => Program.Find(path);
+
+    public static bool Shown(string path) => Find(path).activeInHierarchy;
+
+    public static string Text(string path) => Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+    public static T One<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+
+    // A catalogue item put into the backpack, as a pickup would.
+    public static FastItem Give(int index)
+    {
+        var item = Core.inventory.allItems[index].GetFastItem();
+        Assert.True(Core.pis.inventory.AddItem(item));
+        return item;
+    }
+
+    // The input path of an object ("Canvas/HUD/Use", "Slot(Clone)#2" for the third of that name).
+    public static string PathOf(GameObject go)
+    {
+        var t = go.transform;
+        if (t.parent == null)
+            return t.name;
+        int k = 0;
+        for (int i = 0; i < t.parent.childCount && t.parent.GetChild(i) != t; i++)
+            k += t.parent.GetChild(i).name == t.name ? 1 : 0;
+        return PathOf(t.parent.gameObject) + "/" + t.name + (k > 0 ? "#" + k : "");
+    }
+
+    // Clicks the backpack or container slot that shows this item (after a pause, so it is no double click).
+    public static void ClickSlot(FastItem item) =>
+        Do("wait 0.5", "click " + PathOf(UnityEngine.Object.FindObjectsOfType<EquipItem>().First(e => e.item == item).gameObject));
+
+    // Walks the player with the keyboard axes until it is within the distance of the point.
+    public static void WalkTo(Vector3 to, float within = 1.5f, float seconds = 20)
+    {
+        for (float t = 0; ; t += Engine.Step)
+        {
+            var d = to - Core.player.transform.position;
+            d.y = 0;
+            if (d.magnitude <= within)
+                break;
+            if (t > seconds)
+                Assert.Fail("not reached " + to + " from " + Core.player.transform.position);
+            d = d.normalized;
+            Do(FormattableString.Invariant($"axis Move {d.x} {d.z}"));
+        }
+        Do("axis Move 0 0");
+    }
+
+    public static string Tail() => string.Join("\n", Out.ToString().Split('\n').TakeLast(40));
+}

@@ -1,0 +1,415 @@
+// One test per job of the design, each run from the start on input lines.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+
+[Collection("engine")]
+public class Jobs
+{
+    static Player P => Core.player;
+
+    // The clip an AudioSource last played as a one-shot (a host field of the stand-in).
+    static string OneShot(AudioSource s) => (typeof(AudioSource).GetField("lastOneShot")?.GetValue(s) as AudioClip)?.name;
+
+    [Fact]
+    public void J01_StartLoadsNewGameAndGoesOn()
+    {
+        G.Fresh();
+        Assert.Equal("Store", G.Scene);
+        Assert.Equal(1, Core.pis.level.Value);
+        Assert.Equal(100, Core.pis.health);
+        Assert.NotNull(PlayerInformationStatic.gameState);
+        Assert.True(PlayerPrefs.HasKey(PlayerInformationStatic.key));
+        Assert.NotNull(ADSManager.instance);
+        Assert.Same(Core.gameManager, G.One<GameManager>());
+    }
+
+    [Fact]
+    public void J02_TouchAndKeyboardFeedJoystickManager()
+    {
+        G.Fresh();
+        G.Do("touch Canvas/HUD/Joystick down 200 200", "touch Canvas/HUD/Joystick drag 300 200");
+        Assert.Equal(1f, JoystickManager.GetAxis("Move").x, 2);
+        G.Do("touch Canvas/HUD/Joystick up");
+        Assert.Equal(Vector2.zero, JoystickManager.GetAxis("Move"));
+        G.Do("axis Move 0 1");
+        Assert.Equal(1f, JoystickManager.GetAxis("Move").y);
+        G.Do("axis Move 0 0", "touch Canvas/HUD/Inventory up");
+        Assert.True(GameUI.acriveInventory);
+        G.Do("key Inventory down", "key Inventory up");
+        Assert.False(GameUI.acriveInventory);
+    }
+
+    [Fact]
+    public void J03_WalkAndRoll()
+    {
+        G.Fresh();
+        var start = P.transform.position;
+        var cam = P.mainCamera.transform.position;
+        G.Do("touch Canvas/HUD/Joystick down 200 200", "touch Canvas/HUD/Joystick drag 300 200", "wait 1");
+        Assert.InRange(P.transform.position.x - start.x, 4f, 7f);
+        Assert.True(P.mainCamera.transform.position.x > cam.x + 2);
+        G.Do("touch Canvas/HUD/Roll down");
+        Assert.Equal(Player.States.Rolling, P.PlayerStates);
+        Assert.Equal(90f, P.statusRolling, 0);
+        G.Do("wait 1");
+        Assert.Equal(Player.States.Defolt, P.PlayerStates);
+        Assert.InRange(P.statusRolling, 92f, 99f);
+    }
+
+    [Fact]
+    public void J09_ArmourDeathRevivalAndNewRun()
+    {
+        G.Fresh();
+        var helmet = G.Give(50);
+        Core.pis.inventory.UseItem(helmet, false);
+        float status = helmet.status;
+        P.DamageMessage(40, null);
+        Assert.InRange(Core.pis.health, 61f, 99f);
+        Assert.True(helmet.status < status);
+        Core.pis.defibrillator = 1;
+        P.DamageMessage(500, null);
+        Assert.True(P.die);
+        G.Do("wait 0.1");
+        Assert.True(G.Shown("Canvas/Revival"));
+        G.Do("click Canvas/Revival/Use", "wait 1.5");
+        Assert.False(P.die);
+        Assert.Equal(0, Core.pis.defibrillator);
+        Assert.Equal(Core.pis.maxHealth.Value, Core.pis.health);
+        P.DamageMessage(500, null);
+        G.Do("wait 0.1", "click Canvas/Revival/Die");
+        Assert.True(G.Shown("Canvas/Dead"));
+        G.Do("click Canvas/Dead/Continue");
+        G.Until(() => Core.player != null && !Core.player.die);
+        Assert.Equal("Store", G.Scene);
+    }
+
+    [Fact]
+    public void J10_HungerHurtsAndEatingRestores()
+    {
+        G.Fresh();
+        Core.pis.food = new SafeFloat(0.2f);
+        G.Do("wait 5");
+        Assert.Equal(0f, Core.pis.food.Value);
+        Assert.InRange(Core.pis.health, 99f, 99.9f);
+        Assert.Equal("0", G.Text("Canvas/HUD/Information/Food"));
+        Assert.Equal(Color.red, G.Find("Canvas/HUD/Information/Food").GetComponent<UnityEngine.UI.Text>().color);
+        var meat = G.Give(0);
+        G.Do("key Inventory down", "key Inventory up");
+        G.ClickSlot(meat);
+        G.Do("click Canvas/Inventory/Backpack/Info/Actions/Use");
+        Assert.InRange(Core.pis.food.Value, 29.9f, 30f);
+        Assert.DoesNotContain(meat, Core.pis.inventory.items);
+    }
+
+    [Fact]
+    public void J11_LevelUpAndAbilityUpgrade()
+    {
+        G.Fresh();
+        P.Killed(250);
+        Assert.Equal(2, Core.pis.level.Value);
+        Assert.Equal(1, Core.pis.ability.Value);
+        G.Do("wait 0.1");
+        Assert.True(G.Shown("Canvas/HUD/LevelUp"));
+        Assert.Equal("2", G.Text("Canvas/HUD/Level/Text"));
+        Assert.InRange(G.Find("Canvas/HUD/Level/Bar").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.2f, 0.25f);
+        G.Do("wait 5");
+        Assert.False(G.Shown("Canvas/HUD/LevelUp"));
+        G.Do("key Inventory down", "key Inventory up", "click Canvas/Inventory/Tabs/Abilities", "click Canvas/Inventory/Abilities/Tabs/Speed");
+        Assert.True(G.Shown("Canvas/Inventory/Abilities/Speed"));
+        G.Do("click Canvas/Inventory/Abilities/Speed/Speed");
+        Assert.Equal("0/5", G.Text("Canvas/Inventory/Abilities/Info/Level"));
+        G.Do("click Canvas/Inventory/Abilities/Info/Upgrade");
+        Assert.Equal(1, Core.pis.speedUpAbility.curent);
+        Assert.Equal(0, Core.pis.ability.Value);
+        Assert.False(G.Shown("Canvas/Inventory/Abilities/Info/Upgrade"));
+        Assert.Equal(7f, P._speedMove);
+    }
+
+    [Fact]
+    public void J15_BackpackEquipDropAndPickUp()
+    {
+        G.Fresh();
+        var hoodie = G.Give(44);
+        var pipe = G.Give(21);
+        var water = G.Give(8);
+        G.Do("key Inventory down", "key Inventory up");
+        Assert.True(G.Shown("Canvas/Inventory/Backpack/Slots"));
+        G.ClickSlot(hoodie);
+        G.Do("click Canvas/Inventory/Backpack/Info/Actions/Use");
+        Assert.Equal(30f, Core.pis.inventory.maxWeigth);
+        Assert.True(P.clothesAll[Core.inventory.allItems[44].indexClothes].activeSelf);
+        G.ClickSlot(pipe);
+        G.Do("click Canvas/Inventory/Backpack/Info/Actions/Use");
+        Assert.Same(pipe, P.weapon.weaponObj.item);
+        G.ClickSlot(water);
+        G.Do("click Canvas/Inventory/Backpack/Info/Actions/Drop", "key Inventory down", "key Inventory up");
+        Assert.DoesNotContain(water, Core.pis.inventory.items);
+        var dropped = UnityEngine.Object.FindObjectsOfType<ContainerItem>().Single(c => c.dropped);
+        G.Do("wait 0.1", "key Use down", "key Use up", "wait 0.1");
+        Assert.True(dropped == null);
+        Assert.Contains(water, Core.pis.inventory.items);
+    }
+
+    [Fact]
+    public void J16_GameMenuTabsNicknameCoinsBadges()
+    {
+        G.Fresh();
+        Core.pis.coins = new SafeInt(12);
+        Core.pis.ability = new SafeInt(2);
+        G.Do("key Inventory down", "key Inventory up", "click Canvas/Inventory/Tabs/Equipment");
+        Assert.True(G.Shown("Canvas/Inventory/Equipment"));
+        Assert.False(G.Shown("Canvas/Inventory/Backpack"));
+        G.Do("click Canvas/Inventory/Equipment/EditName", "type Canvas/Inventory/Title Survivor");
+        Assert.Equal("Survivor", Core.pis.nickName);
+        Assert.Equal("12", G.Text("Canvas/Inventory/Coins"));
+        Assert.Equal("0", G.Text("Canvas/Inventory/Defibrillators"));
+        Assert.True(G.Shown("Canvas/Inventory/Tabs/Abilities/Count"));
+        Assert.Equal("2", G.Find("Canvas/Inventory/Tabs/Abilities/Count").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.False(G.Shown("Canvas/Inventory/Tabs/Shop/Count"));
+    }
+
+    [Fact]
+    public void J17_MailItemsTakenOneByOne()
+    {
+        G.Fresh();
+        G.Do("click Canvas/DailyGift/Take");
+        Assert.Equal(50, Core.pis.coins.Value);
+        Core.pis.mail.AddItem(new FastItem(8, 2));
+        var water = Core.pis.mail.items.Single(i => i.index == 8);
+        Assert.Equal(2, water.count);
+        G.Do("key Inventory down", "key Inventory up", "click Canvas/Inventory/Tabs/Shop");
+        var slot = G.One<MailMenu>().mailItems.Single(m => m.fastItem == water);
+        G.Do("click " + G.PathOf(slot.gameObject) + "/Take");
+        Assert.Equal(1, water.count);
+        Assert.Equal(1, Core.pis.inventory.items.Single(i => i.index == 8).count);
+        G.Do("click " + G.PathOf(slot.gameObject) + "/Take");
+        Assert.DoesNotContain(water, Core.pis.mail.items);
+        Assert.Equal(2, Core.pis.inventory.items.Single(i => i.index == 8).count);
+        Assert.False(slot.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J18_TvAdGivesGiftsIntoMail()
+    {
+        G.Fresh();
+        G.Do("click Canvas/DailyGift/Take");
+        Func<int> all = () => Core.pis.mail.items.Sum(i => i.count) + Core.pis.coins.Value + Core.pis.defibrillator;
+        int before = all();
+        G.WalkTo(G.Find("TV").transform.position, 2);
+        G.Do("key Use down", "key Use up", "wait 0.1");
+        Assert.True(G.Shown("Canvas/Gifts"));
+        var gifts = Core.hud.GetGiftsMenu.fastItems.ToList();
+        Assert.NotEmpty(gifts);
+        G.Do("click Canvas/Gifts/Take");
+        Assert.False(G.Shown("Canvas/Gifts"));
+        Assert.Equal(before + gifts.Sum(i => i.count), all());
+    }
+
+    [Fact]
+    public void J19_DailyGiftOncePerDayAndRateUs()
+    {
+        G.Fresh();
+        Assert.True(G.Shown("Canvas/DailyGift"));
+        G.Do("click Canvas/DailyGift/Take");
+        Assert.False(G.Shown("Canvas/DailyGift"));
+        PlayerPrefs.SetInt("RateUs", 9);
+        G.Fresh(true);
+        Assert.False(G.Shown("Canvas/DailyGift"));
+        Assert.True(G.Shown("Canvas/RateUs"));
+        Assert.False(G.Shown("Canvas/HUD"));
+        G.Do("click Canvas/RateUs/Never");
+        Assert.Equal(-1, PlayerPrefs.GetInt("RateUs"));
+        Assert.True(G.Shown("Canvas/HUD"));
+    }
+
+    [Fact]
+    public void J20_SettingsPauseFpsSocialButtons()
+    {
+        G.Fresh();
+        G.Do("wait 1");
+        Assert.InRange(int.Parse(G.Text("Canvas/HUD/FPS")), 45, 55);
+        G.Do("touch Canvas/HUD/Setting up");
+        Assert.True(G.Shown("Canvas/Setting"));
+        Assert.True(GameUI.acriveSetting);
+        var pos = P.transform.position;
+        G.Do("axis Move 1 0", "wait 0.5", "axis Move 0 0");
+        Assert.Equal(pos.x, P.transform.position.x, 1);
+        G.Do("click Canvas/Setting/Leaderboard", "click Canvas/Setting/Achievements", "click Canvas/Setting/Close");
+        Assert.Contains("Social: leaderboard", G.Out.ToString());
+        Assert.Contains("Social: achievements", G.Out.ToString());
+        Assert.True(G.Shown("Canvas/HUD"));
+        Assert.False(GameUI.acriveSetting);
+    }
+
+    [Fact]
+    public void J21_WorldMapShelters()
+    {
+        G.Fresh();
+        G.WalkTo(G.Find("Exit").transform.position, 2);
+        G.Do("key Use down", "key Use up");
+        G.Until(() => G.Scene == "Map");
+        G.Do("wait 0.1");
+        Assert.True(G.Find("Bunker1").GetComponent<ShelterMap>().onActive);
+        Assert.False(G.Find("Bunker2").GetComponent<ShelterMap>().onActive);
+        G.Do("tap Bunker2");
+        Assert.False(G.Shown("Canvas/Dialogue"));
+        var cam = Camera.main.transform.position;
+        G.Do("touch Canvas/Drag down 600 300", "touch Canvas/Drag drag 700 300", "wait 0.5");
+        Assert.True(Camera.main.transform.position.x > cam.x);
+        G.Do("touch Canvas/Drag up", "tap Bunker1");
+        Assert.Equal("Bunker 1", G.Text("Canvas/Dialogue/Name"));
+        Assert.True(G.Shown("Canvas/Dialogue/Level3"));
+        G.Do("click Canvas/Dialogue/Go");
+        G.Until(() => G.Scene == "Bunker1" && Core.player != null);
+    }
+
+    [Fact]
+    public void J22_SpawnAtPointOfSceneComeFrom()
+    {
+        G.Fresh();
+        Assert.InRange((P.transform.position - Vector3.zero).magnitude, 0, 3);
+        Core.gameManager.GoToScene("Map");
+        G.Until(() => G.Scene == "Map");
+        G.Do("wait 0.1", "click Canvas/Exit");
+        G.Until(() => G.Scene == "Store" && Core.player != null);
+        Assert.InRange((P.transform.position - new Vector3(0, 0, 7)).magnitude, 0, 3);
+    }
+
+    [Fact]
+    public void J23_SaveAndLoadWholeState()
+    {
+        G.Fresh();
+        G.Do("click Canvas/DailyGift/Take");
+        var hoodie = G.Give(44);
+        Core.pis.inventory.UseItem(hoodie, false);
+        G.Give(8);
+        Core.pis.tutorialCompleted = true;
+        Core.pis.nickName = "Kept";
+        Core.pis.speedUpAbility.AddAbility();
+        Core.pis.SetDictionaryShelters("shelter236", true);
+        P.Killed(250);
+        Core.gameManager.GoToScene("Map");
+        G.Until(() => G.Scene == "Map");
+        G.Fresh(true, "Map");
+        Assert.Equal("Kept", Core.pis.nickName);
+        Assert.Equal(50, Core.pis.coins.Value);
+        Assert.Equal(2, Core.pis.level.Value);
+        Assert.Equal(1, Core.pis.speedUpAbility.curent);
+        Assert.True(Core.pis.GetDictionaryShelters("shelter236"));
+        Assert.Equal(new[] { 44, 8 }, Core.pis.inventory.items.Select(i => i.index));
+        Assert.Equal(44, Core.pis.inventory.equipment[0].index);
+        Assert.Equal(2, Core.pis.mail.items.Count);
+        G.Do("wait 0.1");
+        Assert.True(G.Find("Bunker2").GetComponent<ShelterMap>().onActive);
+    }
+
+    [Fact]
+    public void J24_TutorialTargetHintDeathAndNickname()
+    {
+        G.Fresh();
+        G.Do("touch Canvas/HUD/Setting up", "click Canvas/Setting/Tutorial");
+        G.Until(() => G.Scene == "Tutorial" && Core.player != null && Core.hud != null);
+        Assert.Equal(26, Core.pis.inventory.equipment[1].index);
+        G.Do("wait 0.1");
+        Assert.Equal("Tutorial", G.Text("Canvas/NameLevel/Text"));
+        var target = G.One<TutorialEnemy>();
+        G.WalkTo(target.transform.position, 1.6f);
+        G.Do("key Attack down");
+        G.Until(() => target.die, 10);
+        G.Do("key Attack up", "wait 0.1");
+        Assert.True(G.Shown("Canvas/TutorialLevelUp"));
+        P.DamageMessage(1000, null);
+        G.Do("wait 0.1");
+        Assert.True(G.Shown("Canvas/TutorialDead"));
+        G.Do("click Canvas/TutorialDead/End");
+        G.Until(() => G.Scene == "Store" && Core.hud != null);
+        Assert.True(Core.pis.tutorialCompleted);
+        G.Do("wait 0.1");
+        Assert.True(G.Shown("Canvas/TutorialHUD/InputName"));
+        G.Do("type Canvas/TutorialHUD/InputName/Name Rookie", "click Canvas/TutorialHUD/InputName/Save");
+        Assert.Equal("Rookie", Core.pis.nickName);
+        Assert.False(G.Shown("Canvas/TutorialHUD/InputName"));
+    }
+
+    [Fact]
+    public void J25_OnlineBoxPanelAndRoom()
+    {
+        G.Fresh();
+        G.WalkTo(G.Find("OnlineBox").transform.position, 2);
+        G.Do("key Use down", "key Use up");
+        Assert.True(G.Shown("Canvas/Online"));
+        Assert.True(GameUI.pause);
+        G.Do("click Canvas/Online/Close");
+        Assert.False(G.Shown("Canvas/Online"));
+        Assert.False(GameUI.pause);
+        PhotonNetwork.offlineMode = false;
+        PhotonNetwork.ConnectUsingSettings("1");
+        PhotonNetwork.JoinOrCreateRoom("room", null, null);
+        Core.gameManager.GoToScene("Store");
+        G.Until(() => Core.onlineGame != null && Core.player != null && Core.hud != null);
+        G.Do("wait 0.1");
+        Assert.Single(Core.onlineGame.playersInfo);
+        Assert.True(G.Shown("Canvas/HUD/ExitOnline"));
+        G.Do("click Canvas/HUD/ExitOnline", "click Canvas/ExitOnline/Yes");
+        Assert.False(PhotonNetwork.inRoom);
+        G.Until(() => Core.player != null && Core.hud != null);
+        Assert.Null(Core.onlineGame);
+        Assert.Equal("Store", G.Scene);
+    }
+
+    [Fact]
+    public void J26_MusicInterfaceShotAndStepSounds()
+    {
+        G.Fresh();
+        G.Do("wait 1");
+        Assert.True(Core.sound.audioMusic.isPlaying);
+        Assert.Equal("music", Core.sound.audioMusic.clip.name);
+        G.Do("key Inventory down", "key Inventory up");
+        Assert.Equal("open", OneShot(Core.sound.audioSound));
+        G.Do("key Inventory down", "key Inventory up", "axis Move 1 0", "wait 1", "axis Move 0 0");
+        Assert.Equal("step", OneShot(P.GetComponent<AudioSource>()));
+        G.Do("key Attack down", "wait 0.5", "key Attack up");
+        Assert.Equal("punch", OneShot(P.weapon.hand[0].GetComponent<AudioSource>()));
+    }
+
+    [Fact]
+    public void J27_BreakToastAndDescriptionRows()
+    {
+        G.Fresh();
+        var helmet = G.Give(50);
+        Core.pis.inventory.UseItem(helmet, false);
+        helmet.status = 0.1f;
+        P.DamageMessage(20, null);
+        Assert.DoesNotContain(helmet, Core.pis.inventory.items);
+        var toast = G.Find("Canvas/Messages/Message(Clone)");
+        Assert.Contains("Army helmet", toast.GetComponent<Message>().text.text);
+        G.Do("wait 3.1");
+        Assert.True(toast == null);
+        var knife = G.Give(20);
+        knife.status = 55;
+        G.Do("key Inventory down", "key Inventory up");
+        G.ClickSlot(knife);
+        var rows = G.Find("Canvas/Inventory/Backpack/Info/Rows").GetComponentsInChildren<DescriptionItem>().Select(d => d.text.text).ToList();
+        Assert.Equal(new[] { "0.3 kg", "55%" }, rows);
+    }
+
+    [Fact]
+    public void J28_NetworkTimeUsedByAdCooldownBoostAndSave()
+    {
+        G.Fresh();
+        Assert.InRange((DateTime.Now - TimeManager.DataNet).TotalMinutes, -1, 1);
+        Core.pis.SetBoostTime(TimeManager.DataNet.AddHours(1));
+        P.Killed(50);
+        Assert.Equal(100, Core.pis.score.Value);
+        P.DamageMessage(500, null);
+        G.Do("wait 0.1", "click Canvas/Revival/ADS", "wait 0.1");
+        G.Until(() => !P.die, 3);
+        Assert.InRange((DateTime.Parse(PlayerPrefs.GetString("TimeADS")) - TimeManager.DataNet).TotalHours, 1.99, 2.01);
+        P.DamageMessage(500, null);
+        G.Do("wait 0.1");
+        Assert.False(G.Shown("Canvas/Revival/ADS"));
+    }
+}
