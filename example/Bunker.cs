@@ -73,8 +73,6 @@ public static partial class Bunker
         SceneManager.Register(scene, () =>
         {
             var ui = Hud.Canvas();
-            if (ui.otherHealthBar == null)
-                ui.otherHealthBar = ui.GetComponentInChildren<OtherHealthBar>();
             var go = Obj("ProceduralGenerate");
             go.Add<PhotonView>();
             go.Add<NavMeshSurface>();

@@ -21,7 +21,7 @@ public static class Hud
         p.Add<PhotonView>();
         p.Add<Outline>().enabled = false;
         Anim(p, Clip("Roll", 0.45f, "StopRolling@0.4"), Clip("Grab", 0.5f, "StopGrab@0.4"), Clip("WakeUp", 1f, "AnimWakeUp@0.9"),
-            Clip("Dead", 1f), Clip("Shoot", 0.6f, "StartAnimationAttack@0.15 Shoot@0.2 EndAnimationAttack@0.45"));
+            Clip("Dead", 1f), Clip("Shoot", 0.6f, "StartAnimationAttack@0.15 Shoot@0.2 EndAnimationAttack@0.45"), Clip("Direction", 0.5f, "Step@0.25"));
         var wm = p.Add<WeaponManager>();
         wm.point = Obj("WeaponPoint", p.transform, new Vector3(0.4f, 1, 0.6f)).transform;
         wm.aimpivot = wm.point;
@@ -153,7 +153,7 @@ public static class Hud
         var level = Ui("Level", hud).Add<LevelBar>();
         level.text = Label(level.transform, "Text");
         level.slider = Img(level.transform, "Bar", true);
-        var bars = Ui("Bars", hud).Add<OtherHealthBar>();
+        var bars = ui.otherHealthBar = Ui("Bars", hud).Add<OtherHealthBar>();
         bars.barPref = healthBar;
         bars.needObjectPref = UiPrefab("NeedHealth");
         bars.needObjectPref.Add<Image>().sprite = Blank;

@@ -20,6 +20,7 @@ public static partial class Prefabs
     static partial void SetItem(ItemObject item)
     {
         var go = Prefab(item.name);
+        go.layer = 2;
         Body(go, true);
         var box = Box(go, new Vector3(0.6f, 0.4f, 0.8f), false, new Vector3(0, 0, 0.4f));
         go.Add<ContainerItem>();
@@ -69,7 +70,8 @@ public static partial class Prefabs
             Resources.Register("Loot/" + n, Container(Prefab(n), n.StartsWith("Loot") ? "Bag" : n, loot, 1, 3).gameObject);
 
         var punch = Clip("Punch", 0.8f, "StartAnimationAttack@0.3 EndAnimationAttack@0.6");
-        var shoot = Clip("Shoot", 0.5f, "Shoot@0.25");
+        var shoot = Clip("Shoot", 1f, "Shoot@0.3");
+        var swing = Clip("Punch", 1.2f, "StartAnimationAttack@0.5 EndAnimationAttack@0.8");
         var jump = Clip("JumpAttack", 1f, "JumpAttack@0.6 EndAnimationAttack@0.9");
 
         var sz = Mob<SimpleZombie>("SimpleZombie", "Zombie", 60, 2.5f, food, punch);
@@ -86,63 +88,64 @@ public static partial class Prefabs
         sb.jumpAttack = Area(0, 6, 8, 15, dust);
 
         var jm = Mob<JumperMutant>("JumperMutant", "Mutant", 80, 4, mutant, punch,
-            Clip("JumpAttack", 1f, "SetMoveJump=0@0.1 StartAnimationAttack@0.3 SetMoveJump=1@0.6 EndAnimationAttack@0.8"));
-        jm.defoltWeapon = Attack(jm, 0, 2, Arm<EnemyParticleWeapon>(jm.gameObject, "Claws", 8, 14, "Punch"));
+            Clip("JumpAttack", 1f, "SetMoveJump=0@0.1 StartAnimationAttack@0.2 SetMoveJump=1@0.26 EndAnimationAttack@0.6"));
+        jm.defoltWeapon = Attack(jm, 0, 2.2f, Arm<EnemyParticleWeapon>(jm.gameObject, "Claws", 8, 14, "Punch"));
         jm.jumpDistation = 6;
 
-        var sr = Mob<SimpleRaider>("SimpleRaider", "Raider", 70, 3, raider, punch);
-        sr.weapons = new[] { Melee(sr, "Bat", 8, 14), Melee(sr, "Knife", 6, 10) };
+        var sr = Mob<SimpleRaider>("SimpleRaider", "Raider", 70, 3, raider, swing);
+        sr.weapons = new[] { Melee(sr, "Bat", 5, 9), Melee(sr, "Knife", 4, 7) };
         sr.defoltWeapon = Attack(sr, 0, 2, sr.weapons);
 
         var lr = Mob<LowRaider>("LowRaider", "Raider", 60, 3, raider, shoot);
-        lr.weapons = new[] { Gun(lr, "Pistol", 4, 7), Gun(lr, "Rifle", 6, 9) };
+        lr.weapons = new[] { Gun(lr, "Pistol", 3, 5), Gun(lr, "Rifle", 4, 7) };
         lr.defoltWeapon = Attack(lr, 0, 14, lr.weapons);
         lr.timeAttack = 4;
         lr.timeWait = 2;
 
-        var hr = Mob<HighRaider>("HighRaider", "Raider", 100, 3, raider, shoot, punch);
-        hr.weapons = new[] { Gun(hr, "Rifle", 6, 10) };
+        var hr = Mob<HighRaider>("HighRaider", "Raider", 100, 3, raider, shoot, swing);
+        hr.weapons = new[] { Gun(hr, "Rifle", 4, 7) };
         hr.defoltWeapon = Attack(hr, 0, 14, hr.weapons);
         hr.handAttack = Attack(hr, 0, 2.5f, Melee(hr, "Hand", 8, 14, true));
 
-        var bZ = Mob<BossZombie>("BossZombie", "Zombie boss", 600, 3, boss, punch,
+        var zBoss = Mob<BossZombie>("BossZombie", "Zombie boss", 600, 3, boss, punch,
             Clip("JumpAttack", 1.2f, "SetMoveJump=0@0.1 JumpAttack@0.8 SetMoveJump=1@0.85 EndAnimationAttack@1"),
             Clip("Swiping", 1f, "Swiping@0.4 EndAnimationAttack@0.8"));
-        bZ.defoltWeapon = Attack(bZ, 0, 2.5f, Arm<EnemyParticleWeapon>(bZ.gameObject, "Hands", 15, 25, "", 3, 2));
-        bZ.jumpAttack = Area(0, 10, 20, 30, dust);
-        bZ.swimpAttack = Area(2.5f, 8, 0, 0, swipe);
+        zBoss.defoltWeapon = Attack(zBoss, 0, 2.5f, Arm<EnemyParticleWeapon>(zBoss.gameObject, "Hands", 15, 25, "", 3, 2));
+        zBoss.jumpAttack = Area(0, 10, 20, 30, dust);
+        zBoss.swimpAttack = Area(2.5f, 8, 0, 0, swipe);
 
-        var bR = Mob<BossRaider>("BossRaider", "Raider boss", 500, 3, boss, shoot, punch,
+        var rBoss = Mob<BossRaider>("BossRaider", "Raider boss", 500, 3, boss, shoot, swing,
             Clip("Throw", 1.2f, "InstantiateGranade@0.2 Throw@0.8"), Clip("Cry", 3f, "EndCalling@2.9"));
-        bR.weapons = new[] { Gun(bR, "MachineGun", 5, 8) };
-        bR.defoltWeapon = Attack(bR, 0, 15, bR.weapons);
-        bR.handAttack = Attack(bR, 0, 2.5f, Melee(bR, "RightHand", 12, 20, true));
-        bR.granadePref = grenade;
-        bR.throwingGranadeClip = Sound("Throw");
-        bR.timeShooting = 8;
-        bR.timeThrow = 4;
-        bR.timeCalling = 25;
-        bR.waveFriends = new BossRaider.CallFriends { friends = new[] { Wave(sr, lr), Wave(hr, sr) } };
+        rBoss.weapons = new[] { Gun(rBoss, "MachineGun", 4, 6) };
+        rBoss.defoltWeapon = Attack(rBoss, 0, 15, rBoss.weapons);
+        rBoss.handAttack = Attack(rBoss, 0, 2.5f, Melee(rBoss, "RightHand", 12, 20, true));
+        rBoss.granadePref = grenade;
+        rBoss.throwingGranadeClip = Sound("Throw");
+        rBoss.timeShooting = 8;
+        rBoss.timeThrow = 4;
+        rBoss.timeCalling = 25;
+        rBoss.waveFriends = new BossRaider.CallFriends { friends = new[] { Wave(sr, lr), Wave(hr, sr) } };
 
-        var bM = Mob<BossMutant>("BossMutant", "Mutant boss", 700, 3.5f, boss,
+        var mBoss = Mob<BossMutant>("BossMutant", "Mutant boss", 700, 3.5f, boss,
             Clip("Swiping", 1f, "StartAnimationAttack@0.3 EndAnimationAttack@0.7"), Clip("Hook", 0.6f, "ThrowHook@0.3"));
-        var go = bM.gameObject;
+        var go = mBoss.gameObject;
         go.Add<AnalyticsTracker>().eventName = "BossMutantKilled";
-        bM.defoltWeapon = Attack(bM, 0, 3, Arm<EnemyParticleWeapon>(go, "Claws", 15, 25, "", 3.5f, 2.5f));
+        mBoss.defoltWeapon = Attack(mBoss, 0, 3, Arm<EnemyParticleWeapon>(go, "Claws", 15, 25, "", 3.5f, 2.5f));
         var spit = Arm<EnemyParticleWeapon>(go, "Spit", 3, 6, "", 10, 2);
         spit.GetComponent<EnemyParticleWeapon>().rate = 0.5f;
-        bM.spitterAttack = Attack(bM, 3, 12, spit);
+        mBoss.spitterAttack = Attack(mBoss, 3, 6, spit);
+        mBoss.speedRot = 6;
         var spray = Obj("Spray", go.transform);
         spray.layer = 2;
         Sphere(spray, 2.5f);
-        bM.spray = spray.Add<EnemyParticleWeapon>();
-        bM.spray.damage = new Count(1, 3);
+        mBoss.spray = spray.Add<EnemyParticleWeapon>();
+        mBoss.spray.damage = new Count(1, 3);
         var hook = Obj("Hook", go.transform, new Vector3(0, 1, 1));
         hook.layer = 2;
         Sphere(hook, 0.6f);
-        bM.hookWeapon = hook.Add<HookWeapon>();
-        bM.hookWeapon.distanceAttack = new Count(4, 14);
-        foreach (var b in new Enemy[] { bZ, bR, bM })
+        mBoss.hookWeapon = hook.Add<HookWeapon>();
+        mBoss.hookWeapon.distanceAttack = new Count(6, 16);
+        foreach (var b in new Enemy[] { zBoss, rBoss, mBoss })
         {
             b.individualHP = true;
             b.radiusFindTarget = 20;
@@ -172,7 +175,10 @@ public static partial class Prefabs
         go.tag = "Enemy";
         Body(go);
         Capsule(go);
-        go.Add<NavMeshAgent>().stoppingDistance = 1.2f;
+        var agent = go.Add<NavMeshAgent>();
+        agent.stoppingDistance = 1.5f;
+        agent.radius = 0.15f;
+        agent.updateRotation = false;
         go.Add<AudioSource>();
         Container(go, show, loot, 1, 3).CombineWithOther = false;
         Anim(go, clips);
@@ -222,7 +228,10 @@ public static partial class Prefabs
 
     static Enemy.AttackSetting Attack(Enemy e, float min, float max, params GameObject[] weapons)
     {
-        return new Enemy.AttackSetting(e, weapons.Take(1).ToArray(), new Count(min, max));
+        // The engine keeps only serialized fields: weapons is filled again by InitWeapon on the live enemy.
+        var a = new Enemy.AttackSetting(e, weapons.Take(1).ToArray(), new Count(min, max));
+        a.weapons = null;
+        return a;
     }
 
     static Enemy.ParticleSettingAttack Area(float min, float max, float dmin, float dmax, GameObject particle)

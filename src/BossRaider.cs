@@ -272,6 +272,11 @@ public class BossRaider : SimpleRaider
         yield return new WaitForSeconds(time);
         typeAttack = (int)type;
     }
+    public override void Start()
+    {
+        base.Start();
+        handAttack.InitWeapon(this);
+    }
     public override void Dead()
     {
         Core.pis.SetDictionaryShelters("shelter334", true);

@@ -135,11 +135,45 @@ public static class G
                 break;
             if (t > seconds)
                 Assert.Fail("not reached " + to + " from " + Core.player.transform.position);
-            d = d.normalized;
-            Do(FormattableString.Invariant($"axis Move {d.x} {d.z}"));
+            Axis(d.normalized);
         }
         Do("axis Move 0 0");
     }
+
+    // One frame with the keyboard move axes held in that direction (x, z).
+    public static void Axis(Vector3 d) => Do(FormattableString.Invariant($"axis Move {d.x} {d.z}"));
+
+    // A bunker floor loaded from the running game, the player in its start room.
+    public static void Floor(string scene)
+    {
+        Core.gameManager.GoToScene(scene);
+        Until(() => Scene == scene && Core.player != null && Core.hud != null && Core.player.curentRoom != null);
+    }
+
+    // Walks from room to neighbouring room (through their halls) into the room.
+    public static void WalkToRoom(ProceduralRoom to, float within = 2)
+    {
+        var rooms = Core.proceduralGenerate.rooms;
+        int step = (int)Core.proceduralGenerate.offsetLeafs;
+        var back = new System.Collections.Generic.Dictionary<ProceduralRoom, ProceduralRoom> { [to] = null };
+        var queue = new System.Collections.Generic.Queue<ProceduralRoom>(new[] { to });
+        while (queue.Count > 0)
+        {
+            var r = queue.Dequeue();
+            foreach (var n in rooms.Where(n => !back.ContainsKey(n)
+                && Math.Abs(n.leaf.position.x - r.leaf.position.x) + Math.Abs(n.leaf.position.y - r.leaf.position.y) == step))
+            {
+                back[n] = r;
+                queue.Enqueue(n);
+            }
+        }
+        for (var r = Core.player.curentRoom; r != null; r = back[r])
+            WalkTo(r.transform.position, r == to ? within : 2);
+    }
+
+    // The room nearest the start (in rooms walked through) that holds enemies.
+    public static ProceduralRoom EnemyRoom() =>
+        Core.proceduralGenerate.rooms.Where(r => r.enemyOnRoom.Count > 0).OrderBy(r => (r.transform.position - Core.player.transform.position).magnitude).First();
 
     public static string Tail() => string.Join("\n", Out.ToString().Split('\n').TakeLast(40));
 }

@@ -1,5 +1,6 @@
 // One test per job of the design, each run from the start on input lines.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -57,6 +58,135 @@ public class Jobs
         G.Do("wait 1");
         Assert.Equal(Player.States.Defolt, P.PlayerStates);
         Assert.InRange(P.statusRolling, 92f, 99f);
+    }
+
+    [Fact]
+    public void J04_MeleeHurtsEnemyInFrontAndWeaponBreaks()
+    {
+        G.Fresh();
+        Core.pis.isGod = true;
+        G.Floor("Bunker1");
+        var enemies = G.EnemyRoom().enemyOnRoom.Select(e => e.GetComponent<Enemy>()).ToList();
+        G.WalkToRoom(enemies[0].curentRoom);
+        G.Do("key Attack down");
+        G.Until(() => enemies.Any(e => e.health < e.maxHealth), 15);
+        var knife = G.Give(20);
+        knife.status = 4;
+        Core.pis.inventory.UseItem(knife, false);
+        Assert.Same(knife, P.weapon.weaponObj.item);
+        G.Until(() => P.weapon.weaponObj == null, 15);
+        Assert.DoesNotContain(knife, Core.pis.inventory.items);
+        Assert.Equal(FastItem.none, Core.pis.inventory.equipment[1]);
+    }
+
+    [Fact]
+    public void J05_GunShootsBulletsThatHurtEnemies()
+    {
+        G.Fresh();
+        Core.pis.isGod = true;
+        G.Floor("Bunker1");
+        var pistol = G.Give(32);
+        Core.pis.inventory.UseItem(pistol, false);
+        float status = pistol.status;
+        var enemies = G.EnemyRoom().enemyOnRoom.Select(e => e.GetComponent<Enemy>()).ToList();
+        G.WalkToRoom(enemies[0].curentRoom);
+        G.Do("key Attack down");
+        G.Until(() => G.One<Bullet>() != null);
+        G.Until(() => enemies.Any(e => e.health < e.maxHealth), 15);
+        Assert.True(pistol.status < status);
+    }
+
+    [Fact]
+    public void J06_EveryEnemyKindFindsChasesAndAttacks()
+    {
+        G.Fresh();
+        Core.pis.isGod = true;
+        G.Floor("Bunker1");
+        var room = P.curentRoom;
+        foreach (var (kind, chases) in new[] { ("SimpleZombie", true), ("BoomerZombie", true), ("SpitterBoomerZombie", true),
+            ("JumperMutant", true), ("SimpleRaider", true), ("LowRaider", false), ("HighRaider", false) })
+        {
+            var to = room.transform.position - P.transform.position;
+            var pos = P.transform.position + (to.magnitude > 0.5f ? to.normalized : Vector3.right) * 9;
+            var e = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Enemy/" + kind), pos, Quaternion.identity).GetComponent<Enemy>();
+            e.curentRoom = room;
+            bool hurt = false, near = false;
+            for (float t = 0; t < 15 && !(hurt && (near || !chases)); t += Engine.Step)
+            {
+                P.health = 100;
+                G.Do("wait 0.02");
+                hurt |= P.health < 100;
+                near |= (e.transform.position - P.transform.position).magnitude < 8;
+            }
+            Assert.True(e.target == P.transform, kind + " found no one");
+            Assert.True(hurt, kind + " did not hurt");
+            Assert.True(near || !chases, kind + " did not chase");
+            e.DamageMessage(10000, null);
+        }
+    }
+
+    [Fact]
+    public void J07_BossesFightWithAllAttacksAndOpenShelters()
+    {
+        G.Fresh();
+        Core.pis.isGod = true;
+        foreach (var (floor, key) in new[] { ("BossZombie", "shelter236"), ("BossRaider", "shelter334"), ("BossMutant", "shelter489") })
+        {
+            G.Floor(floor);
+            var end = Core.proceduralGenerate.rooms.Single(r => r.leaf.roomContainer.indexConfig == 1);
+            G.WalkToRoom(end);
+            var boss = end.enemyOnRoom[0].GetComponent<Enemy>();
+            var seen = new HashSet<int>();
+            bool hurt = false;
+            for (float t = 0; t < 60 && !(hurt && seen.IsSupersetOf(new[] { 1, 2, 3 })); t += Engine.Step)
+            {
+                P.health = 100;
+                var away = P.transform.position - boss.transform.position;
+                away = new Vector3(away.x, 0, away.z).normalized;
+                G.Axis(t % 4 < 2 ? Vector3.zero : t % 4 < 3 ? away : new Vector3(-away.z, 0, away.x));
+                seen.Add(boss._typeAttack);
+                hurt |= P.health < 100;
+            }
+            Assert.True(seen.IsSupersetOf(new[] { 1, 2, 3 }), floor + " used " + string.Join(",", seen));
+            Assert.True(hurt, floor);
+            G.Do("axis Move 0 0");
+            boss.DamageMessage(100000, P);
+            G.Do("wait 0.1");
+            Assert.True(Core.pis.GetDictionaryShelters(key), key);
+            Assert.Contains("Achievement unlocked: ACHIEVEMENT_ID_BOSS_" + floor.Substring(4).ToUpper(), G.Out.ToString());
+            Assert.True(G.Shown("Canvas/HUD/ExitBunker"));
+        }
+        G.Do("click Canvas/HUD/ExitBunker");
+        G.Until(() => G.Scene == "Map");
+    }
+
+    [Fact]
+    public void J08_DeadEnemyGivesScoreAndLeavesLootBag()
+    {
+        G.Fresh();
+        Core.pis.isGod = true;
+        G.Floor("Bunker1");
+        var room = G.EnemyRoom();
+        G.WalkToRoom(room);
+        var enemies = UnityEngine.Object.FindObjectsOfType<Enemy>().ToList();
+        foreach (var enemy in enemies)
+            enemy.DamageMessage(enemy.health, P);
+        Assert.Equal(enemies.Sum(x => (int)(x.maxHealth / 5)), Core.pis.score.Value);
+        Assert.Equal(enemies.Count, Core.pis.countKills);
+        Assert.Empty(room.enemyOnRoom);
+        G.WalkTo(enemies.First(x => x.curentRoom == room).transform.position, 1);
+        G.Do("key Use down", "key Use up", "wait 1.2");
+        Assert.True(G.Shown("Canvas/Inventory/Backpack/Other"));
+        var e = G.One<InventoryMenu>().otherInv.inventories.Single().GetComponent<Enemy>();
+        var loot = e.inventory.items;
+        Assert.NotEmpty(loot);
+        G.Do("key Inventory down", "key Inventory up");
+        room.SetActive(false);
+        room.SetActive(true);
+        G.Do("wait 0.1");
+        Assert.True(e == null);
+        var bag = room.GetComponentsInChildren<ObjectInventory>().Single(b => b.name.StartsWith("Loot_Bag"));
+        Assert.Same(loot, bag.items);
     }
 
     [Fact]
@@ -126,6 +256,98 @@ public class Jobs
         Assert.Equal(0, Core.pis.ability.Value);
         Assert.False(G.Shown("Canvas/Inventory/Abilities/Info/Upgrade"));
         Assert.Equal(7f, P._speedMove);
+    }
+
+    [Fact]
+    public void J12_FloorRoomsHallsDoorsOpenAsPlayerWalksIn()
+    {
+        G.Fresh();
+        Core.pis.isGod = true;
+        G.Floor("Bunker1");
+        var g = Core.proceduralGenerate;
+        int step = (int)g.offsetLeafs;
+        Assert.Equal(g.rooms.Sum(r => g.rooms.Count(n => n.leaf.position.x - r.leaf.position.x == step && n.leaf.position.y == r.leaf.position.y
+            || n.leaf.position.y - r.leaf.position.y == step && n.leaf.position.x == r.leaf.position.x)), g.rooms.Sum(r => r.leaf.halls.Count));
+        var start = g.rooms.Single(r => r.leaf.roomContainer.indexConfig == 0);
+        Assert.Same(start, P.curentRoom);
+        Assert.True(start.isOpened);
+        Assert.Empty(start.enemyOnRoom);
+        Assert.NotNull(start.GetComponentInChildren<MoveTo>());
+        Assert.NotNull(g.rooms.Single(r => r.leaf.roomContainer.indexConfig == 1).GetComponentInChildren<Teleport>(true));
+        Assert.All(g.rooms.Where(r => r != start), r => Assert.NotEmpty(r.enemyOnRoom));
+        Assert.True(Engine.Live.Count(o => o.GetComponent<ProceduralDoor>() != null) >= 2 * g.rooms.Sum(r => r.leaf.halls.Count));
+        Assert.True(G.Shown("Canvas/NameLevel"));
+        Assert.Equal("Bunker 1. Floor 1", G.Text("Canvas/NameLevel/Text"));
+        var next = G.EnemyRoom();
+        var enemy = next.enemyOnRoom[0].gameObject;
+        Assert.False(next.isOpened || enemy.activeInHierarchy);
+        G.WalkToRoom(next);
+        Assert.Same(next, P.curentRoom);
+        Assert.True(next.isOpened && enemy.activeInHierarchy);
+        Assert.Contains(next, G.Find("Canvas/Inventory/Map").GetComponent<MapMenu>().rooms);
+        G.Do("wait 3");
+        Assert.False(G.Shown("Canvas/NameLevel"));
+    }
+
+    [Fact]
+    public void J13_TeleportAsksThenNextFloorAndWayOut()
+    {
+        G.Fresh();
+        Core.pis.isGod = true;
+        G.Floor("Bunker1");
+        G.WalkToRoom(Core.proceduralGenerate.rooms.Single(r => r.leaf.roomContainer.indexConfig == 1), 0.5f);
+        G.Do("wait 0.1");
+        Assert.True(G.Shown("Canvas/NextFloor"));
+        Assert.False(G.Shown("Canvas/HUD"));
+        G.Do("click Canvas/NextFloor/Exit");
+        Assert.True(G.Shown("Canvas/HUD"));
+        Assert.Equal("Bunker1", G.Scene);
+        G.Do("key Use down", "key Use up", "click Canvas/NextFloor/Move");
+        G.Until(() => G.Scene == "Bunker1_2" && Core.player != null && Core.player.curentRoom != null);
+        G.WalkTo(P.curentRoom.GetComponentInChildren<MoveTo>().transform.position, 2);
+        G.Do("key Use down", "key Use up");
+        G.Until(() => G.Scene == "Map");
+    }
+
+    [Fact]
+    public void J14_ContainersOpenCombineTakePutAndFilter()
+    {
+        G.Fresh();
+        Core.pis.isGod = true;
+        G.Floor("Bunker1");
+        var knife = G.Give(20);
+        var a = P.curentRoom.lootObject[0];
+        a.position = P.curentRoom.transform.position - new Vector3(4, 0, 4);
+        var b = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Loot/Box"), a.position + Vector3.right, Quaternion.identity).GetComponent<ObjectInventory>();
+        G.WalkTo(a.position + Vector3.right * 0.5f, 0.5f);
+        G.Do("key Use down", "key Use up", "wait 0.5");
+        Assert.True(G.Shown("Canvas/Using"));
+        G.Do("wait 1.6");
+        Assert.True(G.Shown("Canvas/Inventory/Backpack/Other"));
+        Assert.Equal("", G.Text("Canvas/Inventory/Backpack/Other/Name"));
+        var box = a.GetComponent<ObjectInventory>();
+        Assert.True(box.items.Count > 0 && b.items.Count > 0);
+        var item = box.items.Concat(b.items).First(i => i.type != 5 && i.type != 6);
+        Core.pis.inventory.maxWeigth = 0;
+        G.ClickSlot(item);
+        G.Do("click Canvas/Inventory/Backpack/Other/Take");
+        Assert.Equal("Инвентарь заполнен", G.Text("Canvas/Inventory/Message/Text"));
+        Core.pis.inventory.maxWeigth = 20;
+        G.Do("click Canvas/Inventory/Message/Ok");
+        G.ClickSlot(item);
+        G.Do("click Canvas/Inventory/Backpack/Other/Take");
+        Assert.Contains(item, Core.pis.inventory.items);
+        G.ClickSlot(item);
+        G.Do("click Canvas/Inventory/Backpack/Other/Put");
+        Assert.DoesNotContain(item, Core.pis.inventory.items);
+        G.Do("click Canvas/Inventory/Backpack/Other/TakeAll");
+        Assert.Empty(box.items.Concat(b.items));
+        Assert.Contains(Core.pis.inventory.items, i => i.index == item.index);
+        Assert.Equal(string.Format("{0:0.0} / 20kg", Core.pis.inventory.Weigth()), G.Text("Canvas/Inventory/Backpack/Weight"));
+        G.Do("key Inventory down", "key Inventory up", "key Inventory down", "key Inventory up", "click Canvas/Inventory/Backpack/Types/Food");
+        var shown = UnityEngine.Object.FindObjectsOfType<EquipItem>().Where(s => !s.free).Select(s => s.item).ToList();
+        Assert.Equal(Core.pis.inventory.items.Where(i => i.type == 2), shown);
+        Assert.DoesNotContain(knife, shown);
     }
 
     [Fact]

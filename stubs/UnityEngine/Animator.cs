@@ -23,7 +23,8 @@ namespace UnityEngine
         public void AddEvent(AnimationEvent evt) { Array.Resize(ref events, events.Length + 1); events[^1] = evt; }
     }
 
-    // A clip named after a trigger plays once when it is set; one named after a bool loops while the bool is true.
+    // A clip named after a trigger plays once when it is set; one named after a bool, float or int parameter loops
+    // while that is true or not zero.
     public class Animator : Behaviour
     {
         // Host: the clips of this object.
@@ -31,7 +32,7 @@ namespace UnityEngine
         public int layerCount = 2;
 
         [Serializable]
-        class Playing { public AnimationClip clip; public float time; public string whileBool; }
+        class Playing { public AnimationClip clip; public float time; public string whileOn; }
 
         Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, int> ints = new Dictionary<string, int>();
@@ -65,26 +66,28 @@ namespace UnityEngine
 
         AnimationClip Clip(string name) => clips.Find(c => c != null && c.name == name);
 
-        void Begin(AnimationClip c, string whileBool)
+        void Begin(AnimationClip c, string whileOn)
         {
             playing.RemoveAll(p => p.clip == c);
-            playing.Add(new Playing { clip = c, whileBool = whileBool });
+            playing.Add(new Playing { clip = c, whileOn = whileOn });
         }
+
+        bool On(string name) => GetBool(name) || GetFloat(name) != 0f || GetInteger(name) != 0;
 
         internal override void EngineUpdate()
         {
-            foreach (var kv in bools)
-                if (kv.Value && Clip(kv.Key) is AnimationClip c && !playing.Exists(p => p.clip == c)) Begin(c, kv.Key);
+            foreach (var c in clips)
+                if (c != null && On(c.name) && !playing.Exists(p => p.clip == c)) Begin(c, c.name);
             float dt = Time.deltaTime;
             foreach (var p in playing.ToArray())
             {
-                if (p.whileBool != null && !GetBool(p.whileBool)) { playing.Remove(p); continue; }
+                if (p.whileOn != null && !On(p.whileOn)) { playing.Remove(p); continue; }
                 float t0 = p.time, t1 = t0 + dt, len = Mathf.Max(p.clip.length, 0.001f);
                 bool end = t1 >= len - 1e-4f;
                 Events(p.clip, t0, end ? float.MaxValue : t1);
                 p.time = t1;
                 if (!end) continue;
-                if (p.whileBool == null) { playing.Remove(p); continue; }
+                if (p.whileOn == null) { playing.Remove(p); continue; }
                 p.time = Mathf.Max(t1 - len, 0f);
                 Events(p.clip, 0f, p.time);
             }

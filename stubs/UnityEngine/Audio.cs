@@ -29,10 +29,11 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; }
 
-        internal override void EngineUpdate()
+        // Before the frame's Update: a clip started during a frame plays at least until the next one.
+        internal override void EngineFixedUpdate()
         {
             if (!started) { started = true; if (playOnAwake) Play(); }
-            if (!isPlaying || (time += Engine.Step) < clip.length) return;
+            if (!isPlaying || clip != null && (time += Engine.Step) < clip.length) return;
             if (loop) time = 0f;
             else isPlaying = false;
         }
