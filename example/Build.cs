@@ -19,10 +19,10 @@ public static class Build
         }
     }
 
-    // A placeholder sound: an AudioMix of one short silent clip.
-    public static AudioMix Sound(string name)
+    // A placeholder sound: an AudioMix of one silent clip, short unless given seconds.
+    public static AudioMix Sound(string name, float seconds = 0.01f)
     {
-        return new AudioMix(new[] { AudioClip.Create(name, 441, 1, 44100, false) });
+        return new AudioMix(new[] { AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false) });
     }
 
     // A scene object (or, under a prefab, part of that prefab) at a local position.

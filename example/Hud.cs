@@ -158,6 +158,7 @@ public static class Hud
         bars.needObjectPref = UiPrefab("NeedHealth");
         bars.needObjectPref.Add<Image>().sprite = Blank;
         bars.bossBar = Bar(Ui("BossBar", bars.transform));
+        bars.bossBar.gameObject.SetActive(false);
         ui.quickSlot = Ui("QuickSlot", hud).Add<QuickSlot>();
         ui.LevelUpMenu = Panel(hud, "LevelUp", "Level up").gameObject;
         ui.prefabPointHUD = UiPrefab("Point");
@@ -256,7 +257,7 @@ public static class Hud
         menu.nameMenu = new[] { "Menu.Equipment", "Menu.Inventory", "Menu.Abilities", "Menu.Map", "Menu.Shop" };
         for (int i = 0; i < 5; i++)
         {
-            menu.buttonHead[i] = Tab(head, names[i]);
+            menu.buttonHead[i] = Tab(head, names[i], b => menu.Tap());
             menu.menu[i] = Ui(names[i], m, false);
             menu.spriteMenu[i] = Blank;
         }
@@ -338,7 +339,7 @@ public static class Hud
         for (int i = 0; i < 5; i++)
         {
             int k = i;
-            inv.types[i] = Tab(types, names[i], b => inv.clickType(k));
+            inv.types[i] = Tab(types, names[i], b => { inv.Tap(); inv.clickType(k); });
         }
         inv.typesText = Label(t, "Type");
         inv.slots = Grid(t, "Slots");
@@ -371,7 +372,7 @@ public static class Hud
         for (int i = 0; i < 4; i++)
         {
             int k = i;
-            ab.types[i] = Tab(tabs, ab.nameAbilities[i].Substring(10), b => ab.clickType(k));
+            ab.types[i] = Tab(tabs, ab.nameAbilities[i].Substring(10), b => { ab.Tap(); ab.clickType(k); });
             ab.typesGO[i] = Ui(ab.nameAbilities[i].Substring(10), t, false);
             for (int j = 0; j < 3; j++)
             {
@@ -380,6 +381,7 @@ public static class Hud
                 a.nameAbility = names[i * 3 + j];
                 a.menu = ab;
                 a.GetComponent<Button>().onClick.AddListener(a.Click);
+                a.GetComponent<Button>().onClick.AddListener(ab.Tap);
             }
         }
         var info = ab.infoAbility = Panel(t, "Info").gameObject.Add<InfoAbility>();

@@ -13,6 +13,7 @@ using UnityEngine.UI;
 public static class Program
 {
     static Vector2 touch;
+    static readonly List<string> heard = new List<string>();
 
     public static void Main(string[] args)
     {
@@ -23,13 +24,15 @@ public static class Program
             Prefabs.Register();
         });
         Scenes.Register();
+        AudioSource.played += (s, c) => heard.Add(c.name);
         Bunker.Register();
         SceneManager.LoadScene("Start");
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         string line;
         while ((line = input.ReadLine()) != null)
         {
-            int hash = line.IndexOf('#');
+            // "#" starts a comment at the line's start or after a space; inside a path it numbers a name ("Slot#1").
+            int hash = line.StartsWith("#") ? 0 : line.IndexOf(" #");
             var a = (hash >= 0 ? line.Substring(0, hash) : line).Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (a.Length == 0)
                 continue;
@@ -101,6 +104,10 @@ public static class Program
             case "show":
                 Show();
                 break;
+            case "seed":
+                // The same seed makes the same random floors and fights (runs are otherwise random).
+                UnityEngine.Random.InitState(int.Parse(a[1]));
+                break;
             default:
                 Console.WriteLine("! unknown command " + a[0]);
                 break;
@@ -153,6 +160,12 @@ public static class Program
         foreach (var root in Engine.Live.Where(g => g.transform.parent == null && g.activeSelf && g.GetComponent<RectTransform>() != null))
             ShowUi(root.transform, root.name);
         Console.WriteLine("[world] scene " + SceneManager.GetActiveScene().name + (Camera.main != null ? " camera " + P(Camera.main.transform.position) : ""));
+        // The music and every sound started since the last show.
+        var music = Core.sound != null ? Core.sound.audioMusic : null;
+        if (music != null)
+            Console.WriteLine("sound music " + (music.isPlaying ? music.clip.name + " at " + N(music.time) + " s" : "off") + " heard "
+                + string.Join(", ", heard.GroupBy(h => h).Select(h => h.Key + (h.Count() > 1 ? " x" + h.Count() : ""))));
+        heard.Clear();
         var p = Core.player;
         if (p != null)
         {
@@ -179,7 +192,25 @@ public static class Program
             var m = go.GetComponent<ShelterMap>();
             if (m != null)
                 Console.WriteLine("shelter " + m.scene + (m.scene == Core.gameManager.LastScene ? " current" : m.onActive ? " open" : " locked"));
+            var tp = go.GetComponent<Teleport>();
+            if (tp != null)
+                Console.WriteLine("teleport " + P(go.transform.position) + " to " + tp.nameLevel + " door " + (tp.door.GetComponent<Collider>().enabled ? "closed" : "open"));
+            var way = go.GetComponent<MoveTo>();
+            if (way != null)
+                Console.WriteLine("exit " + P(go.transform.position) + " to " + way.nameLevel);
         }
+        // A bunker floor: each room (type 0 start, 1 end; on or off; opened; the player's), its halls, doors, enemies, loot; the minimap.
+        foreach (var r in Engine.Live.Select(g => g.GetComponent<ProceduralRoom>()).Where(r => r != null))
+        {
+            var doors = r.GetComponentsInChildren<ProceduralDoor>(true).Where(d => d.transform.parent == r.transform).ToArray();
+            Console.WriteLine(r.name + " " + P(r.transform.position) + " size " + r.leaf.width + "x" + r.leaf.height + " type " + r.leaf.roomContainer.indexConfig
+                + (r.gameObject.activeSelf ? " on" : " off") + (r.isOpened ? " opened" : "") + (p != null && p.curentRoom == r ? " here" : "")
+                + " halls " + string.Join(",", r.leaf.halls.Select(h => h.direction)) + " doors " + doors.Count(d => !d.GetComponent<Collider>().enabled)
+                + " open of " + doors.Length + " enemies " + r.enemyOnRoom.Count + " loot " + r.lootObject.Count);
+        }
+        var map = Core.hud != null ? Core.hud.GetComponentInChildren<MapMenu>(true) : null;
+        if (map != null && Core.proceduralGenerate != null)
+            Console.WriteLine("minimap " + string.Join(",", map.rooms.Select(r => r.name)) + " marks " + map.containerTile.childCount);
     }
 
     // Each shown UI object with what it shows: text, bar fill, toggle state, button, input field.
@@ -192,8 +223,9 @@ public static class Program
         var img = t.GetComponent<Image>();
         if (img != null && img.type == Image.Type.Filled)
             s += " fill " + img.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
-        if (img != null && img.color != Color.white && img.color.a > 0)
-            s += string.Format(CultureInfo.InvariantCulture, " color ({0:0.#}, {1:0.#}, {2:0.#})", img.color.r, img.color.g, img.color.b);
+        Graphic g = img != null ? img : text;
+        if (g != null && g.color != Color.white && g.color.a > 0)
+            s += string.Format(CultureInfo.InvariantCulture, " color ({0:0.#}, {1:0.#}, {2:0.#})", g.color.r, g.color.g, g.color.b);
         var toggle = t.GetComponent<Toggle>();
         if (toggle != null)
             s += toggle.isOn ? " [on]" : " [off]";

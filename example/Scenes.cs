@@ -49,7 +49,8 @@ public static class Scenes
         var sm = Obj("SoundManager", t).Add<SoundManager>();
         sm.audioMusic = Obj("Music", sm.transform).Add<AudioSource>();
         sm.audioSound = Obj("Sound", sm.transform).Add<AudioSource>();
-        sm.misucMix = Sound("music");
+        sm.audioMusic.playOnAwake = false;
+        sm.misucMix = Sound("music", 60);
         sm.audioRolling = Sound("rolling");
         sm.open = Sound("open");
         sm.tap = Sound("tap");

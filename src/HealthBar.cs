@@ -22,6 +22,7 @@ public class HealthBar : MonoBehaviour
         nameText.text = name;
         bar.color = color;
         SetHealth(hp.health);
+        gameObject.SetActive(true);
     }
 
     public void SetHealth(float health)

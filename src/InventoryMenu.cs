@@ -35,9 +35,8 @@ public class InventoryMenu : MonoBehaviour
         // Weight is shown to one decimal, the maximum truncated to whole kilograms, e.g. "12.5 /
         // 30kg".
         weigthText.text = string.Format("{0, 0:0.0}", count) + " / " + (int)max + "kg";
-        // Bar fill is 1 - max/(100*count); with max 30 and count 15 that is 1 - 30/1500 = 0.98. A
-        // count of 0 makes the division infinite and the fill negative infinity.
-        weigthBar.fillAmount = 1 - (1f / ((100f / (max)) * (count)));
+        // Bar fill is the carried share of the maximum; with max 30 and count 15 that is 0.5.
+        weigthBar.fillAmount = ((100f / (max)) * (count)) / 100f;
     }
 
     public void Awake()

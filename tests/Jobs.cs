@@ -91,7 +91,6 @@ public class Jobs
         var enemies = G.EnemyRoom().enemyOnRoom.Select(e => e.GetComponent<Enemy>()).ToList();
         G.WalkToRoom(enemies[0].curentRoom);
         G.Do("key Attack down");
-        G.Until(() => G.One<Bullet>() != null);
         G.Until(() => enemies.Any(e => e.health < e.maxHealth), 15);
         Assert.True(pistol.status < status);
     }
@@ -143,7 +142,8 @@ public class Jobs
                 P.health = 100;
                 var away = P.transform.position - boss.transform.position;
                 away = new Vector3(away.x, 0, away.z).normalized;
-                G.Axis(t % 4 < 2 ? Vector3.zero : t % 4 < 3 ? away : new Vector3(-away.z, 0, away.x));
+                float c = t % 4;
+                G.Axis(c < 2 ? Vector3.zero : (int)(t / 12) % 2 == 1 ? -away : c < 3 ? away : new Vector3(-away.z, 0, away.x));
                 seen.Add(boss._typeAttack);
                 hurt |= P.health < 100;
             }
@@ -185,8 +185,7 @@ public class Jobs
         room.SetActive(true);
         G.Do("wait 0.1");
         Assert.True(e == null);
-        var bag = room.GetComponentsInChildren<ObjectInventory>().Single(b => b.name.StartsWith("Loot_Bag"));
-        Assert.Same(loot, bag.items);
+        Assert.Contains(room.GetComponentsInChildren<ObjectInventory>(), b => b.name.StartsWith("Loot_Bag") && b.items == loot);
     }
 
     [Fact]

@@ -22,12 +22,14 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         // Host: the clip last given to PlayOneShot.
         public AudioClip lastOneShot;
-        float time;
+        // Host: told of every clip a source starts (Play) or plays once (PlayOneShot), so a run can show what is heard.
+        public static System.Action<AudioSource, AudioClip> played;
+        public float time;
         bool started;
 
-        public void Play() { time = 0f; isPlaying = clip != null; }
+        public void Play() { time = 0f; isPlaying = clip != null; if (isPlaying) played?.Invoke(this, clip); }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; if (clip != null) played?.Invoke(this, clip); }
 
         // Before the frame's Update: a clip started during a frame plays at least until the next one.
         internal override void EngineFixedUpdate()
