@@ -78,7 +78,7 @@ public static partial class Prefabs
         sz.defoltWeapon = Attack(sz, 0, 2, Arm<EnemyParticleWeapon>(sz.gameObject, "Hands", 5, 10, "Punch"));
 
         var bz = Mob<BoomerZombie>("BoomerZombie", "Boomer", 120, 2, food, punch, jump);
-        bz.defoltWeapon = Attack(bz, 0, 3, Arm<EnemyParticleWeapon>(bz.gameObject, "Hands", 10, 15, "", 3));
+        bz.defoltWeapon = Attack(bz, 0, 2, Arm<EnemyParticleWeapon>(bz.gameObject, "Hands", 10, 15));
         bz.jumpAttack = Area(0, 4, 10, 20, dust);
 
         var sb = Mob<SpitterBoomerZombie>("SpitterBoomerZombie", "Spitter", 100, 2.2f, food, punch, jump,
@@ -164,7 +164,7 @@ public static partial class Prefabs
         inv.CombineWithOther = true;
         go.Add<FastItemGenerateConfig>().items = (loot ?? new int[0])
             .Select(i => new FastItemGenerate { index = i, probability = 40, maxCount = 2 }).ToList();
-        go.Add<InventoryNetwork>();
+        go.Add<InventoryNetwork>().NetworkObject = true;
         return inv;
     }
 

@@ -18,40 +18,52 @@ public static class Program
     public static void Main(string[] args)
     {
         NetworkTime.Start();
+        AudioSource.played += (s, c) => heard.Add(c.name);
+        Setup();
+        TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+        string line;
+        while ((line = input.ReadLine()) != null && Run(line))
+        {
+        }
+        foreach (var go in Engine.Live.ToList())
+            Call(go, "OnApplicationQuit");
+        NetworkTime.Stop();
+    }
+
+    // What the engine does as the game starts: the prefabs and scene builders, then "Start" loaded.
+    public static void Setup()
+    {
         Engine.Build(() =>
         {
             Hud.RegisterPlayer();
             Prefabs.Register();
         });
         Scenes.Register();
-        AudioSource.played += (s, c) => heard.Add(c.name);
         Bunker.Register();
         SceneManager.LoadScene("Start");
-        TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
-        string line;
-        while ((line = input.ReadLine()) != null)
+    }
+
+    // One input line: its command (an error is printed after "! "), then one frame; false on quit.
+    public static bool Run(string line)
+    {
+        // "#" starts a comment at the line's start or after a space; inside a path it numbers a name ("Slot#1").
+        int hash = line.StartsWith("#") ? 0 : line.IndexOf(" #");
+        var a = (hash >= 0 ? line.Substring(0, hash) : line).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0)
+            return true;
+        Console.WriteLine("> " + string.Join(" ", a));
+        if (a[0] == "quit")
+            return false;
+        try
         {
-            // "#" starts a comment at the line's start or after a space; inside a path it numbers a name ("Slot#1").
-            int hash = line.StartsWith("#") ? 0 : line.IndexOf(" #");
-            var a = (hash >= 0 ? line.Substring(0, hash) : line).Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (a.Length == 0)
-                continue;
-            Console.WriteLine("> " + string.Join(" ", a));
-            if (a[0] == "quit")
-                break;
-            try
-            {
-                Command(a);
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("! " + e.Message);
-            }
-            Engine.Frame();
+            Command(a);
         }
-        foreach (var go in Engine.Live.ToList())
-            Call(go, "OnApplicationQuit");
-        NetworkTime.Stop();
+        catch (Exception e)
+        {
+            Console.WriteLine("! " + e.Message);
+        }
+        Engine.Frame();
+        return true;
     }
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -88,6 +100,11 @@ public static class Program
                 break;
             case "type":
                 var field = Find(a[1]).GetComponent<InputField>();
+                if (field.readOnly)
+                {
+                    Console.WriteLine("! " + a[1] + " is read-only");
+                    break;
+                }
                 field.text = string.Join(" ", a.Skip(2));
                 field.onEndEdit.Invoke(field.text);
                 break;
@@ -169,9 +186,10 @@ public static class Program
         var p = Core.player;
         if (p != null)
         {
-            var w = p.weapon != null && p.weapon.weaponObj != null ? p.weapon.weaponObj.item.GetItem().name : "hands";
+            var w = p.weapon != null && p.weapon.weaponObj != null ? p.weapon.weaponObj.item.GetItem().name + " " + (int)p.weapon.weaponObj.item.status + "%" : "hands";
             Console.WriteLine("player " + P(p.transform.position) + " health " + N(Core.pis.health) + " food " + N(Core.pis.food.Value)
                 + " water " + N(Core.pis.water.Value) + " state " + p.PlayerStates + " weapon " + w
+                + string.Concat(Core.pis.inventory.equipment.Skip(2).Where(a => a.index >= 0).Select(a => " armour " + a.GetItem().name + " " + (int)a.status + "%"))
                 + " near " + string.Join(",", p.nearObjects.Where(o => o != null).Select(o => o.name)));
         }
         foreach (var go in Engine.Live.Where(g => g.activeInHierarchy))
@@ -179,7 +197,10 @@ public static class Program
             var e = go.GetComponent<Enemy>();
             if (e != null)
                 Console.WriteLine("enemy " + e.GetType().Name + " " + P(go.transform.position) + " health " + N(e.health)
-                    + " state " + (e.die ? "dead" : e.target != null ? "chase" : "idle"));
+                    + " state " + (e.die ? "dead" : e.target != null ? "chase" : "idle")
+                    + (e.GetType().GetNestedType("TypeAttack") is Type kind && e._typeAttack != 0 && !e.die ? " " + Enum.GetName(kind, e._typeAttack) : ""));
+            if (go.GetComponent<Grenade>() != null)
+                Console.WriteLine("grenade " + P(go.transform.position));
             var c = go.GetComponent<ObjectInventory>();
             if (c != null && e == null)
                 Console.WriteLine("container " + go.name + " " + P(go.transform.position) + " items " + c.items.Count);
@@ -221,6 +242,8 @@ public static class Program
         if (text != null && !string.IsNullOrEmpty(text.text))
             s += " \"" + text.text.Replace("\n", " ") + "\"";
         var img = t.GetComponent<Image>();
+        if (img != null && img.sprite != null && img.sprite.name != "")
+            s += " icon " + img.sprite.name;
         if (img != null && img.type == Image.Type.Filled)
             s += " fill " + img.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
         Graphic g = img != null ? img : text;

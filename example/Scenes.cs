@@ -166,6 +166,13 @@ public static class Scenes
         Label(hint.transform, "Text", "Level up! Spend the point in the abilities menu");
         Btn(hint.transform, "Ok", () => hint.SetActive(false));
         Obj("Tutorial").Add<Tutorial>().levelUp = hint;
+        // A preview of the controls' icons.
+        Ui("Controls", ui.transform).Add<IconPreview>().icons = new[] { "Move", "Attack", "Roll", "Use" }.Select(n =>
+        {
+            var icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            icon.name = n;
+            return icon;
+        }).ToArray();
         var target = Obj("Target", null, new Vector3(0, 0, 6));
         target.tag = "Enemy";
         Capsule(target);

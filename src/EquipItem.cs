@@ -24,6 +24,7 @@ public class EquipItem : MonoBehaviour
     public void SetEquipItem(FastItem item)
     {
         this.item = item;
+        lastClick = -1f;
         free = item.Equals(FastItem.none);
         gameObject.SetActive(!free);
         if (free)

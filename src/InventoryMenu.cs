@@ -291,6 +291,9 @@ public class InventoryMenu : MonoBehaviour
     {
         if(otherI)
         {
+            // The containers shown are free again for the next use.
+            foreach (ObjectInventory inv in otherInv.inventories)
+                if (inv.GetComponent<InventoryNetwork>()) inv.GetComponent<InventoryNetwork>().SetBusy(false);
             otherI = false;
             otherInv = null;
             otherInventory.SetActive(otherI);

@@ -10,6 +10,11 @@ public class ShopMenu : MonoBehaviour
     public GameObject[] typesGO;
     public int curentType = 0;
 
+    public void Start()
+    {
+        clickType(curentType);
+    }
+
     public void clickType(int type)
     {
         types[curentType].transform.GetChild(0).gameObject.SetActive(false);

@@ -1,5 +1,6 @@
 // Test helper: a fresh game through the start's own builders and input lines, one test at a time.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -24,20 +25,15 @@ public static class G
     public static void Fresh(bool keepSave = false, string until = "Store")
     {
         Reset(keepSave);
-        Engine.Build(() =>
-        {
-            Hud.RegisterPlayer();
-            Prefabs.Register();
-        });
-        Scenes.Register();
-        Bunker.Register();
-        SceneManager.LoadScene("Start");
+        Program.Setup();
         Until(() => Scene == until && (until == "Map" || Core.player != null && Core.hud != null));
     }
 
     // No scene at all: the engine and the game's static state cleared, a save folder of its own.
     public static void Reset(bool keepSave = false)
     {
+        if (!keepSave && Data != null)
+            Directory.Delete(Data, true);
         if (!keepSave)
             Directory.CreateDirectory(Data = Path.Combine(Path.GetTempPath(), "h10-" + Guid.NewGuid().ToString("N")));
         Environment.SetEnvironmentVariable("GAME_DATA", Data);
@@ -73,22 +69,15 @@ public static class G
         }
     }
 
-    static readonly MethodInfo command = typeof(Program).GetMethod("Command", BindingFlags.NonPublic | BindingFlags.Static);
-
-    // Input lines as the start reads them: each runs its command, then one frame.
+    // Input lines as the start reads them: each runs its command, then one frame; a command's error fails the test.
     public static void Do(params string[] lines)
     {
         foreach (var line in lines)
         {
-            try
-            {
-                command.Invoke(null, new object[] { line.Split(' ', StringSplitOptions.RemoveEmptyEntries) });
-            }
-            catch (TargetInvocationException e)
-            {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
-            Engine.Frame();
+            int before = Out.GetStringBuilder().Length;
+            Program.Run(line);
+            string said = Out.ToString().Substring(before);
+            Assert.False(said.Contains("\n! "), said);
         }
     }
 
@@ -140,6 +129,22 @@ public static class G
         Do("axis Move 0 0");
     }
 
+    // Holds Attack and keeps the nearest living enemy between half the reach and the reach until done.
+    public static void Fight(Func<bool> done, float reach = 1.5f, float seconds = 15)
+    {
+        Do("key Attack down");
+        for (float t = 0; !done(); t += Engine.Step)
+        {
+            if (t > seconds)
+                Assert.Fail("fight not done");
+            var e = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(x => !x.die)
+                .OrderBy(x => (x.transform.position - Core.player.transform.position).magnitude).FirstOrDefault();
+            var d = e == null ? Vector3.zero : e.transform.position - Core.player.transform.position;
+            Axis(d.magnitude > reach ? d.normalized : d.magnitude < reach / 2 ? -d.normalized : Vector3.zero);
+        }
+        Do("key Attack up", "axis Move 0 0");
+    }
+
     // One frame with the keyboard move axes held in that direction (x, z).
     public static void Axis(Vector3 d) => Do(FormattableString.Invariant($"axis Move {d.x} {d.z}"));
 
@@ -155,8 +160,8 @@ public static class G
     {
         var rooms = Core.proceduralGenerate.rooms;
         int step = (int)Core.proceduralGenerate.offsetLeafs;
-        var back = new System.Collections.Generic.Dictionary<ProceduralRoom, ProceduralRoom> { [to] = null };
-        var queue = new System.Collections.Generic.Queue<ProceduralRoom>(new[] { to });
+        var back = new Dictionary<ProceduralRoom, ProceduralRoom> { [to] = null };
+        var queue = new Queue<ProceduralRoom>(new[] { to });
         while (queue.Count > 0)
         {
             var r = queue.Dequeue();
@@ -171,9 +176,9 @@ public static class G
             WalkTo(r.transform.position, r == to ? within : 2);
     }
 
-    // The room nearest the start (in rooms walked through) that holds enemies.
+    // The room nearest the player, other than the end room, that holds enemies.
     public static ProceduralRoom EnemyRoom() =>
-        Core.proceduralGenerate.rooms.Where(r => r.enemyOnRoom.Count > 0).OrderBy(r => (r.transform.position - Core.player.transform.position).magnitude).First();
+        Core.proceduralGenerate.rooms.Where(r => r.enemyOnRoom.Count > 0 && r.leaf.roomContainer.indexConfig != 1).OrderBy(r => (r.transform.position - Core.player.transform.position).magnitude).First();
 
     public static string Tail() => string.Join("\n", Out.ToString().Split('\n').TakeLast(40));
 }

@@ -11,9 +11,6 @@ public class Jobs
 {
     static Player P => Core.player;
 
-    // The clip an AudioSource last played as a one-shot (a host field of the stand-in).
-    static string OneShot(AudioSource s) => (typeof(AudioSource).GetField("lastOneShot")?.GetValue(s) as AudioClip)?.name;
-
     [Fact]
     public void J01_StartLoadsNewGameAndGoesOn()
     {
@@ -68,13 +65,12 @@ public class Jobs
         G.Floor("Bunker1");
         var enemies = G.EnemyRoom().enemyOnRoom.Select(e => e.GetComponent<Enemy>()).ToList();
         G.WalkToRoom(enemies[0].curentRoom);
-        G.Do("key Attack down");
-        G.Until(() => enemies.Any(e => e.health < e.maxHealth), 15);
+        G.Fight(() => enemies.Any(e => e.health < e.maxHealth));
         var knife = G.Give(20);
         knife.status = 4;
         Core.pis.inventory.UseItem(knife, false);
         Assert.Same(knife, P.weapon.weaponObj.item);
-        G.Until(() => P.weapon.weaponObj == null, 15);
+        G.Fight(() => P.weapon.weaponObj == null);
         Assert.DoesNotContain(knife, Core.pis.inventory.items);
         Assert.Equal(FastItem.none, Core.pis.inventory.equipment[1]);
     }
@@ -90,8 +86,7 @@ public class Jobs
         float status = pistol.status;
         var enemies = G.EnemyRoom().enemyOnRoom.Select(e => e.GetComponent<Enemy>()).ToList();
         G.WalkToRoom(enemies[0].curentRoom);
-        G.Do("key Attack down");
-        G.Until(() => enemies.Any(e => e.health < e.maxHealth), 15);
+        G.Fight(() => enemies.Any(e => e.health < e.maxHealth), 6);
         Assert.True(pistol.status < status);
     }
 
@@ -174,12 +169,15 @@ public class Jobs
         Assert.Equal(enemies.Sum(x => (int)(x.maxHealth / 5)), Core.pis.score.Value);
         Assert.Equal(enemies.Count, Core.pis.countKills);
         Assert.Empty(room.enemyOnRoom);
+        G.Do("wait 1.5");
         G.WalkTo(enemies.First(x => x.curentRoom == room).transform.position, 1);
         G.Do("key Use down", "key Use up", "wait 1.2");
         Assert.True(G.Shown("Canvas/Inventory/Backpack/Other"));
         var e = G.One<InventoryMenu>().otherInv.inventories.Single().GetComponent<Enemy>();
         var loot = e.inventory.items;
         Assert.NotEmpty(loot);
+        G.Do("key Inventory down", "key Inventory up", "key Use down", "key Use up");
+        Assert.True(G.Shown("Canvas/Inventory/Backpack/Other"), "an opened container is not offered again");
         G.Do("key Inventory down", "key Inventory up");
         room.SetActive(false);
         room.SetActive(true);
@@ -347,6 +345,8 @@ public class Jobs
         var shown = UnityEngine.Object.FindObjectsOfType<EquipItem>().Where(s => !s.free).Select(s => s.item).ToList();
         Assert.Equal(Core.pis.inventory.items.Where(i => i.type == 2), shown);
         Assert.DoesNotContain(knife, shown);
+        G.Do("key Inventory down", "key Inventory up", "key Use down", "key Use up");
+        Assert.True(G.Shown("Canvas/Inventory/Backpack/Other"), "the opened containers are not offered again");
     }
 
     [Fact]
@@ -585,15 +585,16 @@ public class Jobs
     public void J26_MusicInterfaceShotAndStepSounds()
     {
         G.Fresh();
-        G.Do("wait 1");
+        Core.sound.audioMusic.Stop();
+        G.Do("wait 0.1");
         Assert.True(Core.sound.audioMusic.isPlaying);
         Assert.Equal("music", Core.sound.audioMusic.clip.name);
         G.Do("key Inventory down", "key Inventory up");
-        Assert.Equal("open", OneShot(Core.sound.audioSound));
+        Assert.Equal("open", Core.sound.audioSound.lastOneShot?.name);
         G.Do("key Inventory down", "key Inventory up", "axis Move 1 0", "wait 1", "axis Move 0 0");
-        Assert.Equal("step", OneShot(P.GetComponent<AudioSource>()));
+        Assert.Equal("step", P.GetComponent<AudioSource>().lastOneShot?.name);
         G.Do("key Attack down", "wait 0.5", "key Attack up");
-        Assert.Equal("punch", OneShot(P.weapon.hand[0].GetComponent<AudioSource>()));
+        Assert.Equal("punch", P.weapon.hand[0].GetComponent<AudioSource>().lastOneShot?.name);
     }
 
     [Fact]
@@ -618,7 +619,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J28_NetworkTimeUsedByAdCooldownBoostAndSave()
+    public void J28_NetworkTimeUsedByBoostAndAdCooldown()
     {
         G.Fresh();
         Assert.InRange((DateTime.Now - TimeManager.DataNet).TotalMinutes, -1, 1);

@@ -98,7 +98,7 @@ public class Rules
     }
 
     [Fact]
-    public void SaveRoundTripWithPasswordElseNewGame()
+    public void SaveRoundTripWithPasswordOrNewGame()
     {
         G.Fresh();
         Core.pis.coins = new SafeInt(7);
@@ -110,12 +110,10 @@ public class Rules
         var s = new JsonCore.JsonController("k", "pw").Load().playerStatic;
         Assert.Equal((7, "Store", 2, 3), (s.coins, s.scene, s.abilities[9], s.items.Single(i => i.index == 8).count));
         Assert.Equal(new[] { true }, s.sheltersOpened);
-        foreach (var other in new[] { new JsonCore.JsonController("k", "wrong"), new JsonCore.JsonController("none", "pw") })
-        {
-            var n = other.Load().playerStatic;
-            Assert.Equal((0, 1, "Store"), (n.coins, n.level, n.scene));
-            Assert.Empty(n.items);
-        }
+        Assert.ThrowsAny<System.Security.Cryptography.CryptographicException>(() => new JsonCore.JsonController("k", "wrong").Load());
+        var n = new JsonCore.JsonController("none", "pw").Load().playerStatic;
+        Assert.Equal((0, 1, "Store"), (n.coins, n.level, n.scene));
+        Assert.Empty(n.items);
     }
 
     [Fact]

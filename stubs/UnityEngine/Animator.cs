@@ -24,7 +24,7 @@ namespace UnityEngine
     }
 
     // A clip named after a trigger plays once when it is set; one named after a bool, float or int parameter loops
-    // while that is true or not zero.
+    // while that is true or not zero, then ends its last loop.
     public class Animator : Behaviour
     {
         // Host: the clips of this object.
@@ -81,7 +81,8 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             foreach (var p in playing.ToArray())
             {
-                if (p.whileOn != null && !On(p.whileOn)) { playing.Remove(p); continue; }
+                // Off again: the clip plays to its end once (a transition with exit time), so its later events still come.
+                if (p.whileOn != null && !On(p.whileOn)) p.whileOn = null;
                 float t0 = p.time, t1 = t0 + dt, len = Mathf.Max(p.clip.length, 0.001f);
                 bool end = t1 >= len - 1e-4f;
                 Events(p.clip, t0, end ? float.MaxValue : t1);

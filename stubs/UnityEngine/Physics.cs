@@ -103,7 +103,8 @@ namespace UnityEngine
             return SphereCast(origin, 0f, direction, out hitInfo, maxDistance, layerMask);
         }
 
-        // The nearest box along the ray (boxes grown by radius), skipping layer 2 and any box that holds the origin.
+        // The nearest box along the ray (boxes grown by radius), skipping layer 2 and any collider that holds the origin;
+        // one the sphere already touches at the origin is hit at 0 when it lies ahead.
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default;
@@ -117,7 +118,8 @@ namespace UnityEngine
                 if (layer == 2 || (layerMask & (1 << layer)) == 0) continue;
                 var w = c.World();
                 var b = new Bounds(w.center, w.size + Vector3.one * (radius * 2f));
-                if (b.Contains(origin) || !Slab(b, origin, d, out float dist, out Vector3 n) || dist > best) continue;
+                if (w.Contains(origin) || !Slab(b, origin, d, out float dist, out Vector3 n) || dist > best) continue;
+                if (dist == 0f && Vector3.Dot(w.center - origin, d) <= 0f) continue;
                 best = dist;
                 found = true;
                 hitInfo = new RaycastHit { collider = c, distance = dist, point = origin + d * dist, normal = n };
