@@ -31,11 +31,6 @@ public class SafeInt : ISafeVariable<int>
         return new SafeInt(safe.Value + 1);
     }
 
-    public static SafeInt operator --(SafeInt safe)
-    {
-        return new SafeInt(safe.Value - 1);
-    }
-
     protected override void Dispose()
     {
         value = 0;

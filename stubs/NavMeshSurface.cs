@@ -1,13 +1,10 @@
-// Stand-in for the NavMesh building component: BuildNavMesh only marks it built.
+// Stand-in for the NavMesh building component: BuildNavMesh does nothing (agents walk straight).
 namespace UnityEngine.AI
 {
     public class NavMeshSurface : MonoBehaviour
     {
-        public bool built;
-
         public void BuildNavMesh()
         {
-            built = true;
         }
     }
 }

@@ -43,10 +43,9 @@ public class Rules
     [Fact]
     public void SafeIntAndSafeFloatArithmetic()
     {
-        SafeInt i = new SafeInt(5);
+        SafeInt i = new SafeInt(4);
         i += 3;
         i++;
-        i--;
         Assert.Equal(8, i.Value);
         Assert.True(i > 7 && i == 8 && i != 9);
         Assert.Equal(new SafeInt(8), i);

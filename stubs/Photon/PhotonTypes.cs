@@ -1,6 +1,5 @@
 // Stand-in for Photon PUN (classic): the small types the network calls pass around.
 using System;
-using System.Collections.Generic;
 
 namespace Photon
 {
@@ -10,61 +9,31 @@ namespace Photon
     }
 }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
 
 public class PhotonPlayer
 {
-    public int ID = 1;
     public string NickName = "";
-    public bool IsLocal = true;
 }
 
 public class Room
 {
-    public string Name;
-    public int MaxPlayers;
     public int PlayerCount => PhotonNetwork.playerList.Length;
 }
 
-public class RoomOptions
-{
-    public byte MaxPlayers;
-}
+public class RoomOptions { }
 
-public class TypedLobby
-{
-    public static readonly TypedLobby Default = new TypedLobby();
-}
+public class TypedLobby { }
 
+// Nothing sends a view's state here, so no stream is ever made.
 public class PhotonStream
 {
-    readonly List<object> data;
-    int read;
-    public PhotonStream(bool write, object[] incomingData)
-    {
-        isWriting = write;
-        data = new List<object>(incomingData ?? new object[0]);
-    }
-    public bool isWriting { get; }
-    public bool isReading => !isWriting;
-    public int Count => data.Count;
-    public void SendNext(object obj) => data.Add(obj);
-    public object ReceiveNext() => data[read++];
-    public object[] ToArray() => data.ToArray();
+    public bool isWriting;
+    public void SendNext(object obj) { }
+    public object ReceiveNext() => null;
 }
 
-public struct PhotonMessageInfo
-{
-    public readonly PhotonPlayer sender;
-    public readonly double timestamp;
-    public readonly PhotonView photonView;
-    public PhotonMessageInfo(PhotonPlayer player, double timestamp, PhotonView view)
-    {
-        sender = player;
-        this.timestamp = timestamp;
-        photonView = view;
-    }
-}
+public struct PhotonMessageInfo { }

@@ -5,27 +5,20 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f, angularSpeed = 120f, stoppingDistance, radius = 0.5f, height = 2f;
         public bool isStopped, updateRotation = true;
-        public bool hasPath { get; private set; }
-        public Vector3 velocity { get; private set; }
+        bool hasPath;
         Vector3 target;
-
-        public Vector3 destination { get => target; set => SetDestination(value); }
-        public float remainingDistance => hasPath ? Flat(target - transform.position).magnitude : 0f;
 
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0f, v.z);
 
         public bool SetDestination(Vector3 target) { this.target = target; return hasPath = true; }
-        public void ResetPath() { hasPath = false; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; hasPath = false; return true; }
 
         internal override void EngineUpdate()
         {
-            velocity = Vector3.zero;
             var d = Flat(target - transform.position);
             float dist = d.magnitude;
             if (isStopped || !hasPath || dist <= Mathf.Max(stoppingDistance, 0.01f)) return;
             var dir = d / dist;
-            velocity = dir * speed;
             transform.position += dir * Mathf.Min(speed * Time.deltaTime, dist);
             if (updateRotation)
                 transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(dir), angularSpeed * Time.deltaTime);

@@ -1,16 +1,14 @@
 // Stand-in for the Unity engine: silent audio (a source keeps time while its clip plays; clips have a length).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public int samples, channels = 1, frequency = 44100;
+        public int samples, frequency = 44100;
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -18,7 +16,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, playOnAwake = true;
+        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
         // Host: the clip last given to PlayOneShot.
         public AudioClip lastOneShot;
@@ -36,18 +34,13 @@ namespace UnityEngine
         {
             if (!started) { started = true; if (playOnAwake) Play(); }
             if (!isPlaying || clip != null && (time += Engine.Step) < clip.length) return;
-            if (loop) time = 0f;
-            else isPlaying = false;
+            isPlaying = false;
         }
     }
 }
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixer : Object
-    {
-        readonly Dictionary<string, float> values = new Dictionary<string, float>();
-        public bool SetFloat(string name, float value) { values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
-    }
+    // Kept for the namespace a script names.
+    public class AudioMixer : Object { }
 }

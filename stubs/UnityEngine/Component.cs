@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (messages, coroutines, Invoke).
-using System;
+// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (messages, coroutines).
 using System.Collections;
 
 namespace UnityEngine;
@@ -18,8 +17,6 @@ public class Component : Object
     public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
     public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-    public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
-    public void BroadcastMessage(string methodName, object value = null) => gameObject.BroadcastMessage(methodName, value);
 
     internal virtual bool Enabled => true;
 
@@ -57,15 +54,5 @@ public class Behaviour : Component
 public class MonoBehaviour : Behaviour
 {
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-    public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.routines) if (c.owner == this && c.first == routine) c.done = true; }
-    public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
     public void StopAllCoroutines() { foreach (var c in Engine.routines) if (c.owner == this) c.done = true; }
-
-    public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
-    public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-        Engine.invokes.Add(new Engine.Later { owner = this, name = methodName, at = Time.now + time, rate = repeatRate });
-    public void CancelInvoke() { foreach (var i in Engine.invokes) if (i.owner == this) i.done = true; }
-    public void CancelInvoke(string methodName) { foreach (var i in Engine.invokes) if (i.owner == this && i.name == methodName) i.done = true; }
-
-    public static void print(object message) => Debug.Log(message);
 }

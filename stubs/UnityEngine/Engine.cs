@@ -8,17 +8,15 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine;
 
-public class YieldInstruction { }
-
-public sealed class WaitForSeconds : YieldInstruction
+public sealed class WaitForSeconds
 {
     internal readonly float seconds;
     public WaitForSeconds(float seconds) { this.seconds = seconds; }
 }
 
-public sealed class Coroutine : YieldInstruction
+public sealed class Coroutine
 {
-    internal MonoBehaviour owner; internal IEnumerator first; internal readonly Stack<IEnumerator> stack = new();
+    internal MonoBehaviour owner; internal readonly Stack<IEnumerator> stack = new();
     internal double wake;
     internal Coroutine wait;
     internal bool done;
@@ -30,13 +28,10 @@ public static partial class Engine
     public const float Step = 0.02f;
     internal static readonly List<GameObject> all = new();
     internal static readonly List<Coroutine> routines = new();
-    internal static readonly List<Later> invokes = new();
     internal static readonly List<(double at, Object o)> doomed = new();
     internal static int building;
     static bool inFrame, loading;
     const double Eps = 1e-5;
-
-    internal class Later { public MonoBehaviour owner; public string name; public double at; public float rate; public bool done; }
 
     static partial void PhysicsStep();
 
@@ -65,7 +60,7 @@ public static partial class Engine
         try
         {
             Time.frameCount++;
-            Time.now += Step * Time.timeScale;
+            Time.now += Step;
             Input.BeginFrame();
             var comps = new List<Component>();
             foreach (var g in all) if (g.live) comps.AddRange(g.components);
@@ -80,7 +75,6 @@ public static partial class Engine
             try { PhysicsStep(); } catch (Exception e) { Debug.LogException(e); }
             Each(comps, "Update");
             Hooks(comps, c => c.EngineUpdate());
-            RunInvokes();
             RunRoutines();
             Each(comps, "LateUpdate");
             for (int i = 0; i < doomed.Count; i++)
@@ -103,10 +97,10 @@ public static partial class Engine
     public static void Reset()
     {
         foreach (var g in all.ToArray()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
-        all.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); Resources.assets.Clear(); Input.Clear();
+        all.Clear(); routines.Clear(); doomed.Clear(); Resources.assets.Clear(); Input.Clear();
         building = 0; inFrame = loading = false;
         SceneManager.pending = null; SceneManager.active = default;
-        Time.now = 0; Time.frameCount = 0; Time.timeScale = 1f;
+        Time.now = 0; Time.frameCount = 0;
         Application.path = null; PlayerPrefs.data = null;
     }
 
@@ -118,11 +112,10 @@ public static partial class Engine
         {
             while (SceneManager.pending != null)
             {
-                var (name, mode) = SceneManager.pending.Value;
+                var name = SceneManager.pending;
                 SceneManager.pending = null;
-                if (mode == LoadSceneMode.Single)
-                    foreach (var g in all.ToArray())
-                        if (!g.asset && !g.destroyed && !g.kept && g.transform.parent == null) DestroyNow(g);
+                foreach (var g in all.ToArray())
+                    if (!g.asset && !g.destroyed && !g.kept && g.transform.parent == null) DestroyNow(g);
                 all.RemoveAll(g => g.destroyed);
                 SceneManager.active = new Scene { name = name };
                 if (SceneManager.builders.TryGetValue(name, out var b)) Build(b);
@@ -157,7 +150,7 @@ public static partial class Engine
     {
         if (e == null) return null;
         if (!owner.gameObject.live) { Debug.LogError("Coroutine couldn't be started: '" + owner.name + "' is inactive"); return null; }
-        var c = new Coroutine { owner = owner, first = e };
+        var c = new Coroutine { owner = owner };
         c.stack.Push(e);
         routines.Add(c);
         Advance(c);
@@ -190,18 +183,6 @@ public static partial class Engine
             else if (c.frame != Time.frameCount && Time.now >= c.wake && (c.wait == null || c.wait.done)) Advance(c);
         }
         routines.RemoveAll(c => c.done);
-    }
-
-    static void RunInvokes()
-    {
-        foreach (var i in invokes.ToArray())
-        {
-            if (i.done || Time.now + Eps < i.at) continue;
-            if (i.owner.destroyed) { i.done = true; continue; }
-            if (i.rate > 0) i.at += i.rate; else i.done = true;
-            Send(i.owner, i.name);
-        }
-        invokes.RemoveAll(i => i.done);
     }
 
     internal static void DestroyNow(Object o)

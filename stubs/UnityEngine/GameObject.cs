@@ -97,28 +97,8 @@ public sealed class GameObject : Object
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Down(includeInactive).OfType<T>().ToArray();
     public T GetComponentInParent<T>() => GetComponent<T>() is T c ? c : transform.parent == null ? default : transform.parent.gameObject.GetComponentInParent<T>();
 
-    static IEnumerable<GameObject> Active() => Engine.all.Where(g => g.live).ToList();
-
-    // A name, or a path of names ("Canvas/HUD/Bar"; a leading '/' starts at a root).
-    public static GameObject Find(string name)
-    {
-        var parts = name.Trim('/').Split('/');
-        foreach (var g in Active())
-        {
-            var t = g.transform;
-            int i = parts.Length - 1;
-            while (i >= 0 && t != null && t.name == parts[i]) { t = t.parent; i--; }
-            if (i < 0 && (t == null || !name.StartsWith("/"))) return g;
-        }
-        return null;
-    }
-
     public void SendMessage(string methodName, object value = null)
     {
         foreach (var c in components.ToArray()) Engine.Send(c, methodName, value);
-    }
-    public void BroadcastMessage(string methodName, object value = null)
-    {
-        foreach (var c in Down(false)) Engine.Send(c, methodName, value);
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
         }
 
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { float v = GetAxis(axisName); return v > 0 ? 1 : v < 0 ? -1 : 0; }
         public static bool GetButton(string buttonName) { return state.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return downs.Contains(buttonName); }
         public static bool GetButtonUp(string buttonName) { return ups.Contains(buttonName); }

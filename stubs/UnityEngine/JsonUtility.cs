@@ -11,21 +11,19 @@ namespace UnityEngine;
 
 public static class JsonUtility
 {
-    public static string ToJson(object obj) => ToJson(obj, false);
-    public static string ToJson(object obj, bool prettyPrint)
+    public static string ToJson(object obj)
     {
         if (obj == null) return "";
         var s = new MemoryStream();
-        using (var w = new Utf8JsonWriter(s, new JsonWriterOptions { Indented = prettyPrint }))
+        using (var w = new Utf8JsonWriter(s))
             WriteObject(w, obj);
         return Encoding.UTF8.GetString(s.ToArray());
     }
 
-    public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-    public static object FromJson(string json, Type type)
+    public static T FromJson<T>(string json)
     {
         using var d = JsonDocument.Parse(json);
-        return Read(d.RootElement, type, null);
+        return (T)Read(d.RootElement, typeof(T), null);
     }
     public static void FromJsonOverwrite(string json, object objectToOverwrite)
     {

@@ -11,7 +11,6 @@ public class Object
     string _name = "";
 
     public virtual string name { get => _name; set => _name = value; }
-    public int GetInstanceID() => id;
     public override string ToString() => name + " (" + GetType().Name + ")";
     public override int GetHashCode() => id;
     public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
@@ -26,7 +25,6 @@ public class Object
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)Engine.Clone(original, parent, true, position, rotation);
 
     public static void Destroy(Object obj, float t = 0f) { if (!Dead(obj)) Engine.doomed.Add((Time.now + t, obj)); }
-    public static void DestroyImmediate(Object obj) { if (!Dead(obj)) Engine.DestroyNow(obj); }
     public static void DontDestroyOnLoad(Object target)
     {
         var g = target as GameObject ?? (target as Component)?.gameObject;

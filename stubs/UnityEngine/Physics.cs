@@ -7,23 +7,13 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) if (NameToLayer(n) >= 0) m |= 1 << NameToLayer(n);
-            return m;
-        }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
-        public float distance;
         public Collider collider;
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         // The rigidbody's transform when the collider has one.
@@ -59,21 +49,15 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
-        internal override Bounds World() => Box(center, Vector3.one * radius);
+        internal override Bounds World() => Box(Vector3.zero, Vector3.one * radius);
     }
 
     public class CapsuleCollider : Collider
     {
         public Vector3 center;
         public float radius = 0.5f, height = 2f;
-        public int direction = 1;
-        internal override Bounds World()
-        {
-            float l = Mathf.Max(height * 0.5f, radius);
-            return Box(center, new Vector3(direction == 0 ? l : radius, direction == 1 ? l : radius, direction == 2 ? l : radius));
-        }
+        internal override Bounds World() => Box(center, new Vector3(radius, Mathf.Max(height * 0.5f, radius), radius));
     }
 
     // Each fixed step a body that is not kinematic moves by its velocity; with gravity it stays on the floor (y = 0).
@@ -118,18 +102,18 @@ namespace UnityEngine
                 if (layer == 2 || (layerMask & (1 << layer)) == 0) continue;
                 var w = c.World();
                 var b = new Bounds(w.center, w.size + Vector3.one * (radius * 2f));
-                if (w.Contains(origin) || !Slab(b, origin, d, out float dist, out Vector3 n) || dist > best) continue;
+                if (w.Contains(origin) || !Slab(b, origin, d, out float dist) || dist > best) continue;
                 if (dist == 0f && Vector3.Dot(w.center - origin, d) <= 0f) continue;
                 best = dist;
                 found = true;
-                hitInfo = new RaycastHit { collider = c, distance = dist, point = origin + d * dist, normal = n };
+                hitInfo = new RaycastHit { collider = c };
             }
             return found;
         }
 
-        static bool Slab(Bounds b, Vector3 o, Vector3 d, out float t0, out Vector3 n)
+        static bool Slab(Bounds b, Vector3 o, Vector3 d, out float t0)
         {
-            t0 = 0f; n = Vector3.zero;
+            t0 = 0f;
             float t1 = float.MaxValue;
             Vector3 lo = b.min, hi = b.max;
             float[] min = { lo.x, lo.y, lo.z }, max = { hi.x, hi.y, hi.z }, oo = { o.x, o.y, o.z }, dd = { d.x, d.y, d.z };
@@ -138,7 +122,7 @@ namespace UnityEngine
                 if (Mathf.Abs(dd[i]) < 1e-8f) { if (oo[i] < min[i] || oo[i] > max[i]) return false; continue; }
                 float a = (min[i] - oo[i]) / dd[i], c = (max[i] - oo[i]) / dd[i];
                 if (a > c) (a, c) = (c, a);
-                if (a > t0) { t0 = a; float s = -Mathf.Sign(dd[i]); n = new Vector3(i == 0 ? s : 0, i == 1 ? s : 0, i == 2 ? s : 0); }
+                if (a > t0) t0 = a;
                 t1 = Mathf.Min(t1, c);
                 if (t0 > t1) return false;
             }
@@ -163,7 +147,7 @@ namespace UnityEngine
                         if (r.isKinematic) continue;
                         Vector3 p = r.transform.position, v = r.velocity;
                         if (r.useGravity) { v.y = 0f; p.y = 0f; }
-                        r.transform.position = p + v * Time.fixedDeltaTime;
+                        r.transform.position = p + v * Time.deltaTime;
                     }
             var cs = Colliders();
             var boxes = cs.ConvertAll(c => c.World());

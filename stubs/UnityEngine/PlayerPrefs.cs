@@ -18,8 +18,6 @@ public static class PlayerPrefs
 
     public static void SetInt(string key, int value) => Set(key, "i:" + value.ToString(CultureInfo.InvariantCulture));
     public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
-    public static void SetFloat(string key, float value) => Set(key, "f:" + value.ToString("R", CultureInfo.InvariantCulture));
-    public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string s ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
     public static void SetString(string key, string value) => Set(key, "s:" + value);
     public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
     public static bool HasKey(string key) => D.ContainsKey(key);

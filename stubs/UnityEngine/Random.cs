@@ -5,7 +5,6 @@ public static class Random
 {
     static System.Random r = new System.Random();
     public static void InitState(int seed) { r = new System.Random(seed); }
-    public static float value => (float)r.NextDouble();
     public static int Range(int min, int max) => max <= min ? min : r.Next(min, max);
-    public static float Range(float min, float max) => min + value * (max - min);
+    public static float Range(float min, float max) => min + (float)r.NextDouble() * (max - min);
 }

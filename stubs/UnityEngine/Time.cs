@@ -4,9 +4,8 @@ namespace UnityEngine;
 public static class Time
 {
     internal static double now;
+    internal static int frameCount;
     public static float time => (float)now;
-    public static float timeScale { get; set; } = 1f;
-    public static float deltaTime => Engine.Step * timeScale;
-    public static float fixedDeltaTime => Engine.Step * timeScale;
-    public static int frameCount { get; internal set; }
+    public static float timeScale => 1f;
+    public static float deltaTime => Engine.Step;
 }

@@ -1,12 +1,9 @@
 // Stand-in for the Unity engine: Transform (the hierarchy, local and world placement) and RectTransform.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public enum Space { World, Self }
-
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     internal Vector3 lp, ls = Vector3.one;
     internal Quaternion lr = Quaternion.identity;
@@ -16,20 +13,16 @@ public class Transform : Component, IEnumerable
     public Vector3 localPosition { get => lp; set => lp = value; }
     public Quaternion localRotation { get => lr; set => lr = value; }
     public Vector3 localScale { get => ls; set => ls = value; }
-    public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
     public Vector3 position { get => p == null ? lp : p.TransformPoint(lp); set => lp = p == null ? value : p.InverseTransformPoint(value); }
     public Quaternion rotation { get => p == null ? lr : p.rotation * lr; set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value; }
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 lossyScale => p == null ? ls : Vector3.Scale(p.lossyScale, ls);
-    public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-    public Vector3 right => rotation * Vector3.right;
+    public Vector3 forward => rotation * Vector3.forward;
     public Vector3 up => rotation * Vector3.up;
 
-    public Transform parent { get => p; set => SetParent(value); }
+    public Transform parent => p;
     public Transform root => p == null ? this : p.root;
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
-    public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
     public void SetParent(Transform parent) => SetParent(parent, true);
     public void SetParent(Transform parent, bool worldPositionStays)
@@ -60,17 +53,6 @@ public class Transform : Component, IEnumerable
         foreach (var c in old.children) { c.p = this; children.Add(c); }
     }
 
-    public Transform Find(string n)
-    {
-        Transform t = this;
-        foreach (var s in n.Split('/'))
-        {
-            t = t.children.Find(c => c.name == s);
-            if (t == null) return null;
-        }
-        return t;
-    }
-
     public Vector3 TransformPoint(Vector3 v)
     {
         var l = lp + lr * Vector3.Scale(ls, v);
@@ -87,19 +69,11 @@ public class Transform : Component, IEnumerable
     static Vector3 Div(Vector3 a, Vector3 b) =>
         new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
-    public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulers), relativeTo);
-    public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(x, y, z), relativeTo);
-    public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
-    void Turn(Quaternion q, Space s)
-    {
-        if (s == Space.Self) lr = lr * q;
-        else rotation = q * rotation;
-    }
+    public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
+    public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);
 }
 
 public class RectTransform : Transform
 {
-    public Vector2 sizeDelta = new Vector2(100, 100), anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
-    public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-    public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+    public Vector2 sizeDelta = new Vector2(100, 100);
 }
