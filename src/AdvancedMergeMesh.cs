@@ -15,27 +15,50 @@ public class AdvancedMergeMesh : MonoBehaviour
         Material material = null;
         foreach (MeshFilter part in GetComponentsInChildren<MeshFilter>())
         {
-            if (part.gameObject == gameObject || part.sharedMesh == null) continue;
-            foreach (int index in part.sharedMesh.triangles) triangles.Add(vertices.Count + index);
-            foreach (Vector3 vertex in part.sharedMesh.vertices) vertices.Add(transform.InverseTransformPoint(part.transform.TransformPoint(vertex)));
+            if (part.gameObject == gameObject || part.sharedMesh == null)
+            {
+                continue;
+            }
+            foreach (int index in part.sharedMesh.triangles)
+            {
+                triangles.Add(vertices.Count + index);
+            }
+            foreach (Vector3 vertex in part.sharedMesh.vertices)
+            {
+                vertices.Add(transform.InverseTransformPoint(part.transform.TransformPoint(vertex)));
+            }
             MeshRenderer partRenderer = part.GetComponent<MeshRenderer>();
-            if (material == null && partRenderer != null) material = partRenderer.sharedMaterial;
+            if (material == null && partRenderer != null)
+            {
+                material = partRenderer.sharedMaterial;
+            }
         }
-        Mesh mesh = new Mesh { vertices = vertices.ToArray(), triangles = triangles.ToArray() };
+        Mesh mesh = new Mesh();
+        mesh.vertices = vertices.ToArray();
+        mesh.triangles = triangles.ToArray();
         mesh.RecalculateNormals();
         mesh.RecalculateBounds();
         MeshFilter filter = GetComponent<MeshFilter>();
-        if (filter == null) filter = gameObject.AddComponent<MeshFilter>();
+        if (filter == null)
+        {
+            filter = gameObject.AddComponent<MeshFilter>();
+        }
         filter.sharedMesh = mesh;
         MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
-        if (meshRenderer == null) meshRenderer = gameObject.AddComponent<MeshRenderer>();
+        if (meshRenderer == null)
+        {
+            meshRenderer = gameObject.AddComponent<MeshRenderer>();
+        }
         meshRenderer.sharedMaterial = material;
 
         if (addCollider)
         {
             foreach (Collider part in GetComponentsInChildren<Collider>())
             {
-                if (part.gameObject == gameObject) continue;
+                if (part.gameObject == gameObject)
+                {
+                    continue;
+                }
                 Bounds bounds = part.bounds;
                 BoxCollider box = gameObject.AddComponent<BoxCollider>();
                 box.center = bounds.center - transform.position;
@@ -44,7 +67,10 @@ public class AdvancedMergeMesh : MonoBehaviour
         }
         if (destroyAllChildren)
         {
-            for (int i = 0; i < transform.childCount; i++) Destroy(transform.GetChild(i).gameObject);
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                Destroy(transform.GetChild(i).gameObject);
+            }
         }
     }
 }

@@ -19,7 +19,12 @@ public class Leaf
     public List<Rectangle> halls { get { return roomContainer.halls; } }
 
     public Leaf(int width, int height, Point position)
-        : this(new RoomContainer { width = width, height = height, position = position }) { }
+    {
+        roomContainer = new RoomContainer();
+        roomContainer.width = width;
+        roomContainer.height = height;
+        roomContainer.position = position;
+    }
 
     public Leaf(RoomContainer roomContainer)
     {
@@ -40,20 +45,26 @@ public class Leaf
 
         Leaf a = dx + dy > 0 ? this : other;
         Leaf b = a == this ? other : this;
-        Rectangle hall;
+        Rectangle hall = new Rectangle();
         if (dy == 0)
         {
             int j = a.position.y + (Mathf.Min(a.height, b.height) - 1) / 2;
-            hall = new Rectangle { left = a.position.x + a.width, top = j, right = b.position.x - a.position.x - a.width, bottom = 1,
-                direction = dx > 0 ? Direction.Right : Direction.Left };
+            hall.left = a.position.x + a.width;
+            hall.top = j;
+            hall.right = b.position.x - a.position.x - a.width;
+            hall.bottom = 1;
+            hall.direction = dx > 0 ? Direction.Right : Direction.Left;
             a.roomContainer.doors.Add(new Point(hall.left - 1, j));
             b.roomContainer.doors.Add(new Point(b.position.x, j));
         }
         else
         {
             int i = a.position.x + (Mathf.Min(a.width, b.width) - 1) / 2;
-            hall = new Rectangle { left = i, top = a.position.y + a.height, right = 1, bottom = b.position.y - a.position.y - a.height,
-                direction = dy > 0 ? Direction.Up : Direction.Down };
+            hall.left = i;
+            hall.top = a.position.y + a.height;
+            hall.right = 1;
+            hall.bottom = b.position.y - a.position.y - a.height;
+            hall.direction = dy > 0 ? Direction.Up : Direction.Down;
             a.roomContainer.doors.Add(new Point(i, hall.top - 1));
             b.roomContainer.doors.Add(new Point(i, b.position.y));
         }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -24,19 +23,29 @@ public class ProceduralRoom : MonoBehaviour
     public void SetRoom(Leaf leaf, RoomConfig config)
     {
         this.leaf = leaf;
-        roomSetting = new EnviermentRoom { config = config };
+        roomSetting = new EnviermentRoom();
+        roomSetting.config = config;
         leaf.roomContainer.completly = true;
         doors = GetComponentsInChildren<ProceduralDoor>();
 
         ProceduralGenerate generate = Core.proceduralGenerate;
         int index = leaf.roomContainer.indexConfig;
         bool boss = index == 1 && generate.bossFloor;
-        if (config.exitPref != null && !boss) Spawn(config.exitPref, transform.position, null);
+        if (config.exitPref != null && !boss)
+        {
+            Spawn(config.exitPref, transform.position, null);
+        }
 
         if (PhotonNetwork.inRoom && !PhotonNetwork.isMasterClient) return;
-        int count = config.lootPrefs.Length > 0 ? config.countLoot.GetInt() : 0;
+        int count = 0;
+        if (config.lootPrefs.Length > 0)
+        {
+            count = config.countLoot.GetInt();
+        }
         for (int i = 0; i < count; i++)
+        {
             lootObject.Add(Spawn(config.lootPrefs[Random.Range(0, config.lootPrefs.Length)], RandomPoint(), "Loot/").transform);
+        }
 
         if (boss)
         {
@@ -47,7 +56,9 @@ public class ProceduralRoom : MonoBehaviour
             EnemyCount set = generate.enemySet[generate.GetRandomSetEnemy()];
             count = set.count.GetInt();
             for (int i = 0; i < count; i++)
+            {
                 AddEnemy(set.enemies[Random.Range(0, set.enemies.Length)], RandomPoint());
+            }
         }
     }
 
@@ -61,9 +72,15 @@ public class ProceduralRoom : MonoBehaviour
 
     GameObject Spawn(GameObject prefab, Vector3 position, string folder)
     {
-        GameObject obj = folder != null && PhotonNetwork.inRoom
-            ? PhotonNetwork.InstantiateSceneObject(folder + prefab.name, position, Quaternion.identity, 0, null)
-            : Instantiate(prefab, position, Quaternion.identity);
+        GameObject obj;
+        if (folder != null && PhotonNetwork.inRoom)
+        {
+            obj = PhotonNetwork.InstantiateSceneObject(folder + prefab.name, position, Quaternion.identity, 0, null);
+        }
+        else
+        {
+            obj = Instantiate(prefab, position, Quaternion.identity);
+        }
         obj.transform.SetParent(transform);
         return obj;
     }
@@ -71,8 +88,9 @@ public class ProceduralRoom : MonoBehaviour
     Vector3 RandomPoint()
     {
         float tile = Core.proceduralGenerate.offsetTile;
-        return new Vector3((leaf.position.x + Random.Range(0f, leaf.width - 1)) * tile, 0,
-            (leaf.position.y + Random.Range(0f, leaf.height - 1)) * tile);
+        float x = (leaf.position.x + Random.Range(0f, leaf.width - 1)) * tile;
+        float z = (leaf.position.y + Random.Range(0f, leaf.height - 1)) * tile;
+        return new Vector3(x, 0, z);
     }
 
     void Update()
@@ -80,7 +98,10 @@ public class ProceduralRoom : MonoBehaviour
         Check(Core.player);
         if (Core.onlineGame != null)
         {
-            foreach (PlayerInfo info in Core.onlineGame.playersInfo) Check(info.player);
+            foreach (PlayerInfo info in Core.onlineGame.playersInfo)
+            {
+                Check(info.player);
+            }
         }
     }
 
@@ -90,8 +111,14 @@ public class ProceduralRoom : MonoBehaviour
         player.curentRoom = this;
         Open();
         if (player != Core.player) return;
-        MapMenu map = Core.hud != null ? Core.hud.GetComponentInChildren<MapMenu>(true) : null;
-        if (map != null) map.AddRoom(this);
+        if (Core.hud != null)
+        {
+            MapMenu map = Core.hud.GetComponentInChildren<MapMenu>(true);
+            if (map != null)
+            {
+                map.AddRoom(this);
+            }
+        }
         Core.proceduralGenerate.ActiveNearRoom(this);
     }
 
@@ -109,17 +136,28 @@ public class ProceduralRoom : MonoBehaviour
         if (isOpened) return;
         isOpened = true;
         OpenFakeDoors();
-        foreach (Transform enemy in enemyOnRoom) enemy.gameObject.SetActive(true);
+        foreach (Transform enemy in enemyOnRoom)
+        {
+            enemy.gameObject.SetActive(true);
+        }
     }
 
     public Vector3[] GetPointsExit()
     {
-        return doors.Select(door => door.transform.position).ToArray();
+        Vector3[] points = new Vector3[doors.Length];
+        for (int i = 0; i < doors.Length; i++)
+        {
+            points[i] = doors[i].transform.position;
+        }
+        return points;
     }
 
     public void OpenFakeDoors()
     {
-        foreach (ProceduralDoor door in doors) door.Open();
+        foreach (ProceduralDoor door in doors)
+        {
+            door.Open();
+        }
     }
 
     public void SetActive(bool value)
