@@ -17,7 +17,7 @@ namespace JsonCore
         public JsonController(string key, string password)
         {
             this.key = key;
-            secret = SHA256.HashData(Encoding.UTF8.GetBytes(password));
+            secret = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(password));
         }
 
         public void Save(GameState state)
@@ -25,7 +25,8 @@ namespace JsonCore
             using (Aes aes = Aes.Create())
             {
                 aes.Key = secret;
-                byte[] data = aes.EncryptCbc(Encoding.UTF8.GetBytes(JsonUtility.ToJson(state)), aes.IV);
+                byte[] json = Encoding.UTF8.GetBytes(JsonUtility.ToJson(state));
+                byte[] data = aes.CreateEncryptor().TransformFinalBlock(json, 0, json.Length);
                 byte[] stored = new byte[aes.IV.Length + data.Length];
                 aes.IV.CopyTo(stored, 0);
                 data.CopyTo(stored, aes.IV.Length);
@@ -43,10 +44,11 @@ namespace JsonCore
             if (text == string.Empty)
                 return new GameState(true);
             byte[] stored = Convert.FromBase64String(text);
+            byte[] iv = new byte[16];
+            Array.Copy(stored, iv, 16);
             using (Aes aes = Aes.Create())
             {
-                aes.Key = secret;
-                byte[] json = aes.DecryptCbc(new ReadOnlySpan<byte>(stored, 16, stored.Length - 16), new ReadOnlySpan<byte>(stored, 0, 16));
+                byte[] json = aes.CreateDecryptor(secret, iv).TransformFinalBlock(stored, 16, stored.Length - 16);
                 return JsonUtility.FromJson<GameState>(Encoding.UTF8.GetString(json));
             }
         }

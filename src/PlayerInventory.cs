@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -9,7 +8,7 @@ using UnityEngine;
 public class PlayerInventory : BaseInventory
 {
     public int equipmentLength = 7;
-    public FastItem[] equipment = Enumerable.Repeat(FastItem.none, 7).ToArray();
+    public FastItem[] equipment = new FastItem[] { FastItem.none, FastItem.none, FastItem.none, FastItem.none, FastItem.none, FastItem.none, FastItem.none };
     public float _defoltWeight = 20;
 
     public bool EquipmentItem(FastItem item)
@@ -19,7 +18,12 @@ public class PlayerInventory : BaseInventory
 
     public bool ContainerEquipment(FastItem item)
     {
-        return System.Array.FindIndex(equipment, e => item.Equals(e)) >= 0;
+        foreach (FastItem e in equipment)
+        {
+            if (item.Equals(e))
+                return true;
+        }
+        return false;
     }
 
     public void DeleteEquipment(FastItem item)
@@ -49,13 +53,17 @@ public class PlayerInventory : BaseInventory
         {
             int k = items.IndexOf(equipment[i]);
             if (k >= 0)
+            {
                 equipment[i] = items[k];
+            }
         }
         if (Core.player == null)
             return;
         Core.player.ChangeWeapon(equipment[1]);
         for (int t = 0; t <= (int)TypeClothes.boots; t++)
+        {
             Core.player.ChangeClothes(t, equipment[Slot((TypeClothes)t)]);
+        }
     }
 
     /// <summary>
@@ -69,13 +77,24 @@ public class PlayerInventory : BaseInventory
         {
             Core.pis.AddReading(item);
             if (item.count > 1)
+            {
                 item.count--;
+            }
             else
+            {
                 DeleteItem(item);
+            }
         }
         else if (io.type == TypeItem.weapon || io.type == TypeItem.clothes)
         {
-            equipment[io.type == TypeItem.weapon ? 1 : Slot(io.typeClothes)] = item;
+            if (io.type == TypeItem.weapon)
+            {
+                equipment[1] = item;
+            }
+            else
+            {
+                equipment[Slot(io.typeClothes)] = item;
+            }
             UpdateEquipment();
         }
 
@@ -106,7 +125,9 @@ public class PlayerInventory : BaseInventory
         for (int i = 2; i < equipment.Length; i++)
         {
             if (!equipment[i].Equals(FastItem.none))
+            {
                 sum += equipment[i].GetItem().getArmor();
+            }
         }
         return sum;
     }
