@@ -19,6 +19,14 @@ public static class Build
         }
     }
 
+    // A blank placeholder sprite named after its role, which `show` prints as the image's icon.
+    public static Sprite Named(string name)
+    {
+        var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        sprite.name = name;
+        return sprite;
+    }
+
     // A placeholder sound: an AudioMix of one silent clip, short unless given seconds.
     public static AudioMix Sound(string name, float seconds = 0.01f)
     {

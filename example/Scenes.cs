@@ -131,7 +131,9 @@ public static class Scenes
             s.scene = m.Item2;
             s.key = m.Item3;
             s.level = m.Item4;
-            s.spriteLogo = s.spriteBlocked = s.spritBg = Blank;
+            s.spriteLogo = Named("logo");
+            s.spriteBlocked = Named("blocked");
+            s.spritBg = Blank;
             return s;
         }).ToArray();
 
@@ -140,7 +142,7 @@ public static class Scenes
         var ui = c.Add<MapUI>();
         ui.maps = maps;
         ui.cameraTr = cam.transform;
-        ui.spriteCurent = Blank;
+        ui.spriteCurent = Named("current");
         ui.sritePref = UiPrefab("Marker");
         ui.sritePref.Add<Image>();
         ui.spritesShelterTr = Ui("Markers", c.transform).transform;

@@ -9,26 +9,13 @@ public class DefibrillatorMenu : MonoBehaviour
     public GameObject BtnADS;
 
     /// <summary>
-    /// Turns on the ad button only when the stored "TimeADS" moment has passed, and the static
-    /// showAds flag that follows overrides that choice.
+    /// Turns on the ad button only when the static showAds flag is set and the stored "TimeADS"
+    /// moment has passed (or none is stored).
     /// </summary>
     public void ShowMenu()
     {
         this.use.text = TORVORO.Localization.LocalizationManager.Localize("Inventory.DefebrillatorUse") + " ( " + Core.pis.defibrillator + " )";
         this.gameObject.SetActive(true);
-        if (PlayerPrefs.HasKey("TimeADS"))
-        {
-            DateTime t = DateTime.Parse(PlayerPrefs.GetString("TimeADS"));
-            if (t <= TimeManager.DataNet)
-            {
-                this.BtnADS.SetActive(true);
-            }
-            else
-            {
-                this.BtnADS.SetActive(false);
-            }
-        }
-        // Runs after the PlayerPrefs check, so showAds always decides the final state of BtnADS.
         if (DefibrillatorMenu.showAds)
         {
             this.BtnADS.SetActive(true);
@@ -36,6 +23,15 @@ public class DefibrillatorMenu : MonoBehaviour
         else
         {
             this.BtnADS.SetActive(false);
+        }
+        // Runs after the showAds check, so a cool-down that has not passed hides BtnADS.
+        if (PlayerPrefs.HasKey("TimeADS"))
+        {
+            DateTime t = DateTime.Parse(PlayerPrefs.GetString("TimeADS"));
+            if (t > TimeManager.DataNet)
+            {
+                this.BtnADS.SetActive(false);
+            }
         }
     }
 
@@ -70,7 +66,7 @@ public class DefibrillatorMenu : MonoBehaviour
     {
         Core.sound.AudioTap();
         Core.hud.ShowDeadMenu();
-        // Dying through this menu re-arms the ad option for the next death.
+        // Dying through this menu re-arms the ad option; ShowMenu still waits out the stored cool-down.
         DefibrillatorMenu.showAds = true;
     }
 

@@ -7,15 +7,15 @@ public class InfoCount : MonoBehaviour
     private string text;
 
     /// <summary>
-    /// Skips repeated text; any new text also makes the counter visible.
+    /// Makes the counter visible; skips repeated text.
     /// </summary>
     public void SetText(string text)
     {
+        this.SetActive(true);
         if (this.text == text) return;
 
         this.text = text;
         this.count.text = text;
-        this.SetActive(true);
     }
 
     public void SetActive(bool value)

@@ -205,12 +205,21 @@ public class Jobs
         Assert.False(P.die);
         Assert.Equal(0, Core.pis.defibrillator);
         Assert.Equal(Core.pis.maxHealth.Value, Core.pis.health);
+        Core.pis.inventory.UseItem(G.Give(44), false);
+        G.Give(8);
+        Core.pis.food = new SafeFloat(50);
+        Core.pis.water = new SafeFloat(50);
         P.DamageMessage(500, null);
         G.Do("wait 0.1", "click Canvas/Revival/Die");
         Assert.True(G.Shown("Canvas/Dead"));
         G.Do("click Canvas/Dead/Continue");
         G.Until(() => Core.player != null && !Core.player.die);
         Assert.Equal("Store", G.Scene);
+        Assert.Equal(Core.pis.maxHealth.Value, Core.pis.health);
+        Assert.Equal(100f, Core.pis.food.Value, 1);
+        Assert.Equal(100f, Core.pis.water.Value, 1);
+        Assert.Empty(Core.pis.inventory.items);
+        Assert.All(Core.pis.inventory.equipment, e => Assert.Equal(-1, e.index));
     }
 
     [Fact]
@@ -341,12 +350,15 @@ public class Jobs
         Assert.Empty(box.items.Concat(b.items));
         Assert.Contains(Core.pis.inventory.items, i => i.index == item.index);
         Assert.Equal(string.Format("{0:0.0} / 20kg", Core.pis.inventory.Weigth()), G.Text("Canvas/Inventory/Backpack/Weight"));
+        Assert.Equal(Core.pis.inventory.Weigth() / 20, G.Find("Canvas/Inventory/Backpack/WeightBar").GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
         G.Do("key Inventory down", "key Inventory up", "key Inventory down", "key Inventory up", "click Canvas/Inventory/Backpack/Types/Food");
         var shown = UnityEngine.Object.FindObjectsOfType<EquipItem>().Where(s => !s.free).Select(s => s.item).ToList();
         Assert.Equal(Core.pis.inventory.items.Where(i => i.type == 2), shown);
         Assert.DoesNotContain(knife, shown);
-        G.Do("key Inventory down", "key Inventory up", "key Use down", "key Use up");
-        Assert.True(G.Shown("Canvas/Inventory/Backpack/Other"), "the opened containers are not offered again");
+        a.position -= Vector3.right * 10;
+        b.CombineWithOther = false;
+        G.Do("key Inventory down", "key Inventory up", "key Use down", "key Use up", "key Inventory down", "key Inventory up", "key Use down", "key Use up");
+        Assert.True(G.Shown("Canvas/Inventory/Backpack/Other"), "a container opened alone is not offered again");
     }
 
     [Fact]
@@ -390,6 +402,11 @@ public class Jobs
         Assert.True(G.Shown("Canvas/Inventory/Tabs/Abilities/Count"));
         Assert.Equal("2", G.Find("Canvas/Inventory/Tabs/Abilities/Count").GetComponent<UnityEngine.UI.Text>().text);
         Assert.False(G.Shown("Canvas/Inventory/Tabs/Shop/Count"));
+        Core.pis.ability = new SafeInt(0);
+        G.Do("wait 0.1");
+        Core.pis.ability = new SafeInt(2);
+        G.Do("wait 0.1");
+        Assert.True(G.Shown("Canvas/Inventory/Tabs/Abilities/Count"), "a badge hidden at zero shows the same count again");
     }
 
     [Fact]
@@ -475,6 +492,7 @@ public class Jobs
         G.Do("wait 0.1");
         Assert.True(G.Find("Bunker1").GetComponent<ShelterMap>().onActive);
         Assert.False(G.Find("Bunker2").GetComponent<ShelterMap>().onActive);
+        Assert.Equal(new[] { "current", "logo", "blocked", "blocked", "blocked" }, G.Find("Canvas/Markers").GetComponentsInChildren<UnityEngine.UI.Image>().Select(i => i.sprite.name));
         G.Do("tap Bunker2");
         Assert.False(G.Shown("Canvas/Dialogue"));
         var cam = Camera.main.transform.position;
@@ -631,7 +649,10 @@ public class Jobs
         G.Until(() => !P.die, 3);
         Assert.InRange((DateTime.Parse(PlayerPrefs.GetString("TimeADS")) - TimeManager.DataNet).TotalHours, 1.99, 2.01);
         P.DamageMessage(500, null);
+        G.Do("wait 0.1", "click Canvas/Revival/Die", "click Canvas/Dead/Continue");
+        G.Until(() => P != null && !P.die);
+        P.DamageMessage(500, null);
         G.Do("wait 0.1");
-        Assert.False(G.Shown("Canvas/Revival/ADS"));
+        Assert.False(G.Shown("Canvas/Revival/ADS"), "the ad is offered again within its two hours");
     }
 }
