@@ -36,7 +36,7 @@ public static partial class Prefabs
             if (item.typeWeapon == TypeWeapon.ranged)
             {
                 var r = go.Add<RangedWeapons>();
-                r.pointShot = Obj("Point", go.transform, new Vector3(0, 0, 0.5f)).transform;
+                r.pointShot = Obj("Point", go.transform).transform;
                 s.bullet = bullet;
                 s.particle = muzzle;
                 w = r;

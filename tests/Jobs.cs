@@ -81,13 +81,15 @@ public class Jobs
         G.Fresh();
         Core.pis.isGod = true;
         G.Floor("Bunker1");
-        var pistol = G.Give(32);
-        Core.pis.inventory.UseItem(pistol, false);
-        float status = pistol.status;
-        var enemies = G.EnemyRoom().enemyOnRoom.Select(e => e.GetComponent<Enemy>()).ToList();
-        G.WalkToRoom(enemies[0].curentRoom);
-        G.Fight(() => enemies.Any(e => e.health < e.maxHealth), 6);
-        Assert.True(pistol.status < status);
+        var smg = G.Give(34);
+        Core.pis.inventory.UseItem(smg, false);
+        float status = smg.status;
+        // Two zombies that come to point-blank, where they stop to attack.
+        var enemies = new[] { -1f, 1f }.Select(x => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Enemy/SimpleZombie"),
+            P.curentRoom.transform.position + new Vector3(x, 0, 0), Quaternion.identity).GetComponent<Enemy>()).ToList();
+        enemies.ForEach(e => e.curentRoom = P.curentRoom);
+        G.Fight(() => enemies.All(e => e.health < e.maxHealth));
+        Assert.True(smg.status < status);
     }
 
     [Fact]
@@ -131,8 +133,9 @@ public class Jobs
             G.WalkToRoom(end);
             var boss = end.enemyOnRoom[0].GetComponent<Enemy>();
             var seen = new HashSet<int>();
-            bool hurt = false;
-            for (float t = 0; t < 60 && !(hurt && seen.IsSupersetOf(new[] { 1, 2, 3 })); t += Engine.Step)
+            var raider = boss as BossRaider;
+            bool hurt = false, hand = raider == null;
+            for (float t = 0; t < 60 && !(hurt && hand && seen.IsSupersetOf(new[] { 1, 2, 3 })); t += Engine.Step)
             {
                 P.health = 100;
                 var away = P.transform.position - boss.transform.position;
@@ -141,15 +144,32 @@ public class Jobs
                 G.Axis(c < 2 ? Vector3.zero : (int)(t / 12) % 2 == 1 ? -away : c < 3 ? away : new Vector3(-away.z, 0, away.x));
                 seen.Add(boss._typeAttack);
                 hurt |= P.health < 100;
+                // The hand hits for 12 to 20, more than a bullet or a grenade.
+                hand = hand || P.health <= 88 && raider.handAttack.onAttacked;
             }
             Assert.True(seen.IsSupersetOf(new[] { 1, 2, 3 }), floor + " used " + string.Join(",", seen));
             Assert.True(hurt, floor);
+            Assert.True(hand, "the raider boss's hand did not hurt");
             G.Do("axis Move 0 0");
+            // The raider boss dies mid-throw.
+            G.Until(() => raider == null || raider._typeAttack == 2, 30);
             boss.DamageMessage(100000, P);
+            var grenades = UnityEngine.Object.FindObjectsOfType<Grenade>();
             G.Do("wait 0.1");
             Assert.True(Core.pis.GetDictionaryShelters(key), key);
             Assert.Contains("Achievement unlocked: ACHIEVEMENT_ID_BOSS_" + floor.Substring(4).ToUpper(), G.Out.ToString());
             Assert.True(G.Shown("Canvas/HUD/ExitBunker"));
+            if (raider == null)
+                continue;
+            // No grenade comes after, none hurts the player where one would land (the raiders it called die too).
+            foreach (var e in UnityEngine.Object.FindObjectsOfType<Enemy>().Where(e => !e.die))
+                e.DamageMessage(100000, P);
+            G.WalkTo(boss.transform.position + boss.transform.forward * 2, 0.5f);
+            G.Do("wait 2.5");
+            P.health = 100;
+            G.Do("wait 3");
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<Grenade>().Except(grenades));
+            Assert.Equal(100, P.health);
         }
         G.Do("click Canvas/HUD/ExitBunker");
         G.Until(() => G.Scene == "Map");

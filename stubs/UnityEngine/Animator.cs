@@ -39,6 +39,7 @@ namespace UnityEngine
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         Dictionary<int, float> weights = new Dictionary<int, float>();
         List<Playing> playing = new List<Playing>();
+        bool dead;
 
         public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
         public void SetFloat(string name, float value) => floats[name] = value;
@@ -48,7 +49,14 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
         public float GetLayerWeight(int layerIndex) => weights.TryGetValue(layerIndex, out var v) ? v : layerIndex == 0 ? 1f : 0f;
         public void SetLayerWeight(int layerIndex, float weight) => weights[layerIndex] = weight;
-        public void SetTrigger(string name) { var c = Clip(name); if (c != null) Begin(c, null); }
+        // "Dead", reached from any state, ends every other clip and its events until "WakeUp".
+        public void SetTrigger(string name)
+        {
+            if (name == "Dead") playing.Clear();
+            if (name == "Dead" || name == "WakeUp") dead = name == "Dead";
+            var c = Clip(name);
+            if (c != null && (!dead || name == "Dead")) Begin(c, null);
+        }
 
         // A child named after the bone (e.g. "RightHand"), else this object.
         public Transform GetBoneTransform(HumanBodyBones humanBoneId) => Find(transform, humanBoneId.ToString()) ?? transform;
@@ -77,7 +85,7 @@ namespace UnityEngine
         internal override void EngineUpdate()
         {
             foreach (var c in clips)
-                if (c != null && On(c.name) && !playing.Exists(p => p.clip == c)) Begin(c, c.name);
+                if (c != null && !dead && On(c.name) && !playing.Exists(p => p.clip == c)) Begin(c, c.name);
             float dt = Time.deltaTime;
             foreach (var p in playing.ToArray())
             {
