@@ -14,7 +14,7 @@ public static class Build
         get
         {
             if (blank == null)
-                blank = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+                blank = Named("");
             return blank;
         }
     }
