@@ -112,7 +112,7 @@ public static partial class Prefabs
             Clip("Swiping", 1f, "Swiping@0.4 EndAnimationAttack@0.8"));
         zBoss.defoltWeapon = Attack(zBoss, 0, 2.5f, Arm<EnemyParticleWeapon>(zBoss.gameObject, "Hands", 15, 25, "", 3, 2));
         zBoss.jumpAttack = Area(0, 10, 20, 30, dust);
-        zBoss.swimpAttack = Area(2.5f, 8, 0, 0, swipe);
+        zBoss.swimpAttack = Area(2.5f, 4, 0, 0, swipe);
 
         var rBoss = Mob<BossRaider>("BossRaider", "Raider boss", 500, 3, boss, shoot, swing,
             Clip("Throw", 1.2f, "InstantiateGranade@0.2 Throw@0.8"), Clip("Cry", 3f, "EndCalling@2.9"));

@@ -151,6 +151,28 @@ public class Jobs
             Assert.True(hurt, floor);
             Assert.True(hand, "the raider boss's hand did not hurt");
             G.Do("axis Move 0 0");
+            // The zombie boss's swipe, chosen with the player at the far end of its range, hurts the player there.
+            if (boss is BossZombie zombie)
+            {
+                G.Until(() => zombie._typeAttack == 0);
+                var dir = P.transform.position - boss.transform.position;
+                dir = new Vector3(dir.x, 0, dir.z).normalized;
+                float reach = zombie.swimpAttack.distanceAttack.max - 0.1f;
+                G.Until(() =>
+                {
+                    boss.transform.rotation = Quaternion.LookRotation(dir);
+                    P.transform.position = boss.transform.position + dir * reach;
+                    return zombie._typeAttack == 3;
+                });
+                bool swiped = false;
+                for (float t = 0; t < 1; t += Engine.Step)
+                {
+                    P.health = 100;
+                    G.Do("wait 0.02");
+                    swiped |= P.health < 100;
+                }
+                Assert.True(swiped, "a swipe chosen at " + reach + " did not hurt");
+            }
             // The raider boss dies mid-throw.
             G.Until(() => raider == null || raider._typeAttack == 2, 30);
             boss.DamageMessage(100000, P);
