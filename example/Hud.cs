@@ -332,7 +332,6 @@ public static class Hud
     static void Backpack(Transform t)
     {
         var inv = t.gameObject.Add<InventoryMenu>();
-        inv.curentType = 0;
         var names = new[] { "All", "Weapon", "Food", "Health", "Equipment" };
         var types = Ui("Types", t).transform;
         inv.types = new Toggle[5];

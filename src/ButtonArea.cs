@@ -50,9 +50,10 @@ public class ButtonArea : MonoBehaviour
     }
     void SettingPressUp()
     {
+        // The release sets the axis, and LateUpdate clears it again: a one-frame pulse.
         EventTrigger.Entry event_0 = new EventTrigger.Entry();
         event_0.eventID = EventTriggerType.PointerUp;
-        event_0.callback.AddListener((a) => { Up();});
+        event_0.callback.AddListener((a) => { Down();});
         trigger.triggers.Add(event_0);
     }
     void SettingPressDown()

@@ -564,11 +564,12 @@ public class GameUI : MonoBehaviour
         GameObject point = pointHUD.Instantiate();
 
         float time = 0;
-        // Moves once and waits 0.1 s before the number is destroyed.
-        if (time < 0.5f)
+        // Floats up for half a second before the number is destroyed.
+        while (time < 0.5f)
         {
             point.transform.position += point.transform.up * Time.deltaTime * 60;
-            yield return new WaitForSeconds(0.1f);
+            time += Time.deltaTime;
+            yield return null;
         }
 
         Destroy(point);

@@ -14,7 +14,7 @@ public class InventoryMenu : MonoBehaviour
     public Toggle[] types;
     public Text typesText;
     public TypeItem[] typesInv = new TypeItem[] { TypeItem.none, TypeItem.weapon, TypeItem.food, TypeItem.health, TypeItem.clothes };
-    public int curentType = -1;
+    public int curentType = 0;
 
     public Text weigthText;
     public Image weigthBar;
@@ -132,8 +132,6 @@ public class InventoryMenu : MonoBehaviour
     {
         if (inv == null)
             return;
-        // curentType starts at -1, so the first call indexes types[-1]; the serialized value must
-        // be a valid index before inv is set.
         clickType(curentType);
         if (otherInv != null)
             Show(inv, otherInv);

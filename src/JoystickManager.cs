@@ -46,6 +46,8 @@ public class JoystickManager : MonoBehaviour {
         foreach (KeyInput key in keyInput) {
             if (key.axis == axis) {
                 key.direction = direction;
+                key.release = key.held && !press;
+                key.held = press;
                 key.press = press;
                 break;
             }
@@ -57,6 +59,8 @@ public class JoystickManager : MonoBehaviour {
         foreach (KeyInput key in keyInput) {
             if (key.axis == axis) {
                 key.direction = Vector2.zero;
+                key.release = key.held && !press;
+                key.held = press;
                 key.press = press;
                 break;
             }
@@ -100,14 +104,16 @@ public class JoystickManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns the stored press state, so this is true while held rather than only on release.
+    /// Reading clears the stored release, so the touch release counts as a single up event and later
+    /// calls fall back to Input.GetButtonUp.
     /// </summary>
     public static bool GetPressUp(string axis)
     {
         bool press = false;
         foreach (KeyInput key in keyInput) {
             if (key.axis == axis) {
-                press = key.press;
+                press = key.release;
+                key.release = false;
                 break;
             }
         }
@@ -124,7 +130,7 @@ public class JoystickManager : MonoBehaviour {
     public static void ResetAxis() {
         foreach (KeyInput key in keyInput) {
             key.direction = new Vector2();
-            key.press = false;
+            key.press = key.held = key.release = false;
         }
     }
 }
@@ -133,6 +139,7 @@ public class KeyInput {
     public string axis;
     public KeyCode key;
     public bool press;
+    public bool held, release;
     public bool equivalentInputManager;
     public Vector2 direction = new Vector2();
 

@@ -17,6 +17,11 @@ public class OtherHealthBar : MonoBehaviour {
         // Anchors the bar one unit above the configured height over the target.
         Vector3 screenPosition = Camera.main.WorldToScreenPoint(hpBar.hp._transform.position + Vector3.up * (hpBar.height + 1));
         bool position = true;
+        // A point behind the camera projects mirrored: its bar is hidden.
+        if (screenPosition.z < 0)
+        {
+            position = false;
+        }
         // Bars are hidden once they are more than 100 pixels past any screen edge, so bars near
         // the edge stay visible.
         if (screenPosition.x > Screen.width + 100)
@@ -79,10 +84,14 @@ public class OtherHealthBar : MonoBehaviour {
     }
 
     /// <summary>
-    /// Null is ignored; bars not in the list, such as the boss bar, are still destroyed.
+    /// Null is ignored; the shared boss bar is only hidden, for the next boss.
     /// </summary>
     public void RemoveBar(HealthBar bar) {
         if(bar == null) {
+            return;
+        }
+        if (bar == bossBar) {
+            CloseBar(bar);
             return;
         }
         if (hPBars.Contains(bar)) {

@@ -117,6 +117,11 @@ public class Jobs
             Assert.True(e.target == P.transform, kind + " found no one");
             Assert.True(hurt, kind + " did not hurt");
             Assert.True(near || !chases, kind + " did not chase");
+            // Its bar hides while the enemy stands behind (above) the camera.
+            var bar = Core.hud.otherHealthBar.hPBars.Single(b => b.hp == (IHealth)e);
+            e.transform.position += Vector3.up * 100;
+            Core.hud.otherHealthBar.SetPosition(bar);
+            Assert.False(bar.gameObject.activeSelf, kind + "'s bar shows behind the camera");
             e.DamageMessage(10000, null);
         }
     }
@@ -181,6 +186,9 @@ public class Jobs
             Assert.True(Core.pis.GetDictionaryShelters(key), key);
             Assert.Contains("Achievement unlocked: ACHIEVEMENT_ID_BOSS_" + floor.Substring(4).ToUpper(), G.Out.ToString());
             Assert.True(G.Shown("Canvas/HUD/ExitBunker"));
+            // The shared boss bar is hidden, not destroyed, for a next boss.
+            var bossBar = Core.hud.otherHealthBar.bossBar;
+            Assert.False(bossBar == null || bossBar.gameObject.activeSelf, "boss bar destroyed or still shown");
             if (raider == null)
                 continue;
             // No grenade comes after, none hurts the player where one would land (the raiders it called die too).

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection("engine")]
@@ -191,10 +192,20 @@ public class Rules
         G.Reset();
         JoystickManager.SetAxis("Use", true);
         Assert.True(JoystickManager.GetPress("Use"));
-        Assert.True(JoystickManager.GetPressUp("Use"));
+        Assert.False(JoystickManager.GetPressUp("Use"));
         Assert.True(JoystickManager.GetPressDown("Use"));
         Assert.False(JoystickManager.GetPressDown("Use"));
         Assert.False(JoystickManager.GetPress("Use"));
+        // The touch release is one up event; a button in press-up mode pulses its axis on release.
+        JoystickManager.SetAxis("Use", false);
+        Assert.True(JoystickManager.GetPressUp("Use"));
+        Assert.False(JoystickManager.GetPressUp("Use"));
+        var up = new GameObject("Up").AddComponent<ButtonArea>();
+        up.axis = "Use";
+        up.typeButton = ButtonArea.TypeButton.pressUp;
+        Engine.Frame();
+        up.GetComponent<EventTrigger>().OnPointerUp(new PointerEventData(null));
+        Assert.True(JoystickManager.GetPressDown("Use"));
         Input.SetButton("Use", true);
         Engine.Frame();
         Assert.True(JoystickManager.GetPressDown("Use") && JoystickManager.GetPress("Use"));
