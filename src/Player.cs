@@ -576,6 +576,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
         if (x != 0 || z != 0)
         {
             StopUsing(false);
+            return;
         }
 
         timeUpdateUsing += Time.deltaTime;
@@ -1001,6 +1002,8 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
 
         Core.pis.health -= damage;
 
+        health = Core.pis.health;
+
         if (Core.pis.health <= 0.0f)
         {
             Dead();
@@ -1291,7 +1294,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
 
     public void Step()
     {
-        Vector2 coor = JoystickManager.GetAxis("Move");
+        Vector2 coor = typeNetwork == 1 ? new Vector2(coorectVelocity.x, coorectVelocity.z) : JoystickManager.GetAxis("Move");
         if (coor.x == 0 && coor.y == 0)
         {
             return;
