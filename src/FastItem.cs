@@ -21,6 +21,12 @@ public class FastItem
     /// </summary>
     public static FastItem none = new FastItem();
 
+    /// <summary>
+    /// One generator for every identification: generators made one after another may share a
+    /// time seed and repeat the same numbers.
+    /// </summary>
+    static readonly System.Random rnd = new System.Random();
+
     public FastItem()
     {
         index = -1;
@@ -36,7 +42,6 @@ public class FastItem
         this.type = type;
         this.count = 1;
         this.status = 100;
-        System.Random rnd = new System.Random();
         // Next(1, 999) gives 1..998.
         identification = rnd.Next(1, 999);
     }
@@ -47,7 +52,6 @@ public class FastItem
         this.type = type;
         this.count = count;
         this.status = status;
-        System.Random rnd = new System.Random();
         identification = rnd.Next(1, 999);
     }
 
@@ -68,7 +72,6 @@ public class FastItem
         this.index = item.id;
         this.type = (int)item.type;
         this.count = 1;
-        System.Random rnd = new System.Random();
         identification = rnd.Next(1, 999);
     }
 
@@ -87,7 +90,6 @@ public class FastItem
             this.status = 100;
         }
 
-        System.Random rnd = new System.Random();
         identification = rnd.Next(1, 999);
     }
 
@@ -123,7 +125,6 @@ public class FastItem
 
     public FastItem CloneWithOtherId()
     {
-        System.Random rnd = new System.Random();
         return new FastItem(index, type, count, status,rnd.Next(1, 999));
     }
 

@@ -57,9 +57,9 @@ public class ObjectInventory : BaseInventory, IUsable
 
         for (int k = 0; k < countItems; k++)
         {
-            // Range(0, sum) excludes sum and the check is value <= curent, so a roll of 0 always
-            // takes the first eligible entry. An empty config gives sum 0 and value 0, and nothing
-            // is added.
+            // Range(0, sum) excludes sum and the check is value < curent, so each entry takes as many
+            // roll values as its weight. An empty config gives sum 0 and value 0, and nothing is
+            // added.
             int value = UnityEngine.Random.Range(0, GetSum());
             int curent = 0;
 
@@ -72,7 +72,7 @@ public class ObjectInventory : BaseInventory, IUsable
                 int pr = Core.pis.probilityDropUpAbility.GetValue(itemConfig.items[i].probability);
                 curent += pr;
 
-                if (value <= curent)
+                if (value < curent)
                 {
                     FastItem item = itemConfig.items[i].GetFastItem();
                     AddItem(item, combine);

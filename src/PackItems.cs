@@ -29,7 +29,6 @@ public class PackItems : MonoBehaviour {
     /// The list passed in becomes this pack's list, so later changes to it show up here too.
     /// </summary>
     public void AddItems(List<FastItem> fItems) {
-        fastItems.Clear();
         fastItems = fItems;
         //Ã‰ preciso limpar todos os slots antes de adicionar um item caso contrario vai ser necessario verificar um por um
         //Maneira mais facil e rapida é apenas limpar todo os slots e adicionar os itens

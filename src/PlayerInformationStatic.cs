@@ -606,8 +606,8 @@ public class PlayerStatic
         player.coins = new SafeInt(coins);
         player.defibrillator = defibrillator;
         player.tutorialCompleted = tutorialCompleted;
-        // Shelter flags are appended, so loading into a list that already holds entries duplicates
-        // them.
+        // The saved shelter flags replace those held, so they keep the indices the lookup uses.
+        player.sheltersOpened.Clear();
         foreach (var o in sheltersOpened)
         {
             player.sheltersOpened.Add(o);
@@ -649,9 +649,8 @@ public class ObjectsStatic
     public ObjectsStatic(SevedObjectInventory sevedObject)
     {
         id = sevedObject.idObject;
-        // Only the date is stored, so the time of day is lost and timeLast parses back as
-        // midnight.
-        timeLast = sevedObject.timeLast.ToShortDateString();
+        // Date and time of day, so timeLast parses back with its time of day.
+        timeLast = sevedObject.timeLast.ToString();
         items = sevedObject.items;
     }
 

@@ -44,11 +44,11 @@ public class WatchTV : MonoBehaviour, IUsable
                     continue;
 
                 // Weights are scaled by the drop ability. Example: weights 10 and 30 give a sum of
-                // 40 and a roll of 0..39; rolls 0..10 pick the first entry.
+                // 40 and a roll of 0..39; rolls 0..9 pick the first entry.
                 int probability = Core.pis.probilityDropUpAbility.GetValue(itemConfig.items[i].probability);
                 sum += probability;
 
-                if (probility <= sum)
+                if (probility < sum)
                 {
                     FastItem fastItem = itemConfig.items[i].GetFastItem();
                     //Ищем такие же в списке фастов 

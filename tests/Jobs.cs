@@ -483,6 +483,7 @@ public class Jobs
         Assert.True(G.Shown("Canvas/Gifts"));
         var gifts = Core.hud.GetGiftsMenu.fastItems.ToList();
         Assert.NotEmpty(gifts);
+        Core.hud.GetGiftsMenu.AddItems(Core.hud.GetGiftsMenu.fastItems); // handed its own list again, the pack keeps it
         G.Do("click Canvas/Gifts/Take");
         Assert.False(G.Shown("Canvas/Gifts"));
         Assert.Equal(before + gifts.Sum(i => i.count), all());

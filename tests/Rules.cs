@@ -178,6 +178,10 @@ public class Rules
         Assert.Equal(new[] { (8, 2), (61, 5) }, loot.items.Select(i => (i.index, i.count)));
         loot.GenerateItems();
         Assert.Equal(new[] { (61, 5) }, loot.items.Select(i => (i.index, i.count)));
+        box.GetComponent<FastItemGenerateConfig>().items = new List<FastItemGenerate> { new FastItemGenerate { index = 0, probability = 1, maxCount = 20 }, new FastItemGenerate { index = 8, probability = 1, maxCount = 20 } };
+        loot.count = new BaseInventory.Count(20, 20);
+        loot.GenerateItems();
+        Assert.Contains(loot.items, i => i.index == 8); // a last entry of weight 1 drops too
         var tv = G.One<WatchTV>();
         tv.GetComponent<FastItemGenerateConfig>().items = Table();
         tv.count = new Count(3, 3);
