@@ -142,6 +142,12 @@ public class ProceduralGenerate : Photon.MonoBehaviour
     {
         CreateGrid();
         CreateLeafs();
+        // The automaton can clear every cell: then the grid is drawn again (a lone cell never stays).
+        while (leafs.Count == 0 && countRooms > 1)
+        {
+            CreateGrid();
+            CreateLeafs();
+        }
         CreateHalls();
     }
 
@@ -760,7 +766,7 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             }
             currentSum += enviermentRoom.probability;
 
-            if (random <= currentSum)
+            if (random < currentSum)
             {
                 selectedRoom = enviermentRoom;
                 if (enviermentRoom.once)
@@ -772,7 +778,8 @@ public class ProceduralGenerate : Photon.MonoBehaviour
         }
         if (selectedRoom == null)
         {
-            return -1;
+            // Every config is used up (once-only ones drawn): the remaining rooms take the first.
+            return 0;
         }
         return roomConfigs.IndexOf(selectedRoom);
     }

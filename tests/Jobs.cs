@@ -335,6 +335,19 @@ public class Jobs
         Assert.Contains(next, G.Find("Canvas/Inventory/Map").GetComponent<MapMenu>().rooms);
         G.Do("wait 3");
         Assert.False(G.Shown("Canvas/NameLevel"));
+        // Settings the start never uses, on a copy of this generator: a grid the automaton empties (two rooms drawn
+        // on nine cells) is drawn again; past the one once-only config the remaining rooms take the first config.
+        ProceduralGenerate Copy(int seed, ProceduralGenerate.Count maps, params EnviermentRoom[] configs)
+        {
+            (g.leafs, g.rooms, g.maps) = (new List<Leaf>(), new List<ProceduralRoom>(), maps);
+            g.roomConfigs = configs.Length > 0 ? configs.ToList() : g.roomConfigs;
+            UnityEngine.Random.InitState(seed);
+            return UnityEngine.Object.Instantiate(g.gameObject).GetComponent<ProceduralGenerate>();
+        }
+        Assert.Equal(2, Copy(1, new ProceduralGenerate.Count(2, 3, new Point(3, 3))).rooms.Count);
+        var once = Copy(1, new ProceduralGenerate.Count(7, 9, new Point(3, 3)), new EnviermentRoom { config = g.roomConfigs[0].config, probability = 1, once = true });
+        Assert.True(once.leafs.Count > 3);
+        Assert.Equal(once.leafs.Count, once.rooms.Count);
     }
 
     [Fact]
