@@ -47,6 +47,10 @@ public class BossRaider : SimpleRaider
                     break;
                 case TypeAttack.callFrieds:
                     defoltWeapon.SetActive(false);
+                    // A call that cuts a throw short ends the throw: the held grenade goes, the throw animation stops.
+                    if (granadeGO != null)
+                        Throw();
+                    AnimSetBool("Throw", false);
                     AnimSetTrigget("Cry");
                     // Spawns the current wave at this room's exit points and opens the fake doors;
                     // EndCalling brings the boss back to shooting.
@@ -226,9 +230,13 @@ public class BossRaider : SimpleRaider
 
     public void Throw()
     {
+        // A throw event that comes after the phase's end (or a call) threw the grenade finds none held.
+        if (granadeGO == null)
+            return;
         Core.sound.PlayOneShot(throwingGranadeClip);
         // The grenade leaves along the boss's current facing, which changes as the boss spins.
         granadeGO.ThrowGranade(transform.forward * 0.35f, 10, this);
+        granadeGO = null;
     }
 
     public void InstantiateGranade()

@@ -254,7 +254,7 @@ public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{
 		AnimSetBool("Walk",false);
 		AnimSetInt("Attack_type",0);
 		AnimSetTrigget("Dead");
-		if(anim.layerCount > 0)anim.SetLayerWeight(1,0);
+		if(anim.layerCount > 1)anim.SetLayerWeight(1,0);
 
 		GetComponent<CapsuleCollider>().isTrigger = true;
 		GetComponent<Rigidbody>().isKinematic = true;		
@@ -322,7 +322,7 @@ public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{
 	}		
 	#endregion
 	[PunRPC]public void _dead(){
-		Dead();
+		if(!die)Dead();
 	}
 	
 	Vector3 correctPos = new Vector3(-10000,-10000,0);
@@ -333,7 +333,7 @@ public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{
 		if(rayPoint == null)rayPoint = transform;
 
 		RaycastHit hit;
-		if(Physics.Raycast(rayPoint.position,transform.forward * dist,out hit)){
+		if(Physics.Raycast(rayPoint.position,transform.forward,out hit,dist)){
 			if(hit.transform.root == target)return true;
 			return false;
 		}
@@ -343,7 +343,7 @@ public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{
 		if(rayPoint == null)rayPoint = transform;
 
 		RaycastHit hit;
-		if(Physics.SphereCast(rayPoint.position,agent.radius*2,transform.forward * dist,out hit)){
+		if(Physics.SphereCast(rayPoint.position,agent.radius*2,transform.forward,out hit,dist)){
 			if(hit.transform.root == target)return true;
 			return false;
 		}
@@ -479,27 +479,29 @@ public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{
 				return;
 			}
 			if(PhotonNetwork.inRoom){				
-				photonView.RPC("_switchOnLoot",PhotonTargets.All);
+				// The master picks the bag and the items and sends them, so every player gets the same loot.
+				if(!inventory.initGenerate)inventory.GenerateItems();
+				photonView.RPC("_switchOnLoot",PhotonTargets.All,UnityEngine.Random.Range(0,2),Core.ToByteArray(new InventoryNetwork.ListItmes(inventory.items)));
 				PhotonNetwork.Destroy(photonView);
 			}else{
-				_switchOnLoot();
+				_switchOnLoot(UnityEngine.Random.Range(0,2),null);
 				Destroy(gameObject);
 			}			
 		}		
 	}
 
-	[PunRPC]public void _switchOnLoot(){		
+	[PunRPC]public void _switchOnLoot(int index, byte[] items){		
 		GameObject[] prefabs = new GameObject[2];
 		prefabs[0] = Resources.Load<GameObject> ("Loot/Loot_Bag_1");
 		prefabs[1] = Resources.Load<GameObject> ("Loot/Loot_Bag_2");
-		int index = UnityEngine.Random.Range(0,prefabs.Length);
 		
 		ObjectInventory obj = ((GameObject)Instantiate(prefabs[index],transform.position,transform.rotation)).GetComponent<ObjectInventory>();
 		obj.initGenerate = inventory.initGenerate;
-		if(!obj.initGenerate)inventory.GenerateItems();		
+		if(items != null)inventory.items = Core.FromByteArray<InventoryNetwork.ListItmes>(items).items;
+		else if(!obj.initGenerate)inventory.GenerateItems();		
 		obj.items = inventory.items;
 		obj.nameShow = inventory.nameShow;
-		obj.transform.SetParent(curentRoom.transform);
+		if(curentRoom != null)obj.transform.SetParent(curentRoom.transform);
 	}
 
     public void Step()

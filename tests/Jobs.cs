@@ -119,6 +119,14 @@ public class Jobs
             Assert.True(near || !chases, kind + " did not chase");
             e.DamageMessage(10000, null);
         }
+        // A cast forward reaches only as far as it is asked: the player 7 units ahead is within 10, not within 5.
+        var dir = room.transform.position - P.transform.position;
+        dir = dir.magnitude > 0.5f ? new Vector3(dir.x, 0, dir.z).normalized : Vector3.right;
+        var z = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Enemy/SimpleZombie"), P.transform.position + dir * 7, Quaternion.identity).GetComponent<Enemy>();
+        z.transform.rotation = Quaternion.LookRotation(-dir);
+        z.target = P.transform;
+        Assert.True(z.RayForward(10) && z.SphereForward(10), "not seen within 10");
+        Assert.False(z.RayForward(5) || z.SphereForward(5), "seen within 5");
     }
 
     [Fact]
@@ -151,6 +159,19 @@ public class Jobs
             Assert.True(hurt, floor);
             Assert.True(hand, "the raider boss's hand did not hurt");
             G.Do("axis Move 0 0");
+            // The raider boss's call timer runs out in a long throw phase: back to shooting, it throws no more grenades.
+            if (raider != null)
+            {
+                raider.timeThrow = 60;
+                G.Until(() => raider._typeAttack == 1, 30);
+                G.Until(() => raider._typeAttack == 2, 30);
+                G.Until(() => raider._typeAttack == 3, 40);
+                G.Until(() => raider._typeAttack == 1, 10);
+                var thrown = UnityEngine.Object.FindObjectsOfType<Grenade>();
+                G.Do("wait 2");
+                Assert.False(raider.anim.GetBool("Throw"));
+                Assert.Empty(UnityEngine.Object.FindObjectsOfType<Grenade>().Except(thrown));
+            }
             // The zombie boss's swipe, chosen with the player at the far end of its range, hurts the player there.
             if (boss is BossZombie zombie)
             {
@@ -226,6 +247,16 @@ public class Jobs
         G.Do("wait 0.1");
         Assert.True(e == null);
         Assert.Contains(room.GetComponentsInChildren<ObjectInventory>(), b => b.name.StartsWith("Loot_Bag") && b.items == loot);
+        // A dead enemy that no room holds (as the raider boss calls them) also turns into a bag when it comes on again.
+        var lone = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Enemy/SimpleZombie"), P.transform.position + Vector3.right * 2, Quaternion.identity).GetComponent<Enemy>();
+        G.Do("wait 0.1");
+        lone.DamageMessage(lone.health, P);
+        var items = lone.inventory.items;
+        lone.gameObject.SetActive(false);
+        lone.gameObject.SetActive(true);
+        G.Do("wait 0.1");
+        Assert.True(lone == null);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<ObjectInventory>(), b => b.name.StartsWith("Loot_Bag") && b.items == items);
     }
 
     [Fact]
