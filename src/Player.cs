@@ -675,7 +675,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
     Transform FindTargetForAttack(Vector3 direction)
     {
         RaycastHit hitZero;
-        if (Physics.Raycast(transform.position + Vector3.up, direction * distLookTarget, out hitZero))
+        if (Physics.Raycast(transform.position + Vector3.up, direction, out hitZero, distLookTarget))
         {
             if (hitZero.transform.GetComponent<Enemy>() && !hitZero.transform.GetComponent<Enemy>().die)
             {
