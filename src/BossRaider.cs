@@ -48,8 +48,7 @@ public class BossRaider : SimpleRaider
                 case TypeAttack.callFrieds:
                     defoltWeapon.SetActive(false);
                     // A call that cuts a throw short ends the throw: the held grenade goes, the throw animation stops.
-                    if (granadeGO != null)
-                        Throw();
+                    Throw();
                     AnimSetBool("Throw", false);
                     AnimSetTrigget("Cry");
                     // Spawns the current wave at this room's exit points and opens the fake doors;
