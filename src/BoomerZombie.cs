@@ -55,17 +55,17 @@ public class BoomerZombie : Enemy
     {
         // An attack is still playing; the reset to 0 comes from StartFollow after the attack
         // animation ends.
-        if (typeAttack != 0)
+        if (typeAttack != (int)TypeAttack.none)
             return;
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
         float magnitude = (transform.position - target.position).magnitude;
         // A hit within 5 units straight ahead means a punch, otherwise a jump when in weapon
         // range.
-        bool sphere = RayForward(5);
+        bool targetAhead = RayForward(5);
         if (defoltWeapon.MayAttack(magnitude))
         {
-            if (sphere)
+            if (targetAhead)
                 typeAttack = (int)TypeAttack.punch;
             else typeAttack = (int)TypeAttack.jump;
         }
@@ -109,6 +109,6 @@ public class BoomerZombie : Enemy
     IEnumerator StartFollow()
     {
         yield return new WaitForSeconds(0.3f);
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
     }
 }

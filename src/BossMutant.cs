@@ -50,8 +50,7 @@ public class BossMutant : Enemy
                     FolowingTarget(false);
                     attackState = SpitterAround;
                     spitterAttack.StartAnimationAttack();
-                    // Spitting lasts timeSpitter seconds, for example 5 seconds from the current
-                    // time.
+                    // Spitting lasts timeSpitter seconds.
                     timer = Time.time + timeSpitter;
                     break;
                 case TypeAttack.swiping:
@@ -92,27 +91,27 @@ public class BossMutant : Enemy
         // Runs before the busy check, so the spray is re-enabled on every Think, including during
         // attacks.
         spray.StartAnimationAttack();
-        if (typeAttack != 0)
+        if (typeAttack != (int)TypeAttack.none)
         {
             if (attackState != null)
                 attackState();
             return;
         }
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
         float magnitude = (transform.position - target.position).magnitude;
-        bool sphere = SphereForward(10);
+        bool targetAhead = SphereForward(10);
         // The order matters: swiping wins at close range when something is ahead, spitting only
         // applies when nothing is ahead, and the hook is tried last.
-        if (sphere && defoltWeapon.MayAttack(magnitude))
+        if (targetAhead && defoltWeapon.MayAttack(magnitude))
         {
             typeAttack = (int)TypeAttack.swiping;
         }
-        else if (!sphere && spitterAttack.MayAttack(magnitude))
+        else if (!targetAhead && spitterAttack.MayAttack(magnitude))
         {
             typeAttack = (int)TypeAttack.spitter;
         }
-        else if (sphere && hookWeapon.MayAttack(magnitude))
+        else if (targetAhead && hookWeapon.MayAttack(magnitude))
         {
             typeAttack = (int)TypeAttack.hook;
         }
@@ -170,7 +169,7 @@ public class BossMutant : Enemy
         // resumes.
         yield return new WaitForSeconds(0.2f);
         LookAtTarget = true;
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
     }
     public override void Dead()
     {

@@ -101,7 +101,7 @@ public class BossRaider : SimpleRaider
         /// Spawns one enemy per second from the current wave at a random point, then moves to the
         /// next wave, wrapping to the first after the last.
         /// </summary>
-        public IEnumerator IInstantiate(Vector3[] point, Transform target)
+        public IEnumerator IInstantiate(Vector3[] points, Transform target)
         {
             for(int i = 0; i < friends[curentWave].Length; i++)
             {
@@ -111,9 +111,9 @@ public class BossRaider : SimpleRaider
                 // Instantiate. The prefab must exist under a Resources path Enemy/ with the same
                 // name.
                 if (PhotonNetwork.inRoom && PhotonNetwork.isMasterClient)
-                    friend = PhotonNetwork.InstantiateSceneObject("Enemy/" + friends[curentWave][i].name, point[Random.Range(0, point.Length)], Quaternion.identity, 0, null).GetComponent<Enemy>();
+                    friend = PhotonNetwork.InstantiateSceneObject("Enemy/" + friends[curentWave][i].name, points[Random.Range(0, points.Length)], Quaternion.identity, 0, null).GetComponent<Enemy>();
                 else
-                    friend = Instantiate(friends[curentWave][i], point[Random.Range(0, point.Length)], Quaternion.identity).GetComponent<Enemy>();
+                    friend = Instantiate(friends[curentWave][i], points[Random.Range(0, points.Length)], Quaternion.identity).GetComponent<Enemy>();
                 friend.target = target;
 
             }
@@ -127,14 +127,13 @@ public class BossRaider : SimpleRaider
 
     float timer, timerCalling;
     #endregion
-    Grenade granadeGO;
+    Grenade heldGrenade;
     #region Methods
     public AudioMix throwingGranadeClip;
     public override void Think()
     {
-        // The first Think starts shooting and arms the call timer, for example 30 seconds from
-        // now.
-        if (typeAttack == 0)
+        // The first Think starts shooting and arms the call timer.
+        if (typeAttack == (int)TypeAttack.none)
         {
             typeAttack = (int)TypeAttack.shooting;
             timerCalling = Time.time + timeCalling;
@@ -151,8 +150,7 @@ public class BossRaider : SimpleRaider
     }
     void Shooting()
     {
-        Vector3 dir = target.position - transform.position;
-        float magnitude = dir.magnitude;
+        float magnitude = (target.position - transform.position).magnitude;
         // Fires only when the target is in weapon range and within the weapon's maximum distance
         // in a line ahead; otherwise the boss closes in.
         if (defoltWeapon.MayAttack(magnitude) && RayForward(defoltWeapon.distanceAttack.max))
@@ -230,28 +228,28 @@ public class BossRaider : SimpleRaider
     public void Throw()
     {
         // A throw event that comes after the phase's end (or a call) threw the grenade finds none held.
-        if (granadeGO == null)
+        if (heldGrenade == null)
             return;
         Core.sound.PlayOneShot(throwingGranadeClip);
         // The grenade leaves along the boss's current facing, which changes as the boss spins.
-        granadeGO.ThrowGranade(transform.forward * 0.35f, 10, this);
-        granadeGO = null;
+        heldGrenade.ThrowGranade(transform.forward * 0.35f, 10, this);
+        heldGrenade = null;
     }
 
     public void InstantiateGranade()
     {
         // The grenade spawns at the right-hand bone and is parented to the first hand weapon so it
         // follows the animation until it is thrown.
-        var playerHand = anim.GetBoneTransform(HumanBodyBones.RightHand);
-        granadeGO = Instantiate(granadePref, playerHand.position, playerHand.rotation).GetComponent<Grenade>();
-        granadeGO.transform.SetParent(handAttack.weaponsGO[0].transform);
+        var hand = anim.GetBoneTransform(HumanBodyBones.RightHand);
+        heldGrenade = Instantiate(granadePref, hand.position, hand.rotation).GetComponent<Grenade>();
+        heldGrenade.transform.SetParent(handAttack.weaponsGO[0].transform);
 
     }
 
     public void EndThrowGranads()
     {
         // Throws any grenade still held when the phase ends.
-        if(granadeGO != null)
+        if(heldGrenade != null)
         {
             Throw();
         }

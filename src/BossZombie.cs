@@ -56,7 +56,7 @@ public class BossZombie : Enemy
     /// </summary>
     public void SetMoveJump(int value)
     {
-        moveJump = value == 0 ? true : false;
+        moveJump = value == 0;
         lastPointTarget = target.position - (target.position - transform.position).normalized;
     }
     /// <summary>
@@ -67,23 +67,23 @@ public class BossZombie : Enemy
         // During the jump the boss is moved each frame toward the landing point at half speedMove.
         if (moveJump && typeAttack == (int)TypeAttack.jump)
             transform.position = Vector3.Lerp(transform.position, lastPointTarget, speedMove / 2 * Time.deltaTime);
-        if (typeAttack != 0)
+        if (typeAttack != (int)TypeAttack.none)
             return;
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
         float magnitude = (transform.position - target.position).magnitude;
-        bool sphere = SphereForward(10);
+        bool targetAhead = SphereForward(10);
         // Punch takes priority. Otherwise the choice is swiping when something is ahead within 10
         // units, or jumping when the way ahead is clear.
         if (defoltWeapon.MayAttack(magnitude))
         {
             typeAttack = (int)TypeAttack.punch;
         }
-        else if (sphere && swimpAttack.MayAttack(magnitude))
+        else if (targetAhead && swimpAttack.MayAttack(magnitude))
         {
             typeAttack = (int)TypeAttack.swiping;
         }
-        else if (!sphere && jumpAttack.MayAttack(magnitude))
+        else if (!targetAhead && jumpAttack.MayAttack(magnitude))
         {
             typeAttack = (int)TypeAttack.jump;
         }
@@ -131,7 +131,7 @@ public class BossZombie : Enemy
     IEnumerator StartFollow()
     {
         yield return new WaitForSeconds(0.3f);
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
     }
     public override void Dead()
     {

@@ -11,7 +11,6 @@ public interface IEnemyWeapon{
 
 public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{	
 
-	[SerializeField]
 	[System.Serializable]
 	public class AttackSetting{
 		public GameObject[] weaponsGO;
@@ -65,7 +64,6 @@ public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{
 	}
 
 
-	[SerializeField]
 	[System.Serializable]
 	public class ParticleSettingAttack{
 		public Count distanceAttack;
@@ -358,7 +356,7 @@ public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{
 		if(curentRoom != null){
 			if(!curentRoom.isOpened)return;
 		}
-		if((bool)Core.onlineGame){
+		if(Core.onlineGame){
 			foreach (PlayerInfo p in Core.onlineGame.playersInfo){
 				if(p.player == null)continue;
 				float dist = (transform.position - p.player.transform.position).magnitude;
@@ -436,8 +434,7 @@ public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{
 	}
 
 	public void AnimSetSpeed(float speed){
-		float _speed = anim.GetFloat("Speed");
-		if(_speed == speed)return;
+		if(anim.GetFloat("Speed") == speed)return;
 		if(typeNetwork == 1){
 			_AnimSetSpeed(speed);
 		}else{
@@ -495,13 +492,13 @@ public class Enemy : Photon.MonoBehaviour,IHealth,IDamage{
 		prefabs[0] = Resources.Load<GameObject> ("Loot/Loot_Bag_1");
 		prefabs[1] = Resources.Load<GameObject> ("Loot/Loot_Bag_2");
 		
-		ObjectInventory obj = ((GameObject)Instantiate(prefabs[index],transform.position,transform.rotation)).GetComponent<ObjectInventory>();
-		obj.initGenerate = inventory.initGenerate;
+		ObjectInventory loot = Instantiate(prefabs[index],transform.position,transform.rotation).GetComponent<ObjectInventory>();
+		loot.initGenerate = inventory.initGenerate;
 		if(items != null)inventory.items = Core.FromByteArray<InventoryNetwork.ListItmes>(items).items;
-		else if(!obj.initGenerate)inventory.GenerateItems();		
-		obj.items = inventory.items;
-		obj.nameShow = inventory.nameShow;
-		if(curentRoom != null)obj.transform.SetParent(curentRoom.transform);
+		else if(!loot.initGenerate)inventory.GenerateItems();		
+		loot.items = inventory.items;
+		loot.nameShow = inventory.nameShow;
+		if(curentRoom != null)loot.transform.SetParent(curentRoom.transform);
 	}
 
     public void Step()

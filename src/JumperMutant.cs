@@ -17,8 +17,7 @@ public class JumperMutant : Enemy
         get { return _typeAttack; }
         set
         {
-            // Setting the value starts that attack's animation; the values match TypeAttack: 0
-            // none, 1 defolt, 2 jump.
+            // Setting the value starts that attack's animation.
             switch (((TypeAttack)value))
             {
                 case TypeAttack.none:
@@ -61,26 +60,26 @@ public class JumperMutant : Enemy
             transform.position = Vector3.Lerp(transform.position, lastPointTarget, speedMove * Time.deltaTime);
         }
         // Any attack in progress blocks new decisions until StartFollow sets the value back to 0.
-        if (typeAttack != 0) return;
-        typeAttack = 0;
+        if (typeAttack != (int)TypeAttack.none) return;
+        typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
         float magnitude = (transform.position - target.position).magnitude;
         
         if (SphereForward(20))
         if (defoltWeapon.MayAttack(magnitude))
         {
-                typeAttack = 1;
+                typeAttack = (int)TypeAttack.defolt;
         }
         else if(magnitude <= jumpDistation)
         {
-                typeAttack = 2;
+                typeAttack = (int)TypeAttack.jump;
                 // The leap aims at where the target stood at this moment.
                 lastPointTarget = target.position;
         }
     }
     public void SetMoveJump(int value) {
         // A value of 0 turns the leap movement on; any other value turns it off.
-        moveJump = value == 0 ? true : false;
+        moveJump = value == 0;
     }
     public override void StartAnimationAttack()
     {
@@ -99,7 +98,7 @@ public class JumperMutant : Enemy
     IEnumerator StartFollow()
     {
         yield return new WaitForSeconds(1);
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
         AnimSetBool("Walk", true);
         FolowingTarget(true);
     }

@@ -53,7 +53,7 @@ public class LowRaider : SimpleRaider
     {      
         Attack();
         AnimSetBool("Shoot",true);
-        // Backs off when closer than half of max range; with max 20, that means under 10 units.
+        // Backs off when closer than half of max range.
         if (magnitude <= defoltWeapon.distanceAttack.max/2)
         {
             FolowingTarget(true);

@@ -16,35 +16,35 @@ public class OtherHealthBar : MonoBehaviour {
     public void SetPosition(HealthBar hpBar) {
         // Anchors the bar one unit above the configured height over the target.
         Vector3 screenPosition = Camera.main.WorldToScreenPoint(hpBar.hp._transform.position + Vector3.up * (hpBar.height + 1));
-        bool position = true;
+        bool visible = true;
         // A point behind the camera projects mirrored: its bar is hidden.
         if (screenPosition.z < 0)
         {
-            position = false;
+            visible = false;
         }
         // Bars are hidden once they are more than 100 pixels past any screen edge, so bars near
         // the edge stay visible.
         if (screenPosition.x > Screen.width + 100)
         {
-            position = false;
+            visible = false;
         }
         else if (screenPosition.x < -100)
         {
-            position = false;
+            visible = false;
         }
 
         if (screenPosition.y > Screen.height + 100)
         {
-            position = false;
+            visible = false;
         }
         else if (screenPosition.y < -100)
         {
-            position = false;
+            visible = false;
         }
 
-        if (hpBar.gameObject.activeSelf != position)
+        if (hpBar.gameObject.activeSelf != visible)
         {
-            hpBar.gameObject.SetActive(position);
+            hpBar.gameObject.SetActive(visible);
         }
 
         hpBar.transform.position = screenPosition;
@@ -58,8 +58,7 @@ public class OtherHealthBar : MonoBehaviour {
             bossBar.SetHealthBar(_nameHP,_hp, height, color);
             return bossBar;
         }
-        GameObject bar = Instantiate(barPref, transform);
-        HealthBar HpBar = bar.GetComponent<HealthBar>();
+        HealthBar HpBar = Instantiate(barPref, transform).GetComponent<HealthBar>();
         hPBars.Add(HpBar);
         HpBar.SetHealthBar(_nameHP, _hp, height, color);
         // Positioned at once so the new bar does not show at the prefab position for a frame.

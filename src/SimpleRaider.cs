@@ -33,9 +33,7 @@ public class SimpleRaider : Enemy
     public override void Think()
     {
         agent.SetDestination(target.position);
-        // Only the distance is used, so the direction's sign has no effect here.
-        Vector3 direction = transform.position - target.position;
-        float magnitude = direction.magnitude;
+        float magnitude = (transform.position - target.position).magnitude;
         if (defoltWeapon.MayAttack(magnitude))
         {
             Attack();

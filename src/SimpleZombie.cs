@@ -14,7 +14,7 @@ public class SimpleZombie : Enemy
         get { return _typeAttack; }
         set
         {
-            // The values match TypeAttack: 0 none, 1 punch. The punch keeps walking and following.
+            // The punch keeps walking and following.
             switch (((TypeAttack)value))
             {
                 case TypeAttack.none:
@@ -46,13 +46,13 @@ public class SimpleZombie : Enemy
     {
         // While a punch is running, thinking pauses until StartFollow resets the value 0.3 s
         // later.
-        if (typeAttack != 0) return;
-        typeAttack = 0;
+        if (typeAttack != (int)TypeAttack.none) return;
+        typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
         float magnitude = (transform.position - target.position).magnitude;
         if (defoltWeapon.MayAttack(magnitude))
         {
-            typeAttack = 1;
+            typeAttack = (int)TypeAttack.punch;
         }
 
         // When the target gets farther than radiusExitTarget, it is dropped.
@@ -79,6 +79,6 @@ public class SimpleZombie : Enemy
     IEnumerator StartFollow()
     {
         yield return new WaitForSeconds(0.3f);
-        typeAttack = 0; 
+        typeAttack = (int)TypeAttack.none; 
     }
 }

@@ -28,8 +28,7 @@ public class SpitterBoomerZombie : Enemy
         get { return _typeAttack; }
         set
         {
-            // The values match TypeAttack: 0 none, 1 jump, 2 punch, 3 scream. Each one stops
-            // movement and fires its animation trigger.
+            // Each attack stops movement and fires its animation trigger.
             switch (((TypeAttack)value))
             {
                 case TypeAttack.none:
@@ -73,8 +72,8 @@ public class SpitterBoomerZombie : Enemy
 
     public override void Think()
     {
-        if (typeAttack != 0) return;
-        typeAttack = 0;
+        if (typeAttack != (int)TypeAttack.none) return;
+        typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
         float magnitude = (transform.position - target.position).magnitude;
         // Checks within 10 units in front; this decides punch versus jump when the target is in
@@ -83,21 +82,21 @@ public class SpitterBoomerZombie : Enemy
         if (defoltWeapon.MayAttack(magnitude))
         {
             if (forwardPositionTarget) {
-                typeAttack = 2;
+                typeAttack = (int)TypeAttack.punch;
             }
             else
             {
-                typeAttack = 1;
+                typeAttack = (int)TypeAttack.jump;
             }
         }
         else if (forwardPositionTarget && screemAttack.MayAttack(magnitude))
         {
             // Screams only if the target is in front and beyond weapon range.
-            typeAttack = 3;
+            typeAttack = (int)TypeAttack.scream;
         }
         else if (!forwardPositionTarget && jumpAttack.MayAttack(magnitude))
         {
-            typeAttack = 1;
+            typeAttack = (int)TypeAttack.jump;
         }
 
         if (magnitude > radiusExitTarget)
@@ -153,7 +152,7 @@ public class SpitterBoomerZombie : Enemy
     IEnumerator StartFollow()
     {
         yield return new WaitForSeconds(0.3f);
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
     }
     public override void Dead()
     {
