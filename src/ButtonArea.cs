@@ -43,40 +43,40 @@ public class ButtonArea : MonoBehaviour
     #region Settings
     void SettingOnClick()
     {
-        EventTrigger.Entry event_0 = new EventTrigger.Entry();
-        event_0.eventID = EventTriggerType.PointerClick;
-        event_0.callback.AddListener((a) => { Down();});
-        trigger.triggers.Add(event_0);
+        EventTrigger.Entry entry = new EventTrigger.Entry();
+        entry.eventID = EventTriggerType.PointerClick;
+        entry.callback.AddListener((data) => { Down();});
+        trigger.triggers.Add(entry);
     }
     void SettingPressUp()
     {
         // The release sets the axis, and LateUpdate clears it again: a one-frame pulse.
-        EventTrigger.Entry event_0 = new EventTrigger.Entry();
-        event_0.eventID = EventTriggerType.PointerUp;
-        event_0.callback.AddListener((a) => { Down();});
-        trigger.triggers.Add(event_0);
+        EventTrigger.Entry entry = new EventTrigger.Entry();
+        entry.eventID = EventTriggerType.PointerUp;
+        entry.callback.AddListener((data) => { Down();});
+        trigger.triggers.Add(entry);
     }
     void SettingPressDown()
     {
-        EventTrigger.Entry event_0 = new EventTrigger.Entry();
-        event_0.eventID = EventTriggerType.PointerDown;
-        event_0.callback.AddListener((a) => { Down();});
-        trigger.triggers.Add(event_0);
+        EventTrigger.Entry entry = new EventTrigger.Entry();
+        entry.eventID = EventTriggerType.PointerDown;
+        entry.callback.AddListener((data) => { Down();});
+        trigger.triggers.Add(entry);
     }
     /// <summary>
     /// Press mode holds the axis from pointer down until pointer up.
     /// </summary>
     void SettingPress()
     {
-        EventTrigger.Entry event_0 = new EventTrigger.Entry();
-        event_0.eventID = EventTriggerType.PointerDown;
-        event_0.callback.AddListener((a) => { Down();});
-        trigger.triggers.Add(event_0);
+        EventTrigger.Entry downEntry = new EventTrigger.Entry();
+        downEntry.eventID = EventTriggerType.PointerDown;
+        downEntry.callback.AddListener((data) => { Down();});
+        trigger.triggers.Add(downEntry);
 
-        EventTrigger.Entry event_1 = new EventTrigger.Entry();
-        event_1.eventID = EventTriggerType.PointerUp;
-        event_1.callback.AddListener((a) => { Up(); });
-        trigger.triggers.Add(event_1);
+        EventTrigger.Entry upEntry = new EventTrigger.Entry();
+        upEntry.eventID = EventTriggerType.PointerUp;
+        upEntry.callback.AddListener((data) => { Up(); });
+        trigger.triggers.Add(upEntry);
     }
     #endregion
 

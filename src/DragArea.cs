@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 public class DragArea : MonoBehaviour {
     public string axis;
     public Vector2 direction = Vector2.zero;
-    Vector2 startGrag = Vector2.zero;
+    Vector2 lastDragPosition = Vector2.zero;
 
     void Start()
     {
@@ -26,7 +26,7 @@ public class DragArea : MonoBehaviour {
 
         entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.PointerUp;
-        entry.callback.AddListener((a) => { Up(); });
+        entry.callback.AddListener((data) => { Up(); });
         trigger.triggers.Add(entry);
 
         entry = new EventTrigger.Entry();
@@ -46,7 +46,7 @@ public class DragArea : MonoBehaviour {
     public void Down(PointerEventData data)
     {
         JoystickManager.SetAxis(axis, direction, true);
-        startGrag = data.position;
+        lastDragPosition = data.position;
     }
 
     public void Drag(PointerEventData data)
@@ -54,32 +54,32 @@ public class DragArea : MonoBehaviour {
 
         // Delta since the previous drag event, not since the touch began, so the direction follows
         // recent movement.
-        Vector3 vectHit = data.position - startGrag;
+        Vector3 delta = data.position - lastDragPosition;
 
-        startGrag = data.position;
+        lastDragPosition = data.position;
 
         // Steps under 10 pixels count as no movement, which filters jitter while the finger rests.
-        if(vectHit.magnitude < 10)
+        if(delta.magnitude < 10)
         {
             direction = Vector2.zero;
         }
         else
         {
-            direction = vectHit.normalized;
+            direction = delta.normalized;
         }
         
     }
 
     public void EndDrag(PointerEventData data)
     {
-        startGrag = data.position;
+        lastDragPosition = data.position;
         direction = Vector2.zero;
     }
 
     public void Up()
     {
         // Clearing the stored axis here makes GetPress report false on the next poll.
-        startGrag = Vector2.zero;
+        lastDragPosition = Vector2.zero;
         direction = Vector2.zero;
         JoystickManager.SetAxis(axis, direction, false);
     }

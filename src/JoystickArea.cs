@@ -16,7 +16,7 @@ public class JoystickArea : MonoBehaviour {
 
     void Start()
     {
-        start_posirion = Pad.transform.position;
+        start_posirion = Pad.position;
         // Scales the radius by the canvas scale so it stays the same visual size; with factor 100
         // and a scale of 0.5 it becomes 50 screen units.
         factor *= GetComponent<RectTransform>().lossyScale.x;
@@ -49,12 +49,12 @@ public class JoystickArea : MonoBehaviour {
         // Direction is measured from the pad centre, so holding still away from the centre keeps
         // moving.
         direction = (data.position - (Vector2)Pad.position).normalized;
-        Vector2 vectHit = direction.normalized * factor;
+        Vector2 knobOffset = direction.normalized * factor;
         // Beyond the radius the knob stays on the circle edge in the finger's direction; inside
         // it, the knob sits under the finger.
         if ((data.position - (Vector2)Pad.position).magnitude > factor)
         {
-            JoystickClick.position = (Vector2)Pad.position + vectHit;
+            JoystickClick.position = (Vector2)Pad.position + knobOffset;
         }
         else
         {
@@ -67,14 +67,14 @@ public class JoystickArea : MonoBehaviour {
     /// </summary>
     public void Up()
     {
-        setJoysticActiv();
+        ResetPad();
         JoystickClick.localPosition = Vector2.zero;
         direction = Vector2.zero;
         JoystickManager.SetAxis(axis, direction,false);
     }
 
-    void setJoysticActiv()
+    void ResetPad()
     {
-        Pad.transform.position = start_posirion;
+        Pad.position = start_posirion;
     }
 }

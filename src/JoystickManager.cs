@@ -109,19 +109,19 @@ public class JoystickManager : MonoBehaviour {
     /// </summary>
     public static bool GetPressUp(string axis)
     {
-        bool press = false;
+        bool released = false;
         foreach (KeyInput key in keyInput) {
             if (key.axis == axis) {
-                press = key.release;
+                released = key.release;
                 key.release = false;
                 break;
             }
         }
-        if (!press)
+        if (!released)
         {
-            press = Input.GetButtonUp(axis);
+            released = Input.GetButtonUp(axis);
         }
-        return press;
+        return released;
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityObject = UnityEngine.Object;
 
 public class Player : Photon.MonoBehaviour, IHealth, IDamage {
     #region MovementStates
@@ -56,7 +55,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
 
     private float minDistTargetStop = 2.0f;
 
-    [HeaderAttribute("Rolling")]
+    [Header("Rolling")]
     [HideInInspector]
     public bool controlRolling = false;
     private float timeLastRolling = 0.0f;
@@ -65,7 +64,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
 
     private event UseObject useObject;
 
-    [HeaderAttribute("Targets lookAt")]
+    [Header("Targets lookAt")]
     public LayerMask targetMask;
     public Transform targetNPS;
     [HideInInspector]
@@ -213,9 +212,9 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
             {
                 Core.pis.Reset();
 
-                FastItem usi = Core.inventory.allItems[26].GetFastItem();
-                Core.pis.inventory.AddItem(usi, true);
-                Core.pis.inventory.UseItem(usi, false);
+                FastItem tutorialWeapon = Core.inventory.allItems[26].GetFastItem();
+                Core.pis.inventory.AddItem(tutorialWeapon, true);
+                Core.pis.inventory.UseItem(tutorialWeapon, false);
             }
             if (mainCamera != null)
             {
@@ -281,17 +280,17 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
         else
         {
             HpBarInit();
-            Vector3 mm;
+            Vector3 position;
             if ((correctPlayerPos - transform.position).magnitude > (PhotonNetwork.sendRateOnSerialize * speed))
             {
-                mm = correctPlayerPos;
+                position = correctPlayerPos;
             }
             else
             {
-                mm = Vector3.Lerp(controller.position, correctPlayerPos, Time.deltaTime * PhotonNetwork.sendRateOnSerialize);
+                position = Vector3.Lerp(controller.position, correctPlayerPos, Time.deltaTime * PhotonNetwork.sendRateOnSerialize);
             }
 
-            controller.position = mm;
+            controller.position = position;
             controller.rotation = Quaternion.Lerp(controller.rotation, correctPlayerRot, Time.deltaTime * PhotonNetwork.sendRateOnSerialize);
             controller.angularVelocity = Vector3.Lerp(controller.angularVelocity, coorectAngularVelocity, Time.deltaTime * PhotonNetwork.sendRateOnSerialize);
             controller.velocity = Vector3.Lerp(controller.velocity, coorectVelocity, Time.deltaTime * PhotonNetwork.sendRateOnSerialize);
@@ -332,24 +331,24 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
         {
             return;
         }
-        PlayerInfo[] p = Core.onlineGame.playersInfo;
+        PlayerInfo[] players = Core.onlineGame.playersInfo;
 
-        int c = 0;
-        foreach (PlayerInfo pi in p)
+        int waitingCount = 0;
+        foreach (PlayerInfo pi in players)
         {
 
             if (pi.player.wait)
             {
-                c++;
+                waitingCount++;
             }
         }
 
-        if ((p.Length - 1) == c)
+        if ((players.Length - 1) == waitingCount)
         {
             Core.hud.ShowDead();
         }
 
-        if (p.Length == 1)
+        if (players.Length == 1)
         {
             Core.hud.ShowDead();
         }
@@ -488,9 +487,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
 
         moveDirection *= speed;
 
-        Vector3 res = moveDirection - (Vector3.up);
-
-        ControllerMove(res);
+        ControllerMove(moveDirection - Vector3.up);
     }
 
     void Movement(float x, float z)
@@ -550,7 +547,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
         ControllerMove(lastMove.normalized * _speedRolling);
     }
 
-    public void StartUsing(UseObject useObject, float timeWait, Transform obj)
+    public void StartUsing(UseObject useObject, float timeWait, Transform target)
     {
         if(PlayerStates == States.Using)
         {
@@ -560,7 +557,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
         this.useObject = useObject;
         
 
-        Core.hud.usingHUD.SetUsing(obj, timeWait);
+        Core.hud.usingHUD.SetUsing(target, timeWait);
         PlayerStates = States.Using;
         
 
@@ -587,11 +584,11 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
         }
     }
 
-    public void StopUsing(bool value)
+    public void StopUsing(bool completed)
     {
         PlayerStates = States.Defolt;
         timeUpdateUsing = 0.0f;
-        if (value)
+        if (completed)
         {
             useObject();
         }
@@ -660,10 +657,10 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
         PlayerStates = States.MoveTarget;
     }
 
-    public void StopMoveTarget(bool value)
+    public void StopMoveTarget(bool reached)
     {
         PlayerStates = States.Defolt;
-        if (value)
+        if (reached)
         {
             AnimSetTrigget("Grab");
             SetLayersWeight(0);
@@ -674,12 +671,12 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
 
     Transform FindTargetForAttack(Vector3 direction)
     {
-        RaycastHit hitZero;
-        if (Physics.Raycast(transform.position + Vector3.up, direction, out hitZero, distLookTarget))
+        RaycastHit hit;
+        if (Physics.Raycast(transform.position + Vector3.up, direction, out hit, distLookTarget))
         {
-            if (hitZero.transform.GetComponent<Enemy>() && !hitZero.transform.GetComponent<Enemy>().die)
+            if (hit.transform.GetComponent<Enemy>() && !hit.transform.GetComponent<Enemy>().die)
             {
-                targetNPS = hitZero.transform;
+                targetNPS = hit.transform;
             }
         }
 
@@ -849,8 +846,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
             }
             moveDirection *= speed;
 
-            Vector3 res = moveDirection - (Vector3.up);
-            ControllerMove(res);
+            ControllerMove(moveDirection - Vector3.up);
         }
 
         if (PlayerStates == States.Defolt)
@@ -961,11 +957,11 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
 
         if (PlayerStates != States.Rolling)
         {
-            float _damage = GetArmorDamage(damage);
+            float reducedDamage = GetArmorDamage(damage);
             
-            Core.hud.DamagePlayer(_damage);
+            Core.hud.DamagePlayer(reducedDamage);
             
-            Core.pis.health -= _damage;
+            Core.pis.health -= reducedDamage;
 
             health = Core.pis.health;
 
@@ -1014,45 +1010,45 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
     {
         if (PhotonNetwork.inRoom)
         {
-            byte[] _item = Core.ToByteArray<FastItem>(item);
+            byte[] itemBytes = Core.ToByteArray<FastItem>(item);
 
-            photonView.RPC("_ChangeWeapon", PhotonTargets.OthersBuffered, _item);
+            photonView.RPC("_ChangeWeapon", PhotonTargets.OthersBuffered, itemBytes);
 
         }
         weapon.setChoose(item);
     }
 
     [PunRPC]
-    public void _ChangeWeapon(byte[] i)
+    public void _ChangeWeapon(byte[] itemBytes)
     {
-        FastItem item = Core.FromByteArray<FastItem>(i);
+        FastItem item = Core.FromByteArray<FastItem>(itemBytes);
         weapon.setChoose(item);
     }
 
     public void ChangeClothes(int id, FastItem item)
     {
-        byte[] _item = Core.ToByteArray<FastItem>(item);
+        byte[] itemBytes = Core.ToByteArray<FastItem>(item);
         if (PhotonNetwork.inRoom)
         {
-            photonView.RPC("_ChangeClothes", PhotonTargets.AllBuffered, id, _item);
+            photonView.RPC("_ChangeClothes", PhotonTargets.AllBuffered, id, itemBytes);
         }
         else
         {
-            _ChangeClothes(id, _item);
+            _ChangeClothes(id, itemBytes);
         }
     }
 
     [PunRPC]
-    public void _ChangeClothes(int id, byte[] i)
+    public void _ChangeClothes(int id, byte[] itemBytes)
     {
-        FastItem item = Core.FromByteArray<FastItem>(i);
+        FastItem item = Core.FromByteArray<FastItem>(itemBytes);
         if (item.Equals(FastItem.none))
         {
             if (clothes[id] != null)
             {
                 clothes[id].SetActive(false);
             }
-            if (id == 0 && typeNetwork == 0)
+            if (id == (int)TypeClothes.clothes && typeNetwork == 0)
             {
                 Core.pis.inventory.maxWeigth = Core.pis.inventory._defoltWeight;
             }
@@ -1067,21 +1063,20 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage {
             clothes[id] = clothesAll[(item.GetItem()).indexClothes];
             clothes[id].SetActive(true);
 
-            if (id == 0 && typeNetwork == 0)
+            if (id == (int)TypeClothes.clothes && typeNetwork == 0)
             {
                 Core.pis.inventory.maxWeigth = Core.pis.weightUpAbility.GetValue((item.GetItem()).maxWeight);
             }
         }
     }
 
-    private float GetArmorDamage(float _damage)
+    private float GetArmorDamage(float damage)
     {
-        float damage = _damage;
-        FastItem[] upgrade = Core.pis.inventory.equipment;
+        FastItem[] equipment = Core.pis.inventory.equipment;
 
-        for (int i = 2; i < upgrade.Length; i++)
+        for (int i = 2; i < equipment.Length; i++)
         {
-            FastItem item = upgrade[i];
+            FastItem item = equipment[i];
             if (!item.Equals(FastItem.none))
             {
                 float armorValue = (damage / 100) * item.GetItem().getArmor();

@@ -37,16 +37,14 @@ public class RangedWeapons : Weapon {
     public override void Shoot () {
 
         Instantiate(setting.particle, pointShot.position, Quaternion.identity);
-        var currentBullet = setting.curentBullet;
         AudioAttack();
 
         // One bullet per curentBullet, each turned by a random angle up to ±scatter.
-        for (int i = 0; i < currentBullet; i++)
+        for (int i = 0; i < setting.curentBullet; i++)
         {
-            var b = Instantiate(setting.bullet.gameObject, pointShot.position, Quaternion.identity).GetComponent<Bullet>();
-            var vector = transform.forward;
-            vector = Vector.Rotate(vector, Random.Range(-setting.scatter, setting.scatter));
-            b.ActiveBullet(vector * setting.speedBullet, Core.pis.damageRandeUpAbility.GetValue(setting.damage.GetCount()), player);
+            var bullet = Instantiate(setting.bullet, pointShot.position, Quaternion.identity).GetComponent<Bullet>();
+            var direction = Vector.Rotate(transform.forward, Random.Range(-setting.scatter, setting.scatter));
+            bullet.ActiveBullet(direction * setting.speedBullet, Core.pis.damageRandeUpAbility.GetValue(setting.damage.GetCount()), player);
         }
 
         // Only the local player (typeNetwork 0) wears down the weapon.

@@ -95,8 +95,8 @@ public class Weapon : MonoBehaviour {
     {
         if (player.typeNetwork == 1)
             return;
-        var stus = Core.pis.weaponDawnAbility.GetValue(setting.statusMinus);
-        item.status = item.status - stus;
+        var wear = Core.pis.weaponDawnAbility.GetValue(setting.statusMinus);
+        item.status = item.status - wear;
         // A broken weapon is removed from both the equipment and the inventory.
         if (item.status <= 0f)
         {
