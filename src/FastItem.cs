@@ -80,8 +80,8 @@ public class FastItem
         this.index = item.id;
         this.type = (int)item.type;
         this.count = 1;
-        // Types 1 and 4 get a random status from the item; every other type starts at 100.
-        if (type == 1 || type == 4)
+        // Weapons and clothes get a random status from the item; every other type starts at 100.
+        if (type == (int)TypeItem.weapon || type == (int)TypeItem.clothes)
         {
             this.status = item.GetRandomStatus();
         }
@@ -142,7 +142,7 @@ public class FastItem
 
     public void SetRandomStatus()
     {
-        if (type == 1 || type == 4)
+        if (type == (int)TypeItem.weapon || type == (int)TypeItem.clothes)
         {
             status = GetItem().GetRandomStatus();
         }
@@ -153,11 +153,11 @@ public class FastItem
     }
 
     /// <summary>
-    /// Only type 5 items get a random count. max is exclusive here.
+    /// Only coin items get a random count. max is exclusive here.
     /// </summary>
     public void SetRandomCountCoint(int min,int max)
     {
-        if(type == 5)
+        if(type == (int)TypeItem.coin)
            count = UnityEngine.Random.Range(min, max);
     }
 

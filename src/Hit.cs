@@ -8,9 +8,7 @@ public class Hit : MonoBehaviour {
        /// </summary>
        public static IEnumerator getHitShow(MeshRenderer render,float time = 1.5f)
        {
-       float timer = 0;
-       
-        if (timer <= time)
+        if (time >= 0)
         {
             yield return new WaitForSeconds(0.02f);
         }

@@ -34,9 +34,9 @@ public class InventoryMenu : MonoBehaviour
         float max = inv.maxWeigth;
         // Weight is shown to one decimal, the maximum truncated to whole kilograms, e.g. "12.5 /
         // 30kg".
-        weigthText.text = string.Format("{0, 0:0.0}", count) + " / " + (int)max + "kg";
+        weigthText.text = string.Format("{0:0.0}", count) + " / " + (int)max + "kg";
         // Bar fill is the carried share of the maximum; with max 30 and count 15 that is 0.5.
-        weigthBar.fillAmount = ((100f / (max)) * (count)) / 100f;
+        weigthBar.fillAmount = 100f / max * count / 100f;
     }
 
     public void Awake()
@@ -146,14 +146,14 @@ public class InventoryMenu : MonoBehaviour
             FastItem item = GridSlotsSystem.curentItem.item;
             // Selection is cleared before the move so the rebuilt grids hold no stale slot.
             GridSlotsSystem.curentItem = null;
-            // Types 5 and 6 go straight into the coin and defibrillator counters instead of taking
+            // Coins and defibrillators go straight into their counters instead of taking
             // backpack space, so they never fail on a full inventory.
-            if (item.type == 5)
+            if (item.type == (int)TypeItem.coin)
             {
                 Core.pis.coins += item.count;
                 otherInv.DeleteItem(item);
             }
-            else if (item.type == 6)
+            else if (item.type == (int)TypeItem.defibrillator)
             {
                 Core.pis.defibrillator += item.count;
                 otherInv.DeleteItem(item);
@@ -186,12 +186,12 @@ public class InventoryMenu : MonoBehaviour
         // break the enumeration.
         foreach (FastItem item in otherInv.items())
         {
-            if (item.type == 5)
+            if (item.type == (int)TypeItem.coin)
             {
                 Core.pis.coins += item.count;
                 otherInv.DeleteItem(item);
             }
-            else if (item.type == 6)
+            else if (item.type == (int)TypeItem.defibrillator)
             {
                 Core.pis.defibrillator += item.count;
                 otherInv.DeleteItem(item);
@@ -222,7 +222,7 @@ public class InventoryMenu : MonoBehaviour
             FastItem item = GridSlotsSystem.curentItem.item;
             // Blocks putting away equipped clothing while current weight exceeds the default
             // capacity, since that clothing is presumably what raises the limit.
-            if (!((inv as PlayerInventory).ContainerEquipment(item) && (item.type == 4 && item.GetItem().typeClothes == TypeClothes.clothes) && Core.pis.inventory.Weigth() > Core.pis.inventory._defoltWeight))
+            if (!((inv as PlayerInventory).ContainerEquipment(item) && (item.type == (int)TypeItem.clothes && item.GetItem().typeClothes == TypeClothes.clothes) && Core.pis.inventory.Weigth() > Core.pis.inventory._defoltWeight))
             {
                 if (otherInv.AddItem(item))
                 {
@@ -290,8 +290,8 @@ public class InventoryMenu : MonoBehaviour
         if(otherI)
         {
             // The containers shown are free again for the next use.
-            foreach (ObjectInventory inv in otherInv.inventories)
-                if (inv.GetComponent<InventoryNetwork>()) inv.GetComponent<InventoryNetwork>().SetBusy(false);
+            foreach (ObjectInventory container in otherInv.inventories)
+                if (container.GetComponent<InventoryNetwork>()) container.GetComponent<InventoryNetwork>().SetBusy(false);
             otherI = false;
             otherInv = null;
             otherInventory.SetActive(otherI);

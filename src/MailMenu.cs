@@ -13,8 +13,8 @@ public class MailMenu : MonoBehaviour {
     /// </summary>
     public void OnEnable() {
         FastItem[] items = Core.pis.mail.items.ToArray();
-        int r = Mathf.Max(items.Length, mailItems.Count);
-        for (int i = 0; i < r; i++) {
+        int count = Mathf.Max(items.Length, mailItems.Count);
+        for (int i = 0; i < count; i++) {
             if (items.Length > i && mailItems.Count > i) {
                 mailItems[i].SetMailItem(items[i]);
             } else if (items.Length > i && mailItems.Count <= i) {

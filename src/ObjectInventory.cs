@@ -69,13 +69,11 @@ public class ObjectInventory : BaseInventory, IUsable
                 if (itemConfig.items[i].probability == 0 || itemConfig.items[i].maxCount == 0)
                     continue;
 
-                int pr = Core.pis.probilityDropUpAbility.GetValue(itemConfig.items[i].probability);
-                curent += pr;
+                curent += Core.pis.probilityDropUpAbility.GetValue(itemConfig.items[i].probability);
 
                 if (value < curent)
                 {
-                    FastItem item = itemConfig.items[i].GetFastItem();
-                    AddItem(item, combine);
+                    AddItem(itemConfig.items[i].GetFastItem(), combine);
                     // maxCount is decremented on the shared config, so an entry runs out after
                     // that many picks.
                     itemConfig.items[i].maxCount--;
@@ -105,8 +103,7 @@ public class ObjectInventory : BaseInventory, IUsable
             if (item.probability == 0 || item.maxCount == 0)
                 continue;
 
-            int pr = Core.pis.probilityDropUpAbility.GetValue(item.probability);
-            sum += pr;
+            sum += Core.pis.probilityDropUpAbility.GetValue(item.probability);
         }
         return sum;
     }

@@ -16,12 +16,6 @@ public class OtherCombineInventory : IUsable
         set => _CombineWithOther = value; 
     }
 
-    public OtherCombineInventory()
-    {
-        inventories = new List<ObjectInventory>();
-        CombineWithOther = true;
-    }
-
     /// <summary>
     /// Total open delay is the sum over all containers.
     /// </summary>
@@ -56,15 +50,15 @@ public class OtherCombineInventory : IUsable
 
     public List<FastItem> items()
     {
-        List<FastItem> it = new List<FastItem>();
+        List<FastItem> all = new List<FastItem>();
         foreach (ObjectInventory inv in inventories)
         {
             foreach (FastItem item in inv.items)
             {
-                it.Add(item);
+                all.Add(item);
             }
         }
-        return it;
+        return all;
     }
 
     public string nameShow

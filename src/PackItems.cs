@@ -30,7 +30,7 @@ public class PackItems : MonoBehaviour {
     /// </summary>
     public void AddItems(List<FastItem> fItems) {
         fastItems = fItems;
-        //Ã‰ preciso limpar todos os slots antes de adicionar um item caso contrario vai ser necessario verificar um por um
+        //É preciso limpar todos os slots antes de adicionar um item caso contrario vai ser necessario verificar um por um
         //Maneira mais facil e rapida é apenas limpar todo os slots e adicionar os itens
         grid.SetEquipItem();
         foreach (FastItem fastItem in fastItems) {
@@ -50,13 +50,13 @@ public class PackItems : MonoBehaviour {
         {
             foreach (FastItem fastItem in fastItems)
             {
-                // Type 5 adds to coins and type 6 to defibrillators; every other type goes to the
+                // Coins and defibrillators go to their counters; every other type goes to the
                 // mail as a copy with a new id.
-                if (fastItem.type == 5)
+                if (fastItem.type == (int)TypeItem.coin)
                 {
                     Core.pis.coins += fastItem.count;
                 }
-                else if (fastItem.type == 6)
+                else if (fastItem.type == (int)TypeItem.defibrillator)
                 {
                     Core.pis.defibrillator += fastItem.count;
                 }

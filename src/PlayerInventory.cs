@@ -51,10 +51,10 @@ public class PlayerInventory : BaseInventory
     {
         for (int i = 0; i < equipment.Length; i++)
         {
-            int k = items.IndexOf(equipment[i]);
-            if (k >= 0)
+            int index = items.IndexOf(equipment[i]);
+            if (index >= 0)
             {
-                equipment[i] = items[k];
+                equipment[i] = items[index];
             }
         }
         if (Core.player == null)
@@ -115,8 +115,8 @@ public class PlayerInventory : BaseInventory
     {
         if (equipment[1].Equals(FastItem.none))
             return new float[2];
-        var d = equipment[1].GetItem().settingWeapon.damage;
-        return new float[] { d.min, d.max };
+        var damage = equipment[1].GetItem().settingWeapon.damage;
+        return new float[] { damage.min, damage.max };
     }
 
     public float Armor()
