@@ -43,30 +43,30 @@ public class Leaf
         int dy = other.position.y - position.y;
         if ((dx == 0) == (dy == 0)) return;
 
-        Leaf a = dx + dy > 0 ? this : other;
-        Leaf b = a == this ? other : this;
+        Leaf near = dx + dy > 0 ? this : other;
+        Leaf far = near == this ? other : this;
         Rectangle hall = new Rectangle();
         if (dy == 0)
         {
-            int j = a.position.y + (Mathf.Min(a.height, b.height) - 1) / 2;
-            hall.left = a.position.x + a.width;
+            int j = near.position.y + (Mathf.Min(near.height, far.height) - 1) / 2;
+            hall.left = near.position.x + near.width;
             hall.top = j;
-            hall.right = b.position.x - a.position.x - a.width;
+            hall.right = far.position.x - near.position.x - near.width;
             hall.bottom = 1;
             hall.direction = dx > 0 ? Direction.Right : Direction.Left;
-            a.roomContainer.doors.Add(new Point(hall.left - 1, j));
-            b.roomContainer.doors.Add(new Point(b.position.x, j));
+            near.roomContainer.doors.Add(new Point(hall.left - 1, j));
+            far.roomContainer.doors.Add(new Point(far.position.x, j));
         }
         else
         {
-            int i = a.position.x + (Mathf.Min(a.width, b.width) - 1) / 2;
+            int i = near.position.x + (Mathf.Min(near.width, far.width) - 1) / 2;
             hall.left = i;
-            hall.top = a.position.y + a.height;
+            hall.top = near.position.y + near.height;
             hall.right = 1;
-            hall.bottom = b.position.y - a.position.y - a.height;
+            hall.bottom = far.position.y - near.position.y - near.height;
             hall.direction = dy > 0 ? Direction.Up : Direction.Down;
-            a.roomContainer.doors.Add(new Point(i, hall.top - 1));
-            b.roomContainer.doors.Add(new Point(i, b.position.y));
+            near.roomContainer.doors.Add(new Point(i, hall.top - 1));
+            far.roomContainer.doors.Add(new Point(i, far.position.y));
         }
         halls.Add(hall);
     }

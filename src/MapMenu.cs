@@ -44,13 +44,12 @@ public class MapMenu : MonoBehaviour
             GameObject cloneTile = Instantiate(tile, containerTile);
             // Tile size is the room's leaf size scaled by offsetTile.
             cloneTile.GetComponent<RectTransform>().sizeDelta = new Vector2(room.leaf.width, room.leaf.height) * offsetTile;
-            Transform tr = cloneTile.transform;
             Vector2 vec = new Vector2(room.transform.localPosition.x, room.transform.localPosition.z);
 
             deltaSize = BunkerMap.GetComponent<RectTransform>().sizeDelta;
             // World x/z maps to UI x/y, scaled by offsetRoom and shifted by half the map size so
             // world origin sits at the map's lower-left corner.
-            tr.GetComponent<RectTransform>().localPosition = vec * offsetRoom - new Vector2(deltaSize.x / 2, deltaSize.y / 2);
+            cloneTile.GetComponent<RectTransform>().localPosition = vec * offsetRoom - new Vector2(deltaSize.x / 2, deltaSize.y / 2);
 
             if (room.roomSetting.config.spriteOnMap != null)
             {
@@ -65,18 +64,16 @@ public class MapMenu : MonoBehaviour
                 // Hall size uses right and bottom, while its position also takes the generator's
                 // offsetTile, unlike rooms.
                 cloneHall.GetComponent<RectTransform>().sizeDelta = new Vector2(hall.right, hall.bottom) * offsetTile;
-                Transform trH = cloneHall.transform;
                 Vector2 vecH = new Vector2(hall.GetCenter().x, hall.GetCenter().z);
-                trH.GetComponent<RectTransform>().localPosition = vecH * Core.proceduralGenerate.offsetTile * offsetRoom - new Vector2(deltaSize.x / 2, deltaSize.y / 2);
+                cloneHall.GetComponent<RectTransform>().localPosition = vecH * Core.proceduralGenerate.offsetTile * offsetRoom - new Vector2(deltaSize.x / 2, deltaSize.y / 2);
             }
 
             // Loot markers go in the player container and use world rather than local position.
             foreach (Transform loot in room.lootObject)
             {
                 GameObject cloneLoot = Instantiate(lootPref, containerPlayer);
-                Transform trP = cloneLoot.transform;
                 Vector2 vecP = new Vector2(loot.position.x, loot.position.z);
-                trP.GetComponent<RectTransform>().localPosition = vecP * offsetRoom - new Vector2(deltaSize.x / 2, deltaSize.y / 2);
+                cloneLoot.GetComponent<RectTransform>().localPosition = vecP * offsetRoom - new Vector2(deltaSize.x / 2, deltaSize.y / 2);
             }
         }
     }

@@ -34,8 +34,7 @@ public class ProceduralGenerate : Photon.MonoBehaviour
     public string nextFloor;
 
     public int GetRandomSetEnemy() {
-        int index = UnityEngine.Random.Range(0, enemySet.Count);
-        return index;
+        return UnityEngine.Random.Range(0, enemySet.Count);
     }
 
 
@@ -188,13 +187,13 @@ public class ProceduralGenerate : Photon.MonoBehaviour
         int[,] nextStepGrid = new int[maps.grid.x, maps.grid.y];
         countRooms = UnityEngine.Random.Range(maps.minimum, maps.maximum);
 
-        List<Vector2> probabilitiesMatrix = MatrixToList(grid);
+        List<Vector2> freeCells = MatrixToList(grid);
         for (int i = 0; i < countRooms; i++)
         {
-            int random = UnityEngine.Random.Range(0, probabilitiesMatrix.Count);
-            Vector2 room = probabilitiesMatrix[random];
+            int random = UnityEngine.Random.Range(0, freeCells.Count);
+            Vector2 room = freeCells[random];
             grid[(int)room.x, (int)room.y] = 1;
-            probabilitiesMatrix.Remove(room);
+            freeCells.Remove(room);
         }
         int countNeighbors = 0;
         for (int it = 0; it < countIteration; it++)
@@ -289,9 +288,9 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             {
                 if (grid[x, y] == 1)
                 {
-                    int w = UnityEngine.Random.Range(minLeafSize, maxLeafSize);
-                    int h = UnityEngine.Random.Range(minLeafSize, maxLeafSize);
-                    Leaf leaf = new Leaf(h, w, new Point(x * offsetLeafs, y * offsetLeafs));
+                    int height = UnityEngine.Random.Range(minLeafSize, maxLeafSize);
+                    int width = UnityEngine.Random.Range(minLeafSize, maxLeafSize);
+                    Leaf leaf = new Leaf(width, height, new Point(x * offsetLeafs, y * offsetLeafs));
                     leafs.Add(leaf);
                 }
             }
@@ -305,8 +304,8 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             {
                 if (grid[x, y] == 1)
                 {
-                    Leaf findLeaf = this.findLeaf(x, y);
-                    if (findLeaf != null)
+                    Leaf leaf = findLeaf(x, y);
+                    if (leaf != null)
                     {
                         for (int i = x - 1; i <= x + 1; i++)
                         {
@@ -320,14 +319,14 @@ public class ProceduralGenerate : Photon.MonoBehaviour
                                         {
                                             Leaf otherLeaf = this.findLeaf(i, j);
                                             Direction direction = findDirection(x, y, i, j);
-                                            findLeaf.CreateHall(otherLeaf, direction);
+                                            leaf.CreateHall(otherLeaf, direction);
                                         }
                                     }
                                 }
                             }
 
                         }
-                        findLeaf.completed = true;
+                        leaf.completed = true;
                     }
                 }
             }
@@ -708,7 +707,7 @@ public class ProceduralGenerate : Photon.MonoBehaviour
         gridWay = FindWay(leafStart.position.x / (int)offsetLeafs, leafStart.position.y / (int)offsetLeafs);
 
         int maxX, maxY;
-        setMaxValue(gridWay, out maxX, out maxY);
+        FindFarthestCell(gridWay, out maxX, out maxY);
         Leaf leafEnd = FindLeafOnGrid(maxX, maxY);
         if (leafEnd != null && endRoomConfig != null)
         {
@@ -723,9 +722,9 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             if (leaf.roomGO.GetComponent<ProceduralRoom>() == null)
             {
                 ProceduralRoom room = leaf.roomGO.AddComponent<ProceduralRoom>();
-                int config = GetRandomIndexConfig();
-                leaf.roomContainer.indexConfig = (byte)(config + 2);
-                room.SetRoom(leaf, roomConfigs[config].config);
+                int configIndex = GetRandomIndexConfig();
+                leaf.roomContainer.indexConfig = (byte)(configIndex + 2);
+                room.SetRoom(leaf, roomConfigs[configIndex].config);
                 rooms.Add(room);
             }
         }
@@ -824,84 +823,84 @@ public class ProceduralGenerate : Photon.MonoBehaviour
     }
     private int[,] FindWay(int xStart, int yStart)
     {
-        bool flag = true;
-        int[,] grid = new int[maps.grid.x, maps.grid.y];
-        int currentProbability = 0;
+        bool searching = true;
+        int[,] distances = new int[maps.grid.x, maps.grid.y];
+        int currentDistance = 0;
         for (int i = 0; i < maps.grid.x; i++)
         {
             for (int j = 0; j < maps.grid.y; j++)
             {
                 if (this.grid[i, j] == 0)
                 {
-                    grid[i, j] = -2;
+                    distances[i, j] = -2;
                 }
                 else
                 {
-                    grid[i, j] = -1;
+                    distances[i, j] = -1;
                 }
             }
         }
-        grid[xStart, yStart] = 0;
+        distances[xStart, yStart] = 0;
 
         bool addFlag = false;
-        while (flag)
+        while (searching)
         {
             for (int x = 0; x < maps.grid.x; x++)
             {
                 for (int y = 0; y < maps.grid.y; y++)
                 {
-                    if (grid[x, y] == currentProbability)
+                    if (distances[x, y] == currentDistance)
                     {
-                        if ((y - 1 >= 0) && (grid[x, y - 1] == -1))
+                        if ((y - 1 >= 0) && (distances[x, y - 1] == -1))
                         {
-                            grid[x, y - 1] = currentProbability + 1;
+                            distances[x, y - 1] = currentDistance + 1;
                             addFlag = true;
                         }
-                        if ((x - 1 >= 0) && (grid[x - 1, y] == -1))
+                        if ((x - 1 >= 0) && (distances[x - 1, y] == -1))
                         {
-                            grid[x - 1, y] = currentProbability + 1;
+                            distances[x - 1, y] = currentDistance + 1;
                             addFlag = true;
                         }
-                        if ((y + 1 < maps.grid.y) && (grid[x, y + 1] == -1))
+                        if ((y + 1 < maps.grid.y) && (distances[x, y + 1] == -1))
                         {
-                            grid[x, y + 1] = currentProbability + 1;
+                            distances[x, y + 1] = currentDistance + 1;
                             addFlag = true;
                         }
-                        if ((x + 1 < maps.grid.x) && (grid[x + 1, y] == -1))
+                        if ((x + 1 < maps.grid.x) && (distances[x + 1, y] == -1))
                         {
-                            grid[x + 1, y] = currentProbability + 1;
+                            distances[x + 1, y] = currentDistance + 1;
                             addFlag = true;
                         }
                     }
                 }
             }
-            currentProbability++;
+            currentDistance++;
             if (!addFlag)
             {
-                flag = false;
+                searching = false;
             }
             else
             {
                 addFlag = false;
             }
         }
-        return grid;
+        return distances;
     }
 
-    private void setMaxValue(int[,] grid, out int _x, out int _y)
+    private void FindFarthestCell(int[,] distances, out int x, out int y)
     {
         int maxValue = -5;
-        _x = 0;
-        _y = 0;
+        x = 0;
+        y = 0;
         for (int i = 0; i < maps.grid.x; i++)
         {
             for (int j = 0; j < maps.grid.y; j++)
             {
-                if (grid[i, j] > maxValue)
+                if (distances[i, j] > maxValue)
                 {
-                    maxValue = grid[i, j];
-                    _x = i;
-                    _y = j;
+                    maxValue = distances[i, j];
+                    x = i;
+                    y = j;
                 }
             }
         }
@@ -972,9 +971,8 @@ public class ProceduralGenerate : Photon.MonoBehaviour
     }
     public static GameObject CreateEmptyObject(string name, Vector3 pos)
     {
-        GameObject go;
         // Стандартные настройки пустого объекта
-        go = new GameObject
+        return new GameObject
         {
             // Позиция объекта
             transform = { position = pos },
@@ -983,7 +981,6 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             isStatic = true,
 
         };
-        return go;
     }
     public static GameObject CreateEmptyObject(string name, Transform perent)
     {

@@ -18,9 +18,7 @@ public class Teleport : MonoBehaviour, IUsable {
 
     public void Update ()
     {
-        if (Core.player == null || door == null)
-        { }
-        else
+        if (Core.player != null && door != null)
         {
             float dist = (transform.position - Core.player.transform.position).magnitude;
 
