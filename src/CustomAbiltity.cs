@@ -209,8 +209,8 @@ public class JewAbility : CustomAbility
     {
         // Range(0, 100) gives 0..99, so percent p succeeds p times in 100. At 100 or above it is
         // always true.
-        var ammo = UnityEngine.Random.Range(0, 100);
-        return ammo < GetProcent() ? true : false;
+        var roll = UnityEngine.Random.Range(0, 100);
+        return roll < GetProcent();
     }
 
     public override int GetLengtn()

@@ -53,8 +53,7 @@ public class DefibrillatorMenu : MonoBehaviour
 
     public void UseADS()
     {
-        DateTime dateTime = TimeManager.DataNet;
-        dateTime = dateTime.AddHours(2.0);
+        DateTime dateTime = TimeManager.DataNet.AddHours(2.0);
         // Stores now plus two hours, e.g. 10:00 stores 12:00, which ShowMenu later parses back
         // with DateTime.Parse.
         PlayerPrefs.SetString("TimeADS", dateTime.ToString());

@@ -70,7 +70,7 @@ public class GameUI : MonoBehaviour
     public Text fpsText;
     float deltaTime = 0.0f;
 
-    private bool btn_use;
+    private bool useButtonLocked;
     public GameObject prefabPointHUD;
     public GameObject ExitBunkerBtn;
 
@@ -213,7 +213,7 @@ public class GameUI : MonoBehaviour
         //Action
         if (player.nearObjects.Count >= 0 && player.PlayerStates != Player.States.Dead)
         {
-            GameObject[] arrays = player.nearObjects.ToArray();
+            GameObject[] nearObjects = player.nearObjects.ToArray();
             float minDistance = 100;
             IUsable minObject = null;
 
@@ -221,7 +221,7 @@ public class GameUI : MonoBehaviour
 
             // Every nearby usable is first hidden; only the chosen one is shown again by
             // SetUseButton.
-            foreach (var obj in arrays)
+            foreach (var obj in nearObjects)
             {
                 if (obj == null) continue;
 
@@ -346,8 +346,8 @@ public class GameUI : MonoBehaviour
     /// </summary>
     public void SetUseButton(IUsable obj)
     {
-        // While btn_use is set, the use button and its callback are left unchanged.
-        if (btn_use)
+        // While useButtonLocked is set, the use button and its callback are left unchanged.
+        if (useButtonLocked)
             return;
 
         if (obj == null)

@@ -8,8 +8,8 @@ public class InformationBar : MonoBehaviour
 
     public Color red = Color.red;
 
-    private bool showFood;
-    private bool showWater;
+    private bool foodWarningShown;
+    private bool waterWarningShown;
 
     /// <summary>
     /// Values are truncated to integers; at 20 or below the text turns red, and flags make each
@@ -19,28 +19,28 @@ public class InformationBar : MonoBehaviour
     {
         int foodInt = (int)Core.pis.food.Value;
         food.text = foodInt.ToString();
-        if (foodInt <= 20 && !showFood)
+        if (foodInt <= 20 && !foodWarningShown)
         {
             food.color = red;
-            showFood = true;
+            foodWarningShown = true;
         }
-        if (foodInt > 20 && showFood)
+        if (foodInt > 20 && foodWarningShown)
         {
             food.color = Color.white;
-            showFood = false;
+            foodWarningShown = false;
         }
 
         int waterInt = (int)Core.pis.water.Value;
         water.text = waterInt.ToString();
-        if (waterInt <= 20 && !showWater)
+        if (waterInt <= 20 && !waterWarningShown)
         {
             water.color = red;
-            showWater = true;
+            waterWarningShown = true;
         }
-        if (waterInt > 20 && showWater)
+        if (waterInt > 20 && waterWarningShown)
         {
             water.color = Color.white;
-            showWater = false;
+            waterWarningShown = false;
         }
     }
 

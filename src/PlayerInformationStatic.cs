@@ -34,7 +34,7 @@ public class PlayerInformationStatic : MonoBehaviour {
     [SerializeField] public string boostTime;
 
     public float food_factor = 0.1f, water_factor = 0.1f;
-    #region Offen
+    #region Abilities
     [Header("Abilities")]
     //--Health
     [Header("Health")]
@@ -132,7 +132,7 @@ public class PlayerInformationStatic : MonoBehaviour {
     /// </summary>
     public List<CustomAbility> GetAbilities()
     {
-        List<CustomAbility> abilities = new List<CustomAbility>()
+        return new List<CustomAbility>()
         {
             healthUpAbility,
             armorUpAbility,
@@ -147,19 +147,18 @@ public class PlayerInformationStatic : MonoBehaviour {
             damageRandeUpAbility,
             damageMeleeeUpAbility
         };
-        return abilities;
     }
 
     /// <summary>
     /// Values are applied by position against GetAbilities. An array longer than the list throws,
     /// and a shorter one leaves the remaining abilities unchanged.
     /// </summary>
-    public void SetAbilities(int[] ab)
+    public void SetAbilities(int[] levels)
     {
         List<CustomAbility> abilities = GetAbilities();
-        for (int i = 0; i < ab.Length; i++)
+        for (int i = 0; i < levels.Length; i++)
         {
-            abilities[i].curent = ab[i];
+            abilities[i].curent = levels[i];
             abilities[i].Update();
         }
     }
@@ -171,24 +170,22 @@ public class PlayerInformationStatic : MonoBehaviour {
     public int GetScoreNextLevel()
     {
         int level = this.level.Value;
-        int score = (int)(s1 + (level - 1) * d + (level) * (level - 1) * 10);
-        return score;
+        return (int)(s1 + (level - 1) * d + (level) * (level - 1) * 10);
     }
     /// <summary>
     /// A boost doubles both the level score and the lifetime countScore.
     /// </summary>
-    public void PlusScore(int s)
+    public void PlusScore(int points)
     {
         if (GetBoost())
         {
-            s *= 2;
+            points *= 2;
         }
-        score += s;
-        countScore += s;
-        var sl = scoreNextLevel;
+        score += points;
+        countScore += points;
         // Only one level-up happens per call, even if the added score covers several thresholds.
         // The surplus carries over to the next call.
-        if (sl <= score.Value)
+        if (scoreNextLevel <= score.Value)
         {
             LevelUp();
         }
@@ -357,8 +354,8 @@ public class PlayerInformationStatic : MonoBehaviour {
         inventory.Reset();
         Core.pis.inventory.equipment = new FastItem[inventory.equipmentLength];
 
-        // Exactly 7 slots are filled, so equipmentLength must be at least 7.
-        for (var i = 0; i < 7; i++)
+        // Every slot starts empty.
+        for (var i = 0; i < inventory.equipmentLength; i++)
             Core.pis.inventory.equipment[i] = FastItem.none;
 
         Core.social.SaveData();
@@ -385,8 +382,7 @@ public class PlayerInformationStatic : MonoBehaviour {
 
     public static JsonCore.JsonController GetJsonController()
     {
-        JsonCore.JsonController controller = new JsonCore.JsonController(key, password);
-        return controller;
+        return new JsonCore.JsonController(key, password);
     }
 
     /// <summary>

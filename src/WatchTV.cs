@@ -36,7 +36,7 @@ public class WatchTV : MonoBehaviour, IUsable
             // GetSum runs on every pick because the maxCount decrement below can drop an entry
             // from the pool. With a sum of 0, Range(0,0) returns 0, no entry matches, and that
             // pick yields nothing.
-            var probility = Random.Range(0, GetSum());
+            var roll = Random.Range(0, GetSum());
             int sum = 0;
             for (int i = 0; i < itemConfig.items.Count; i++)
             {
@@ -48,7 +48,7 @@ public class WatchTV : MonoBehaviour, IUsable
                 int probability = Core.pis.probilityDropUpAbility.GetValue(itemConfig.items[i].probability);
                 sum += probability;
 
-                if (probility < sum)
+                if (roll < sum)
                 {
                     FastItem fastItem = itemConfig.items[i].GetFastItem();
                     //Ищем такие же в списке фастов 
