@@ -72,7 +72,7 @@ public static partial class Bunker
     {
         SceneManager.Register(scene, () =>
         {
-            var ui = Hud.Canvas();
+            Hud.Canvas();
             var go = Obj("ProceduralGenerate");
             go.Add<PhotonView>();
             go.Add<NavMeshSurface>();

@@ -174,10 +174,10 @@ public static class Hud
         msg.text = Label(box.messagePref.transform, "Text");
         ui.usingHUD = Ui("Using", t, false).Add<UsingHUD>();
         ui.usingHUD.bar = Img(ui.usingHUD.transform, "Bar", true);
-        var name = Ui("NameLevel", t, false);
-        name.Add<NameLevel>().nameLevel = Label(name.transform, "Text");
-        Anim(name, Clip("Close", 1f));
-        ui.NameLevel = name;
+        var nameLevel = Ui("NameLevel", t, false);
+        nameLevel.Add<NameLevel>().nameLevel = Label(nameLevel.transform, "Text");
+        Anim(nameLevel, Clip("Close", 1f));
+        ui.NameLevel = nameLevel;
 
         ui.inventory = Menu(t, ui);
         ui.setting = Panel(t, "Setting", "Settings").gameObject;

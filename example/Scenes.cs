@@ -122,15 +122,15 @@ public static class Scenes
         var move = cam.Add<CameraMoveMap>();
         move.minXAndY = new Vector2(-30, -30);
         move.maxXAndY = new Vector2(30, 30);
-        var maps = new[] { ("Home", "Store", "", 1, 0, 0), ("Bunker 1", "Bunker1", "", 3, 12, 6), ("Bunker 2", "Bunker2", "shelter236", 3, -12, 14),
+        var maps = new (string name, string scene, string key, int level, int x, int z)[] { ("Home", "Store", "", 1, 0, 0), ("Bunker 1", "Bunker1", "", 3, 12, 6), ("Bunker 2", "Bunker2", "shelter236", 3, -12, 14),
             ("Bunker 3", "Bunker3", "shelter334", 3, 20, 20), ("Bunker 4", "Bunker4", "shelter489", 1, -20, -12) }.Select(m =>
         {
-            var s = Obj(m.Item2, null, new Vector3(m.Item5, 0, m.Item6)).Add<ShelterMap>();
+            var s = Obj(m.scene, null, new Vector3(m.x, 0, m.z)).Add<ShelterMap>();
             Box(s.gameObject, new Vector3(3, 3, 3));
-            s.shelterName = m.Item1;
-            s.scene = m.Item2;
-            s.key = m.Item3;
-            s.level = m.Item4;
+            s.shelterName = m.name;
+            s.scene = m.scene;
+            s.key = m.key;
+            s.level = m.level;
             s.spriteLogo = Named("logo");
             s.spriteBlocked = Named("blocked");
             s.spritBg = Blank;
@@ -169,12 +169,7 @@ public static class Scenes
         Btn(hint.transform, "Ok", () => hint.SetActive(false));
         Obj("Tutorial").Add<Tutorial>().levelUp = hint;
         // A preview of the controls' icons.
-        Ui("Controls", ui.transform).Add<IconPreview>().icons = new[] { "Move", "Attack", "Roll", "Use" }.Select(n =>
-        {
-            var icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-            icon.name = n;
-            return icon;
-        }).ToArray();
+        Ui("Controls", ui.transform).Add<IconPreview>().icons = new[] { "Move", "Attack", "Roll", "Use" }.Select(Named).ToArray();
         var target = Obj("Target", null, new Vector3(0, 0, 6));
         target.tag = "Enemy";
         Capsule(target);
