@@ -244,7 +244,7 @@ public class GameUI : MonoBehaviour
                     else
                     {
                         minObject = other;
-                        combineObject.Dispose();
+                        combineObject.Clear();
                         minDistance = distance;
                     }
                 }

@@ -43,7 +43,7 @@ public class OtherCombineInventory : IUsable
             inventories.Remove(inv);
     }
 
-    public void Dispose()
+    public void Clear()
     {
         inventories.Clear();
     }
